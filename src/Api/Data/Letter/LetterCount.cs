@@ -1,0 +1,13 @@
+/*
+ * Serializable wrapper carrying a single letter count.
+ */
+using System;
+
+namespace SelvaTec.Api.Data.Letter
+{
+	[Serializable]
+	public class LetterCount
+	{
+		public int count;
+	}
+}

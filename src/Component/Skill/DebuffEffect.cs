@@ -1,0 +1,8 @@
+using UnityEngine;
+namespace SelvaTec.Component.Skill {
+	/// <summary>
+	/// Uses SkillComponent behavior unchanged; an InitPlay override would add setup.
+	/// </summary>
+	public class DebuffEffect : SkillComponent {
+	}
+}

@@ -1,0 +1,25 @@
+using System.Security.Cryptography;
+
+using UnityEngine;
+using UnityEngine.UI;
+
+using SelvaTec.Common;
+using SelvaTec.Save;
+using SelvaTec.Lang;
+using SelvaTec.Stage;
+using SelvaTec.Component.UI.Shop;
+using SelvaTec.Service.Purchasing;
+using SelvaTec.Service.Firebase;
+using Firebase.Analytics;
+
+namespace SelvaTec.Component.UI {
+  /// <summary>
+  /// Receives the show-complete callback and does nothing in response.
+  /// </summary>
+  public class CouponViewManager : MonoBehaviour {
+
+    public void OnShowComplete() {
+
+    }
+  }
+}

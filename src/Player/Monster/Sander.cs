@@ -1,0 +1,44 @@
+using UnityEngine;
+using System;
+using SelvaTec.Common;
+using SelvaTec.Component;
+using SelvaTec.Component.UI;
+using SelvaTec.Game;
+using SelvaTec.Save;
+using SelvaTec.Skill;
+
+namespace SelvaTec.Player.Monster
+{
+	/// <summary>
+	/// Ordinary ground enemy whose defence and health range come from the Sander entry in GameData.
+	/// </summary>
+	public class Sander : MonsterBase
+	{
+		
+
+		public Sander(){ }
+
+		protected override void InitMonster()
+		{
+			SetName ();
+            SetMonster(CommonData.MONSTER.SAND_MAN, CommonData.STAND_TYPE.GROUND );
+
+            SetDefence(GameData.Instance.Sander.p_defence);
+            SetMagicDefence(GameData.Instance.Sander.m_defence);
+            SetEnergyRange(GameData.Instance.Sander.min_energy, GameData.Instance.Sander.max_energy);
+        }
+        protected override void SetMotionName() 
+		{			
+			SetIdleName ("Sandman_Idle" );
+			SetDamagedName ("Sandman_Hit" );
+		}
+		void SetName()
+		{
+			string[] nameList = {"망구리","마롱이","포롱이","베베슈"};
+			// Integer Random.Range excludes the maximum, so the index always stays inside the name
+			// list.
+			this.monsterName = nameList [UnityEngine.Random.Range (0, nameList.Length)];
+		}
+
+	}
+}

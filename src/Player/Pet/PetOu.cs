@@ -1,0 +1,21 @@
+using Spine;
+using Spine.Unity;
+using UnityEngine;
+using SelvaTec.Api.Data.Buff;
+using SelvaTec.Api.Data.Pet;
+using SelvaTec.Common;
+
+
+namespace SelvaTec.Player.Pet
+{
+    /// <summary>
+    /// Uses PetBase behaviour unchanged; PetCode and animations come from the inspector.
+    /// </summary>
+    public class PetOu : PetBase
+    {        
+        public PetOu()
+        {
+
+        }
+    }
+}
