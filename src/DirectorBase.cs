@@ -11,7 +11,6 @@ using SelvaTec.Data;
 using SelvaTec.Service;
 using SelvaTec.Component.Loader;
 using SelvaTec.Net;
-using SelvaTec.Common.Info;
 using SelvaTec.Component;
 using SelvaTec.Component.Engine;
 

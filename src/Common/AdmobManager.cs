@@ -2,14 +2,12 @@ using UnityEngine;
 using SelvaTec.Component;
 using System.Collections;
 using System.Collections.Generic;
-using SelvaTec.UI;
 using SelvaTec.Data;
 using System;
 using GoogleMobileAds.Api;
 using Firebase.Analytics;
 using UnityEngine.Purchasing;
 using UnityEngine.Advertisements;
-using SelvaTec.InGame;
 
 namespace SelvaTec.Common
 {

@@ -7,7 +7,6 @@ using System.IO;
 
 using SelvaTec.Save;
 using SelvaTec.Lang;
-using SelvaTec.UI;
 
 using UI = UnityEngine.UI;
 

@@ -25,7 +25,7 @@ namespace SelvaTec.Component
             }
         }
 
-        private void AnimationState_Complete(Spine.TrackEntry trackEntry)
+        private void AnimationState_Complete(global::Spine.TrackEntry trackEntry)
         {
             isPlaying = false;
             // Real-time playback is turned off after each run so the next Play chooses afresh.

@@ -1,10 +1,9 @@
 using UnityEngine;
 using SelvaTec.Common;
-using SelvaTec.Common.DataTable;
 using SelvaTec.Api.Data;
 using SelvaTec.Api;
 using static SelvaTec.Component.SystemTimer;
-using SelvaTec.Common.CommonData;
+using static SelvaTec.Common.CommonData;
 using SelvaTec.Save;
 using SelvaTec.Game;
 using System;

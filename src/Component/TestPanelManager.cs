@@ -1,7 +1,6 @@
 using UnityEngine;
 using SelvaTec.Common;
 using SelvaTec.Save;
-using SelvaTec.Effect;
 using SelvaTec.Component.UI;
 using SelvaTec.Lang;
 using SelvaTec.Component.Engine;

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 
 using SelvaTec.Common;
-using SelvaTec.Common.CommonData;
+using static SelvaTec.Common.CommonData;
 using SelvaTec.Component;
 using SelvaTec.Game.Component;
 using SelvaTec.Save;

@@ -2,7 +2,6 @@ using UnityEngine;
 using SelvaTec.Component.Engine;
 using SelvaTec.Common;
 using System.Collections.Generic;
-using SelvaTec.Component.Utility;
 
 
 namespace SelvaTec.Game

@@ -2,7 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using SelvaTec.Common;
-using SelvaTec.Common.CommonData;
+using static SelvaTec.Common.CommonData;
 using SelvaTec.Common.Formation;
 using SelvaTec.Game.Data;
 using SelvaTec.Player;

@@ -79,7 +79,7 @@ namespace SelvaTec.Game
 
         private List<SkillAnimBase> StrikePools;
 
-        public Component.SkillPlayEffectManager SkillPlayEffect;
+        public SelvaTec.Component.SkillPlayEffectManager SkillPlayEffect;
         [Header("투사체 풀링 배치할 부모 객체")]
         public GameObject AttackWeaponArea;
         [Header("화살 풀")]
@@ -200,25 +200,25 @@ namespace SelvaTec.Game
                                 case CommonData.MONSTER.GOBLIN_BOSS:
                                     if (Save.StageData.Instance.Stage1BossTip1 == false)
                                     {
-                                        Component.UI.TipManager.Instance.Show(CommonData.TIP_TYPE.BOSSFAIL_ROOST, 3);
+                                        SelvaTec.Component.UI.TipManager.Instance.Show(CommonData.TIP_TYPE.BOSSFAIL_ROOST, 3);
                                     }
                                     break;
                                 case CommonData.MONSTER.FREAK_BEE_BOSS:
                                     if (Save.StageData.Instance.Stage3BossTip3 == false)
                                     {
-                                        Component.UI.TipManager.Instance.Show(CommonData.TIP_TYPE.BOSS_STAGE3, 2);
+                                        SelvaTec.Component.UI.TipManager.Instance.Show(CommonData.TIP_TYPE.BOSS_STAGE3, 2);
                                     }
                                     break;
                                 case CommonData.MONSTER.MUMMY_BOSS:
                                     if (Save.StageData.Instance.Stage4BossTip1 == false)
                                     {
-                                        Component.UI.TipManager.Instance.Show(CommonData.TIP_TYPE.BOSS_STAGE4, null, 0);
+                                        SelvaTec.Component.UI.TipManager.Instance.Show(CommonData.TIP_TYPE.BOSS_STAGE4, null, 0);
                                     }
                                     break;
                                 case CommonData.MONSTER.DRAGON_BOSS:
                                     if (Save.StageData.Instance.Stage5BossTip1 == false)
                                     {
-                                        Component.UI.TipManager.Instance.Show(CommonData.TIP_TYPE.BOSS_STAGE5, null, 0);
+                                        SelvaTec.Component.UI.TipManager.Instance.Show(CommonData.TIP_TYPE.BOSS_STAGE5, null, 0);
                                     }
                                     break;
                             }
@@ -228,7 +228,7 @@ namespace SelvaTec.Game
                         {
                             if (Save.StageData.Instance.Stage2BossTip1 == false)
                             {
-                                Component.UI.TipManager.Instance.Show(CommonData.TIP_TYPE.BOSS_STAGE2, null, 0);
+                                SelvaTec.Component.UI.TipManager.Instance.Show(CommonData.TIP_TYPE.BOSS_STAGE2, null, 0);
                             }
                         }
                         break;
@@ -236,20 +236,20 @@ namespace SelvaTec.Game
                         {
                             if (Save.StageData.Instance.Stage3BossTip2 == false)
                             {
-                                Component.UI.TipManager.Instance.Show(CommonData.TIP_TYPE.BOSS_STAGE3, 1);
+                                SelvaTec.Component.UI.TipManager.Instance.Show(CommonData.TIP_TYPE.BOSS_STAGE3, 1);
                             }
                         }
                         break;
                     case CommonData.SKILL_TYPE.MUMMY_BATS:
                         if (Save.StageData.Instance.Stage4BossTip2 == false)
                         {
-                            Component.UI.TipManager.Instance.Show(CommonData.TIP_TYPE.BOSS_STAGE4, 1);
+                            SelvaTec.Component.UI.TipManager.Instance.Show(CommonData.TIP_TYPE.BOSS_STAGE4, 1);
                         }
                         break;
                     case CommonData.SKILL_TYPE.BANDAGE_LOCK:
                         if (Save.StageData.Instance.Stage4BossTip3 == false)
                         {
-                            Component.UI.TipManager.Instance.Show(CommonData.TIP_TYPE.BOSS_STAGE4, 2);
+                            SelvaTec.Component.UI.TipManager.Instance.Show(CommonData.TIP_TYPE.BOSS_STAGE4, 2);
                         }
                         break;
                 }
@@ -278,7 +278,7 @@ namespace SelvaTec.Game
         {
             if (hero == CommonData.HERO.KNIGHT)
             {
-                Component.SoundManager.Instance.Play(Component.SoundManager.SOUND.BOSS2_FIRE2);
+                SelvaTec.Component.SoundManager.Instance.Play(SelvaTec.Component.SoundManager.SOUND.BOSS2_FIRE2);
             }
             PManager.ApplySkillAll(skill);
         }
@@ -323,7 +323,7 @@ namespace SelvaTec.Game
 
         private void Stinger_OnAttackEvent(CommonData.HERO hero, Skill.SkillBase skill)
         {
-            Component.SoundManager.Instance.Play(Component.SoundManager.SOUND.BOSS3_FIRE2);
+            SelvaTec.Component.SoundManager.Instance.Play(SelvaTec.Component.SoundManager.SOUND.BOSS3_FIRE2);
             PManager.ApplySkillAll(skill);
         }
 
@@ -366,7 +366,7 @@ namespace SelvaTec.Game
 
         private void MBManager_OnHitBatEvent(Vector3 p)
         {
-            Component.SoundManager.Instance.Play(Component.SoundManager.SOUND.NORMAL_HIT);
+            SelvaTec.Component.SoundManager.Instance.Play(SelvaTec.Component.SoundManager.SOUND.NORMAL_HIT);
             PlayHitEffect(new Vector3(p.x, p.y, -2.6f), CommonData.DAMAGE_TYPE.NORMAL);
         }
 
@@ -404,7 +404,7 @@ namespace SelvaTec.Game
         private void MonsterSkillAct(Skill.SkillBase skill)
         {
             bool isTargetExist = false;
-            Component.SoundManager.Instance.Play(skill.EffectSound);
+            SelvaTec.Component.SoundManager.Instance.Play(skill.EffectSound);
             switch (skill.TargetGroup)
             {
                 case CommonData.TARGET_GROUP.ENEMY:
@@ -636,7 +636,7 @@ namespace SelvaTec.Game
                                                 if (MManager.ShowFocus(true, true) == false)
                                                 {
                                                     ReleaseTargetSkill();
-                                                    Component.SoundManager.Instance.Play(Component.SoundManager.SOUND.WAIT);
+                                                    SelvaTec.Component.SoundManager.Instance.Play(SelvaTec.Component.SoundManager.SOUND.WAIT);
                                                 }
                                             }
                                             else
@@ -689,7 +689,7 @@ namespace SelvaTec.Game
                                             else
                                             {
                                                 //타겟이없음 활성화 취소
-                                                Component.SoundManager.Instance.Play(Component.SoundManager.SOUND.WAIT);
+                                                SelvaTec.Component.SoundManager.Instance.Play(SelvaTec.Component.SoundManager.SOUND.WAIT);
                                             }
                                             break;
                                         default:
@@ -1041,10 +1041,10 @@ namespace SelvaTec.Game
                     case CommonData.SKILL_TYPE.STRONG_ATTACK:
                     case CommonData.SKILL_TYPE.HEAD_SHOT:
                     case CommonData.SKILL_TYPE.METEOR:
-                        Component.SoundManager.Instance.Play(Component.SoundManager.SOUND.SKILL_READY);
+                        SelvaTec.Component.SoundManager.Instance.Play(SelvaTec.Component.SoundManager.SOUND.SKILL_READY);
                         break;
                     default:
-                        Component.SoundManager.Instance.Play(skill.EffectSound);
+                        SelvaTec.Component.SoundManager.Instance.Play(skill.EffectSound);
                         break;
                 }
             }
@@ -1302,7 +1302,7 @@ namespace SelvaTec.Game
                             {
                                 hm.PlayerSelected();
 
-                                Component.SoundManager.Instance.StanPlay(false);
+                                SelvaTec.Component.SoundManager.Instance.StanPlay(false);
                             }
 
                         }
@@ -1374,7 +1374,7 @@ namespace SelvaTec.Game
                     case CommonData.SKILL_TYPE.AIMING_ATTACK:
                         Save.QuestData.Instance.AddAmingSkill();
 
-                        Component.SoundManager.Instance.Play(Component.SoundManager.SOUND.AIM_EFFECT);
+                        SelvaTec.Component.SoundManager.Instance.Play(SelvaTec.Component.SoundManager.SOUND.AIM_EFFECT);
                         SkillOwner.ActSkillSay(activeSkill.SkillType);
                         SkillOwner.SetAttackTarget(mb, GetAim());
                         SkillOwner.ApplySkill(activeSkill);
@@ -1471,7 +1471,7 @@ namespace SelvaTec.Game
         private IEnumerator HeadShotProc()
         {
             MManager.SetApplySkill(SkillTargetMonster, ActSkill);
-            Component.SoundManager.Instance.Play(Component.SoundManager.SOUND.APPLE_START);
+            SelvaTec.Component.SoundManager.Instance.Play(SelvaTec.Component.SoundManager.SOUND.APPLE_START);
             SkillActor.SetSpecialSkill1();
             yield return new WaitForSeconds(0.4f);
 
@@ -1542,7 +1542,7 @@ namespace SelvaTec.Game
         {
             yield return new WaitForSeconds(0.1f);
             MManager.SetApplySkill(SkillTargetMonster, ActSkill);
-            Component.SoundManager.Instance.Play(Component.SoundManager.SOUND.APPLE_START);
+            SelvaTec.Component.SoundManager.Instance.Play(SelvaTec.Component.SoundManager.SOUND.APPLE_START);
             yield return new WaitForSeconds(0.5f);
             SetZoom(CAM_ACT.ZOOM_OUT);
         }
@@ -1556,7 +1556,7 @@ namespace SelvaTec.Game
         {
             GameObject headShot = Instantiate(HeadShotBase) as GameObject;
             Item.Weapon.HeadShotArrowManager arrow = headShot.GetComponent<Item.Weapon.HeadShotArrowManager>();
-            Component.SoundManager.Instance.Play(Component.SoundManager.SOUND.BOW);
+            SelvaTec.Component.SoundManager.Instance.Play(SelvaTec.Component.SoundManager.SOUND.BOW);
             arrow.Shot(Item.MissileBase.MISSILE_TYPE.STRAIGHT, SkillActor, SkillTargetMonster, 0, 0, CommonData.DAMAGE_TYPE.SKILL, CommonData.SKILL_TYPE.HEAD_SHOT, 1f);
         }
 

@@ -2,14 +2,11 @@ using UnityEngine;
 using UnityEngine.Events;
 using SelvaTec.Api;
 using SelvaTec.Api.Data;
-using SelvaTec.Api.Data.Account;
 using SelvaTec.Api.Data.Skill;
-using SelvaTec.Api.Data.User;
 using SelvaTec.Common;
 using SelvaTec.Component;
 using SelvaTec.Component.Loader;
 using SelvaTec.Player;
-using SelvaTec.Scene.Game;
 
 
 namespace SelvaTec.Lobby

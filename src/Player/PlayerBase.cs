@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using SelvaTec.Common;
-using SelvaTec.Common.Item;
 using SelvaTec.Component;
 using SelvaTec.Component.Engine;
 using SelvaTec.Game.Component;

@@ -6,7 +6,6 @@ using SelvaTec.Common;
 using SelvaTec.Component;
 using SelvaTec.Lang;
 using SelvaTec.Save;
-using SelvaTec.Session;
 
 namespace SelvaTec.Skill {
 

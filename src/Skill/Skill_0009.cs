@@ -4,7 +4,6 @@ using SelvaTec.Api.Data.Skill;
 using SelvaTec.Common;
 using SelvaTec.Component;
 using SelvaTec.Lang;
-using SelvaTec.Session;
 
 namespace SelvaTec.Skill {
 

@@ -19,7 +19,7 @@ namespace SelvaTec.Component.Effect
             SpineAnim.AnimationState.Complete += AnimationState_Complete;
         }
 
-        private void AnimationState_Complete(Spine.TrackEntry trackEntry)
+        private void AnimationState_Complete(global::Spine.TrackEntry trackEntry)
         {
             isPlay = false;
             Hide();

@@ -6,7 +6,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using SelvaTec.Api;
 using SelvaTec.Service;
-using SelvaTec.Log;
+using SelvaTec.Save;
 using SelvaTec.Api.Data;
 using SelvaTec.Api.Data.Letter;
 using SelvaTec.Common;

@@ -5,8 +5,6 @@ using SelvaTec.Common;
 using SelvaTec.Compoenent.Roost;
 using SelvaTec.Component.UI;
 using SelvaTec.Game.Component;
-using SelvaTec.Game.Cube;
-using SelvaTec.Game.Hero;
 using SelvaTec.Service;
 using SelvaTec.Lang;
 using SelvaTec.Save;

@@ -6,10 +6,6 @@ using UnityEngine.UI;
 using SelvaTec.Common;
 using SelvaTec.Save;
 using SelvaTec.Lang;
-using SelvaTec.Stage;
-using SelvaTec.Component.UI.Shop;
-using SelvaTec.Service.Purchasing;
-using SelvaTec.Service.Firebase;
 using Firebase.Analytics;
 
 namespace SelvaTec.Component.UI {

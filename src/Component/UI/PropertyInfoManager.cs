@@ -3,11 +3,7 @@ using UnityEngine.UI;
 
 using SelvaTec.Common;
 using SelvaTec.Component.Engine;
-using SelvaTec.Component.UI.Right;
-using SelvaTec.Component.Element;
-using SelvaTec.Component.Data;
 using SelvaTec.Save;
-using SelvaTec.Stage;
 
 namespace SelvaTec.Component.UI {
   /// <summary>

@@ -11,7 +11,6 @@ using SelvaTec.Service;
 using SelvaTec.Component;
 using SelvaTec.Api;
 using SelvaTec.Api.Data;
-using SelvaTec.Common.UI;
 using UnityEngine.SceneManagement;
 using SelvaTec.Save.Letter;
 

@@ -5,7 +5,6 @@ using SelvaTec.Game.Component.Inven;
 using SelvaTec.Save;
 using SelvaTec.Skill;
 using SelvaTec.Lang;
-using SelvaTec.Api.Data.HeroData;
 
 namespace SelvaTec.Component.UI
 {

@@ -2,13 +2,11 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using SelvaTec.Common;
-using SelvaTec.UI;
 using SelvaTec.Lang;
 using UnityEngine.UI;
 using SelvaTec.Api.Data.BossMode;
 using SelvaTec.Api;
 using SelvaTec.Api.Data;
-using SelvaTec.Api.Data.HeroData;
 using SelvaTec.Component.Loader;
 
 namespace SelvaTec.Component.UI

@@ -1,7 +1,7 @@
 using System.Collections;
 
 using SelvaTec.Common;
-using SelvaTec.Common.CommonData;
+using static SelvaTec.Common.CommonData;
 using SelvaTec.Common.Data;
 using SelvaTec.Component;
 using SelvaTec.Lang;

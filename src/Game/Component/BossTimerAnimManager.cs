@@ -1,5 +1,5 @@
 using SelvaTec.Common;
-using SelvaTec.Common.CommonData;
+using static SelvaTec.Common.CommonData;
 
 using UnityEngine;
 

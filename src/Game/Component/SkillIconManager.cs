@@ -12,11 +12,9 @@ using UnityEngine;
 using UnityEngine.UI;
 using SelvaTec.Common;
 using SelvaTec.Component;
-using SelvaTec.Character.Monster;
 using SelvaTec.Lang;
 using SelvaTec.Player;
 using SelvaTec.Skill;
-using SelvaTec.Character;
 using SelvaTec.Component.Engine;
 using static SelvaTec.Common.CommonData;
 

@@ -3,8 +3,6 @@ using UnityEngine.SceneManagement;
 using SelvaTec.Common;
 using SelvaTec.Common.Data;
 using SelvaTec.Save;
-using SelvaTec.Time;
-using SelvaTec.Quest;
 using SelvaTec.Player;
 using UnityEngine.SocialPlatforms;
 using UnityEngine.UI;

@@ -7,7 +7,6 @@ using SelvaTec.Component;
 using SelvaTec.Component.UI;
 using UnityEngine.UI;
 using System;
-using SelvaTec.Component.Json;
 using Firebase.Analytics;
 using SelvaTec.Game.Component.Inven;
 

@@ -10,7 +10,6 @@ using UnityEngine;
 using SelvaTec.Lang;
 using SelvaTec.Save;
 using SelvaTec.Common;
-using SelvaTec.Item.Armor;
 
 namespace SelvaTec.Item.Weapon
 {

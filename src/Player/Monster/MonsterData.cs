@@ -1,5 +1,4 @@
 using SelvaTec.Common;
-using MelveLor;
 
 namespace SelvaTec.Player.Monster
 {

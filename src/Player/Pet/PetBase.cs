@@ -2,7 +2,6 @@ using Spine;
 using Spine.Unity;
 using System.Collections.Generic;
 using UnityEngine;
-using SelvaTec.Api.Data.Buff;
 using SelvaTec.Api.Data.Pet;
 using SelvaTec.Common;
 

@@ -1,7 +1,6 @@
 using Spine;
 using Spine.Unity;
 using UnityEngine;
-using SelvaTec.Api.Data.Buff;
 using SelvaTec.Api.Data.Pet;
 using SelvaTec.Common;
 

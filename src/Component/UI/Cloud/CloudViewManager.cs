@@ -9,8 +9,6 @@ using SelvaTec.Lang;
 using SelvaTec.Service;
 using SelvaTec.Component.UI;
 using SelvaTec.Component.Engine;
-using SelvaTec.Component.Data;
-using SelvaTec.Service.Firebase;
 
 
 namespace SelvaTec.Component.UI.Cloud {

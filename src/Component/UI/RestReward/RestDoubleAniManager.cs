@@ -2,7 +2,6 @@ using UnityEngine;
 
 using SelvaTec.Common;
 using SelvaTec.Lang;
-using SelvaTec.Component.UI.Artifacts;
 
 
 namespace SelvaTec.Component.UI.RestReward {

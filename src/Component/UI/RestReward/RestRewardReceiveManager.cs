@@ -7,8 +7,6 @@ using SelvaTec.Lang;
 using SelvaTec.Save;
 using SelvaTec.Component.Engine;
 using SelvaTec.Component.UI;
-using SelvaTec.Component.UI.Results;
-using SelvaTec.Component.UI.Artifacts;
 
 
 namespace SelvaTec.Component.UI.RestReward {

@@ -7,9 +7,7 @@ using SelvaTec.Save;
 using SelvaTec.Component.Engine;
 
 using SelvaTec.Component.UI;
-using SelvaTec.Component.UI.Results;
 using SelvaTec.Component.UI.RestReward;
-using SelvaTec.Component.UI.Artifacts;
 
 
 namespace SelvaTec.Component.UI.RestReward {

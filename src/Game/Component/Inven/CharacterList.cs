@@ -14,20 +14,14 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using SelvaTec.Api.Data;
-using SelvaTec.Api.Firebase;
-using SelvaTec.Api.Notification;
-using SelvaTec.Character;
 using SelvaTec.Common;
 using SelvaTec.Component;
-using SelvaTec.Component.SNS;
 using SelvaTec.Component.UI;
 using SelvaTec.Game;
 using SelvaTec.Lang;
 using SelvaTec.Player;
 using SelvaTec.Save;
-using SelvaTec.Save.Data;
 using SelvaTec.Skill;
-using SelvaTec.Util;
 
 namespace SelvaTec.Game.Component.Inven
 {

@@ -6,7 +6,6 @@ using UnityEngine.UI;
 
 using SelvaTec.Save;
 using SelvaTec.Lang;
-using SelvaTec.Lang.Table;
 using System.Text;
 using SelvaTec.Player;
 using SelvaTec.Component;

@@ -8,9 +8,7 @@ using SelvaTec.Save;
 using SelvaTec.Component;
 using SelvaTec.Api.Data.Pet;
 using SelvaTec.Lang;
-using SelvaTec.Api.Data.Weapon;
 using SelvaTec.IAP;
-using SelvaTec.Api.Data.Package;
 using SelvaTec.Game.Component.D3;
 
 namespace SelvaTec.Game.Component.Inven

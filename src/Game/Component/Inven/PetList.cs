@@ -5,9 +5,7 @@ using SelvaTec.Component;
 using SelvaTec.Common;
 using SelvaTec.Component.ScrollViewer;
 using SelvaTec.Save;
-using SelvaTec.Api.Data.Package;
 using SelvaTec.Lang;
-using SelvaTec.Api.Data.Weapon;
 using SelvaTec.Api.Data.Pet;
 
 namespace SelvaTec.Game.Component.Inven

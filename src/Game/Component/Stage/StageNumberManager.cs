@@ -4,8 +4,6 @@ using SelvaTec.Common;
 using SelvaTec.Component.UI;
 using SelvaTec.Lang;
 using SelvaTec.Save;
-using SelvaTec.Actor.Hero;
-using SelvaTec.Actor.Monster;
 using SelvaTec.Component;
 
 namespace SelvaTec.Game.Component.Stage

@@ -3,7 +3,6 @@ using SelvaTec.Lang;
 using SelvaTec.Common;
 using SelvaTec.Component;
 using SelvaTec.Component.UI;
-using SelvaTec.Component.UI.Resources;
 using UnityEngine.UI;
 
 namespace SelvaTec.Game.Component.Store

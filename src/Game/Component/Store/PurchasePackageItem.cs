@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using SelvaTec.Save;
 using SelvaTec.Component;
 using SelvaTec.IAP;
-using SelvaTec.Component.UI.Globa;
 
 
 namespace SelvaTec.Game.Component.Store
