@@ -1086,7 +1086,8 @@ namespace SelvaTec.Common
 			BOSS_STAGE2,
 			BOSS_STAGE3,
 			BOSS_STAGE4,
-			BOSS_STAGE5
+			BOSS_STAGE5,
+			BOSS_READY
 		}
 
 		public enum PrefabsName

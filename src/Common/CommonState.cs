@@ -249,7 +249,7 @@ namespace SelvaTec.Common
 
 		public static bool LevelControl = false;
 		public static int LevelControlGrade = 5;
-		public static CommonData.STAGE_TYPE LevelControlStage = CommonData.STAGE_TYPE._1_1;
+		public static CommonData.STAGE_TYPE LevelControlStage = CommonData.STAGE_TYPE.FOREST_OF_WARRIOR;
 
 		#endregion
 

@@ -1252,7 +1252,7 @@ namespace SelvaTec.Game {
         }
 
         void MManager_OnDragonFly1Event() {
-            PManager.PushBack();
+            PManager.PushBack(true);
         }
 
         /// <summary>

@@ -840,8 +840,8 @@ namespace SelvaTec.Game
                         case CommonData.SKILL_TYPE.BEE_STINGER:
                             {
                                 int num3 = 0;
-                                int num4 = this.Heros.Length;
-                                while (num3 < num4)
+                                int heroCount = this.Heros.Length;
+                                while (num3 < heroCount)
                                 {
                                     if (!this.ApplySkillHeros.Contains(this.Heros[num3]))
                                     {

@@ -1196,7 +1196,7 @@ namespace SelvaTec.Game
             // or dead, this shot is dropped. The index still moves on, so the next call tries the
             // next arrow.
             Item.MissileBase mb = ArrowList[arrowIndex];
-            if (mb.IsPlay == false && MManager.State == CommonData.PLAY_STATE.PLAY && t != null && t.IsDead == false)
+            if (mb.IsPlay == false && MManager.State == CommonData.MONSTER_GROUP_STATE.PLAY && t != null && t.IsDead == false)
             {
                 Item.Weapon.ArrowManager am = mb as Item.Weapon.ArrowManager;
                 am.SetFever(isFever);
@@ -1216,7 +1216,7 @@ namespace SelvaTec.Game
             // Same single-slot rule as ShotArrow. The fireball is scaled by the shooter's level
             // through ShotSize.
             Item.MissileBase mb = FireballList[fireballIndex];
-            if (mb.IsPlay == false && MManager.State == CommonData.PLAY_STATE.PLAY && t != null && t.IsDead == false)
+            if (mb.IsPlay == false && MManager.State == CommonData.MONSTER_GROUP_STATE.PLAY && t != null && t.IsDead == false)
             {
                 var lv = Save.HeroData.Instance.Level(f.HeroType);
                 var size = Common.GameData.Instance.Hero(f.HeroType).ShotSize(lv);

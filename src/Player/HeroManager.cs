@@ -707,7 +707,7 @@ namespace SelvaTec.Player
                 //[상태이상 처리 적용]
 
                 //일반은 공격 가능
-                if (MManager.State == CommonData.GAME_STATE.NORMAL)
+                if (MManager.State == CommonData.MONSTER_GROUP_STATE.PLAY)
                 {
                     //진영 몬스터 활성화시 공격
                     if (isMulti)
@@ -1176,7 +1176,7 @@ namespace SelvaTec.Player
         #region 전투 상태
         private void CommonState_OnAttackEvent(bool isAttack)
         {
-            if (CommonState.State == CommonData.GAME_STATE.NORMAL)
+            if (CommonState.State == CommonData.PLAY_STATE.PLAY)
             {
                 InitAttackWaitTime();
             }
@@ -1539,13 +1539,13 @@ namespace SelvaTec.Player
                     if (hstate == CommonData.HERO_STATE.BATTLE)//(쓸데없는 처리 줄이기 위해서)
                     {
 
-                        if (CommonState.State == CommonData.GAME_STATE.NORMAL && !instantStateOver)
+                        if (CommonState.State == CommonData.PLAY_STATE.PLAY && !instantStateOver)
                         {
                             if (!SpinePlaying)
                             {
                                 yield return new WaitForSeconds(AttackWaitingTime);
                                 InitAttackWaitTime();
-                                if (CommonState.State == CommonData.GAME_STATE.NORMAL)
+                                if (CommonState.State == CommonData.PLAY_STATE.PLAY)
                                 {
                                     SetSpineAttackAni(false, false);
                                 }
@@ -1565,7 +1565,7 @@ namespace SelvaTec.Player
         private void AttackUpdateType1() 
         {
             //전투 중 (일시정지 배속변경 몬스터 사망이 아닌 경우)
-            if (CommonState.State == CommonData.GAME_STATE.NORMAL && !instantStateOver)
+            if (CommonState.State == CommonData.PLAY_STATE.PLAY && !instantStateOver)
             {
                 if (!SpinePlaying)
                 {
@@ -1573,7 +1573,7 @@ namespace SelvaTec.Player
                     if (AttackWaitingTime <= 0)
                     {
                         InitAttackWaitTime();
-                        if (CommonState.State == CommonData.GAME_STATE.NORMAL)
+                        if (CommonState.State == CommonData.PLAY_STATE.PLAY)
                         {
                             SetSpineAttackAni();
                         }
@@ -1585,11 +1585,11 @@ namespace SelvaTec.Player
         private void AttackUpdateType2()
         {
             //전투 중 (일시정지 배속변경 몬스터 사망이 아닌 경우)
-            if (CommonState.State == CommonData.GAME_STATE.NORMAL && !instantStateOver)
+            if (CommonState.State == CommonData.PLAY_STATE.PLAY && !instantStateOver)
             {
                 if (!SpinePlaying)
                 {
-                    if (CommonState.State == CommonData.GAME_STATE.NORMAL)
+                    if (CommonState.State == CommonData.PLAY_STATE.PLAY)
                     {
                         SetSpineAttackAni();
                     }
@@ -2909,7 +2909,7 @@ namespace SelvaTec.Player
         /// </summary>
         protected override void AttackAct()
         {
-            if (CommonState.State == CommonData.GAME_STATE.NORMAL)
+            if (CommonState.State == CommonData.PLAY_STATE.PLAY)
             {
                 SetSpineAttackAni();
             }

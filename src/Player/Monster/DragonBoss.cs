@@ -366,7 +366,7 @@ namespace SelvaTec.Player.Monster
 
         protected override void UpdateExtend()
         {
-            if (CommonData.PLAY_STATE.UI == CommonState.State)
+            if (CommonData.PLAY_STATE.PLAY == CommonState.State)
             {
                 switch (DState)
                 {

@@ -161,7 +161,7 @@ namespace SelvaTec.Player.Monster
 
         protected override void UpdateExtend()
         {
-            if (CommonData.PLAY_STATE.UI == CommonState.State)
+            if (CommonData.PLAY_STATE.PLAY == CommonState.State)
             {
                 // Resumes an animation that the SKILL play state froze.
                 if(SpineActPlayCheck == false)

@@ -461,10 +461,10 @@ namespace SelvaTec.Game.Component.Inven {
 			// returns 2, so MESSAGE_11 is shown and nothing else runs.
 			if(gitem.StoreItem == CommonData.STORE_ITEM.SPEED && PlayData.Instance.AUTO_PLAY_ACT) {
 				//온리 만능 물약으로 체크..
-				SystemMessageManager.Instance.Show("만능의 물약을 사용 중 인경우\r\n속도의 물약을 사용할 수 없습니다", null);
+				SystemMessageManager.Instance.Show("만능의 물약을 사용 중 인경우\r\n속도의 물약을 사용할 수 없습니다");
 			}
 			else if (PlayData.Instance.ItemCount(gitem.StoreItem) >= 2) {
-				SystemMessageManager.Instance.Show(Language.Instance.MESSAGE_11, null);
+				SystemMessageManager.Instance.Show(Language.Instance.MESSAGE_11);
 			}
 			else {
 				selectedItem = gitem;
@@ -602,7 +602,7 @@ namespace SelvaTec.Game.Component.Inven {
 		IEnumerator StopDelay() {
 			SystemMessageManager.Instance.Close();
 			yield return new WaitForSeconds(0.2f);
-			SystemMessageManager.Instance.Show(Language.Instance.MESSAGE_18, null);
+			SystemMessageManager.Instance.Show(Language.Instance.MESSAGE_18);
 		}
 
 		/// <summary>
@@ -627,21 +627,21 @@ namespace SelvaTec.Game.Component.Inven {
 				case CommonIAP.PURCHASE_STATE.FAIL:
 					SoundManager.Instance.Play(SoundManager.SOUND.WAIT);
 					FirebaseManager.Instance.Log("Purchase_Fail", new Firebase.Analytics.Parameter("Product", selectedItem.IAPCode.ToString()));
-					SystemMessageManager.Instance.Show(Language.Instance.MESSAGE_19, null);
+					SystemMessageManager.Instance.Show(Language.Instance.MESSAGE_19);
 					break;
 				case CommonIAP.PURCHASE_STATE.CANCEL:
 					SoundManager.Instance.Play(SoundManager.SOUND.WAIT);
-					SystemMessageManager.Instance.Show(Language.Instance.MESSAGE_20, null);
+					SystemMessageManager.Instance.Show(Language.Instance.MESSAGE_20);
 					FirebaseManager.Instance.Log("Purchase_Cancel", new Firebase.Analytics.Parameter("Product", selectedItem.IAPCode.ToString()));
 					break;
 				case CommonIAP.PURCHASE_STATE.ERROR:
 					SoundManager.Instance.Play(SoundManager.SOUND.WAIT);
 					FirebaseManager.Instance.Log("Purchase_Error", new Firebase.Analytics.Parameter("Product", selectedItem.IAPCode.ToString()));
-					SystemMessageManager.Instance.Show(Language.Instance.MESSAGE_21, null);
+					SystemMessageManager.Instance.Show(Language.Instance.MESSAGE_21);
 					break;
 				// Other states, if any arrive, leave only the popup closed.
 				case CommonIAP.PURCHASE_STATE.PURCHASED:
-					SystemMessageManager.Instance.Show(Language.Instance.MESSAGE_22, null);
+					SystemMessageManager.Instance.Show(Language.Instance.MESSAGE_22);
 					switch (selectedItem.IAPCode) {
 						case CommonIAP.IAP_CODE.SPECIAL_PACK1:
 							PlayData.Instance.SetPurchaseBegginer();
@@ -771,7 +771,7 @@ namespace SelvaTec.Game.Component.Inven {
 							getCostumeList().UnlockHeadCostume(CommonData.HERO.WIZARD, CommonData.ARMOR_CODE.ARMOR_WH0008);
 							break;
 						default:
-							SystemMessageManager.Instance.Show(Language.Instance.MESSAGE_23, null);
+							SystemMessageManager.Instance.Show(Language.Instance.MESSAGE_23);
 							break;
 					}
 					//재화 업데이트..
@@ -780,10 +780,10 @@ namespace SelvaTec.Game.Component.Inven {
 					}
 					break;
 				case CommonIAP.PURCHASE_STATE.FAIL:
-					SystemMessageManager.Instance.Show(Language.Instance.MESSAGE_19, null);
+					SystemMessageManager.Instance.Show(Language.Instance.MESSAGE_19);
 					break;
 				case CommonIAP.PURCHASE_STATE.CANCEL:
-					SystemMessageManager.Instance.Show(Language.Instance.MESSAGE_20, null);
+					SystemMessageManager.Instance.Show(Language.Instance.MESSAGE_20);
 					break;
 			}
 
@@ -825,7 +825,7 @@ namespace SelvaTec.Game.Component.Inven {
 					AdmobManager.Instance.RewardAD(selectedItem.StoreItem.ToString(), ADRewardResult);
 				}
 				else {
-					SystemMessageManager.Instance.Show(Language.Instance.MESSAGE_24, null);
+					SystemMessageManager.Instance.Show(Language.Instance.MESSAGE_24);
 				}
 			}
 			else {
@@ -845,10 +845,10 @@ namespace SelvaTec.Game.Component.Inven {
 			// WEAPON and enchant-stone rewards also complete an achievement.
 			switch (result) {
 				case AdmobManager.AD_RESULT.LOAD_FAIL:
-					SystemMessageManager.Instance.Show(Language.Instance.MESSAGE_25, null);
+					SystemMessageManager.Instance.Show(Language.Instance.MESSAGE_25);
 					break;
 				case AdmobManager.AD_RESULT.REWARD_FAIL:
-					SystemMessageManager.Instance.Show(Language.Instance.MESSAGE_26, null);
+					SystemMessageManager.Instance.Show(Language.Instance.MESSAGE_26);
 					break;
 				case AdmobManager.AD_RESULT.REWARD:
 					switch (selectedItem.StoreItem) {

@@ -84,7 +84,7 @@ namespace SelvaTec.Game.Component.Inven
         {
             // STAGE mode hides the info banner and lets the list fill the area; other modes
             // reserve 60 units at the top for it.
-            if (CommonState.GameMode == CommonData.GAME_MODE.STAGE)
+            if (CommonState.GameMode == CommonData.GAME_MODE.NORMAL)
             {
                 CommonUtil.SetActive(InfoText, false);
                 ListRect.offsetMin = new Vector2(ListRect.offsetMin.x, 0);
