@@ -9,7 +9,6 @@ using SelvaTec.Component;
 using SelvaTec.Api.Data.Pet;
 using SelvaTec.Lang;
 using SelvaTec.IAP;
-using SelvaTec.Game.Component.D3;
 
 namespace SelvaTec.Game.Component.Inven
 {

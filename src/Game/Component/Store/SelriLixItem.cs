@@ -21,7 +21,7 @@ namespace SelvaTec.Game.Component.Store
         /// <summary>
         /// 이미지들이 있는 url
         /// </summary>
-        const string BaseIconUrl = "http://crossad.example/Icon";
+        static readonly string BaseIconUrl = System.Environment.GetEnvironmentVariable("SELRILIX_ICON_ROOT") ?? "http://crossad.example/Icon";
 
         public Image Icon;
         public Text TitleText;

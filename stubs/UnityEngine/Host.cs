@@ -1,0 +1,125 @@
+// Stand-in for the Unity engine: the host's side of it (not Unity API). The start program and the tests use it
+// to register and load scenes, run frames, and deliver what Unity would deliver from outside the scripts:
+// taps and animation events (Call), app pause/resume and quit. Every Debug line is kept in Log.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    public static class Host
+    {
+        public static readonly List<string> Log = new List<string>();
+
+        public static string CurrentScene { get { return Scenes.current; } }
+
+        // build makes the scene's objects, e.g. () => new GameObject("Director").AddComponent<GameDirector>()
+        public static void RegisterScene(string name, Action build) { Scenes.registry[name] = build; }
+
+        public static void LoadScene(string name) { Scenes.LoadNow(name); }
+
+        public static void Frame() { Engine.RunFrame(); }
+
+        public static void Frames(int n)
+        {
+            for (int i = 0; i < n; i++) Engine.RunFrame();
+        }
+
+        // calls a public method on the scene's object of that type (an active one, else any, else a placeholder),
+        // as a tap or an animation event wired in the scene would; a scene load or destroy it asks for
+        // takes effect at the end of the next frame
+        public static object Call(string typeName, string method, params string[] args)
+        {
+            Type type = FindType(typeName);
+            if (type == null) { Debug.LogError("Host.Call: no type " + typeName); return null; }
+            // the public method of that name and argument count whose parameters the arguments convert to
+            MethodInfo m = null;
+            object[] values = null;
+            string problem = "no public method " + type.Name + "." + method + " taking " + args.Length + " arguments";
+            foreach (MethodInfo x in type.GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static))
+            {
+                ParameterInfo[] ps = x.GetParameters();
+                if (x.Name != method || ps.Length != args.Length) continue;
+                try
+                {
+                    values = new object[ps.Length];
+                    for (int i = 0; i < ps.Length; i++) values[i] = Convert(args[i], ps[i].ParameterType);
+                    m = x;
+                    break;
+                }
+                catch (Exception e) { problem = "bad argument for " + type.Name + "." + method + ": " + e.Message; }
+            }
+            if (m == null) { Debug.LogError("Host.Call: " + problem); return null; }
+            object target = null;
+            if (!m.IsStatic)
+            {
+                target = Engine.FindComponents(type, false).FirstOrDefault() ?? Engine.FindComponents(type, true).FirstOrDefault()
+                    ?? (object)Placeholders.ForFind(type);
+                if (target == null) { Debug.LogError("Host.Call: no object of type " + type.Name); return null; }
+            }
+            return Event(() => Engine.Call(target, m, values));
+        }
+
+        static object Convert(string s, Type t)
+        {
+            if (t == typeof(string)) return s;
+            if (t.IsEnum)
+            {
+                long n;
+                return long.TryParse(s, out n) ? Enum.ToObject(t, n) : Enum.Parse(t, s, true);
+            }
+            return System.Convert.ChangeType(s, t, CultureInfo.InvariantCulture);
+        }
+
+        // by full name, else by simple name (components first) across the loaded assemblies
+        static Type FindType(string name)
+        {
+            List<Type> types = new List<Type>();
+            foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+            {
+                try { types.AddRange(a.GetTypes()); }
+                catch (ReflectionTypeLoadException e) { types.AddRange(e.Types.Where(t => t != null)); }
+            }
+            return types.FirstOrDefault(t => t.FullName == name)
+                ?? types.FirstOrDefault(t => t.Name == name && typeof(Component).IsAssignableFrom(t))
+                ?? types.FirstOrDefault(t => t.Name == name);
+        }
+
+        static object Event(Func<object> deliver)
+        {
+            bool outer = Engine.inFrame;
+            Engine.inFrame = true;
+            try { return deliver(); }
+            finally { Engine.inFrame = outer; }
+        }
+
+        // OnApplicationPause(bool) to every active behaviour; PlayerPrefs are written on pause, as on a phone
+        public static void Pause(bool paused)
+        {
+            Event(() => { Engine.Broadcast("OnApplicationPause", paused); return null; });
+            if (paused) PlayerPrefs.Save();
+        }
+
+        // OnApplicationQuit, PlayerPrefs written, then every object is destroyed (OnDisable, OnDestroy)
+        public static void Quit()
+        {
+            Event(() => { Engine.Broadcast("OnApplicationQuit"); return null; });
+            PlayerPrefs.Save();
+            Engine.DestroyAll(true);
+        }
+
+        // for tests: every object destroyed (kept ones too), pending loads dropped, Time back to 0, Log cleared;
+        // scene registrations stay
+        public static void Reset()
+        {
+            Engine.Clear();
+            Scenes.Clear();
+            Resources.Clear();
+            Placeholders.Clear();
+            Time.Reset();
+            lock (Log) Log.Clear();
+        }
+    }
+}
