@@ -11,7 +11,7 @@ using System.Linq;
 using System.Reflection;
 using UnityEngine;
 
-static class Program
+public static class Program
 {
     // scene name → director type (full name); other scene names (StoryIntro…) load empty
     static readonly string[][] Scenes =
@@ -28,15 +28,7 @@ static class Program
 
     static void Main(string[] args)
     {
-        Assembly game = Assembly.Load("Game");
-        foreach (string[] s in Scenes)
-        {
-            string scene = s[0], director = s[1];
-            Type type = game.GetType(director);
-            if (type == null) Host.RegisterScene(scene, () => Debug.Log(director + " is not in the build: scene '" + scene + "' is empty"));
-            else Host.RegisterScene(scene, () => new GameObject(type.Name).AddComponent(type));
-        }
-
+        Boot();
         Host.LoadScene(args.Length > 0 ? args[0] : "Front_New");
         Host.Frames(5);
 
@@ -54,5 +46,22 @@ static class Program
             else Debug.LogError("Unknown command: " + line);
         }
         Host.Quit();
+        GameServer.Servers.Stop();
+    }
+
+    // the game's server and chat stand-ins on this machine (API_SERVER_ROOT points the game at them), then the scenes
+    public static void Boot()
+    {
+        if (Environment.GetEnvironmentVariable("API_SERVER_ROOT") == null)
+            Environment.SetEnvironmentVariable("API_SERVER_ROOT", "http://127.0.0.1:8900/api");
+        GameServer.Servers.Start();
+        Assembly game = Assembly.Load("Game");
+        foreach (string[] s in Scenes)
+        {
+            string scene = s[0], director = s[1];
+            Type type = game.GetType(director);
+            if (type == null) Host.RegisterScene(scene, () => Debug.Log(director + " is not in the build: scene '" + scene + "' is empty"));
+            else Host.RegisterScene(scene, () => new GameObject(type.Name).AddComponent(type));
+        }
     }
 }

@@ -30,6 +30,8 @@ namespace SelvaTec.Common
         /// </summary>
         private static FirebaseManager _instance;
 
+        public const string Data = "data"; // 푸시 메세지 데이터 키 (PushMessage JSON)
+
         public event FirebaseManagerMessageDelegate OnMessageReceivedEvent;
 
         /// <summary>

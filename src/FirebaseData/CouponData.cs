@@ -49,7 +49,7 @@ namespace SelvaTec.FirebaseData
 			dat.uid = uid;
 			// regist uses the same clock as IsDateLimited, so claim times compare directly with
 			// the window.
-			dat.regist = SystemTimer.Instance.PureDateTime;
+			dat.regist = SystemTimer.Instance.DateTime.Ticks;
 			received.Add(dat);
 		}
 
@@ -63,7 +63,7 @@ namespace SelvaTec.FirebaseData
 				// date-limited.
 				if (receive_date_start != -1L && receive_date_end != -1L)
 				{
-					long now = SystemTimer.Instance.PureDateTime;
+					long now = SystemTimer.Instance.DateTime.Ticks;
 					// Both bounds are inclusive: a coupon is still valid when now equals start or
 					// end.
 					if (receive_date_start > now || receive_date_end < now)
@@ -104,13 +104,13 @@ namespace SelvaTec.FirebaseData
 	{
 		public string uid = null;
 		public string nick = null;
-		public CommonData.PLATFORM platform;
+		public UnityEngine.RuntimePlatform platform;
 
 		public void SetUser(string u, string n)
 		{
 			uid = u;
 			nick = n;
-			platform = CommonData.DevicePlatform;
+			platform = UnityEngine.Application.platform;
 		}
 	}
 }

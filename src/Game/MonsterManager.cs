@@ -847,7 +847,7 @@ namespace SelvaTec.Game {
         /// which happens when there is no stepInfo or phase.
         /// </summary>
         public void CallMonster (BATTLE_TYPE bt = BATTLE_TYPE.PART) {
-            if (CommonState.GameMode == GAME_MODE.NORMAL)
+            if (CommonState.GameMode == GAME_MODE.ROOST)
                 return;
 
             CommonState.SetState(PLAY_STATE.WAIT);

@@ -120,10 +120,18 @@ namespace SelvaTec.Net
 
         public void RunClient()
         {
+            isPaused = false;
+            ConnectServer();
         }
 
         public void StopClient()
         {
+            // Paused first, so the close that follows schedules no reconnect.
+            isPaused = true;
+            if (client != null)
+            {
+                client.Close();
+            }
         }
 
         void ConnectServer()
@@ -139,7 +147,7 @@ namespace SelvaTec.Net
                 client.OnError += Client_OnError;
             }            
 
-            if (client.IsConnected == false)
+            if (client.ReadyState != WebSocketState.Open)
             {
                 // Connect blocks, so it runs on its own thread to keep the main thread from
                 // stalling.
@@ -221,7 +229,7 @@ namespace SelvaTec.Net
         public void SendData(string msg)
         {
             // Sending while disconnected does nothing and reports no error.
-            if(client != null && client.IsConnected)
+            if(client != null && client.ReadyState == WebSocketState.Open)
             {
                 client.Send(msg);
             }

@@ -29,8 +29,12 @@ namespace UnityEngine
 
         internal static Component ForGetComponent(GameObject go, Type type)
         {
-            if (!go.placeholder || go.destroyed || !Concrete(type)) return null;
-            return go.AddComponent(type);
+            if (!go.placeholder || go.destroyed) return null;
+            // a prefab placeholder named after a class of the type asked for (a "GoblinBoss" prefab, its clone) holds that class
+            string name = go.name.Replace("(Clone)", "");
+            foreach (Type t in type.Assembly.GetTypes())
+                if (t.Name == name && type.IsAssignableFrom(t) && Concrete(t)) return go.AddComponent(t);
+            return Concrete(type) ? go.AddComponent(type) : null;
         }
 
         internal static Component ForFind(Type type)

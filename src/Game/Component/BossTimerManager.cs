@@ -257,7 +257,7 @@ namespace SelvaTec.Game.Component
                     break;
             }
 
-            if (CommonState.State == CommonData.STATE.GAME && isTimeCheck)
+            if (CommonState.State == CommonData.PLAY_STATE.PLAY && isTimeCheck)
             {
                 UpdateTimer();
             }

@@ -516,7 +516,7 @@ namespace SelvaTec.Game.Component
             var ab1 = abilitys[0];
             var ab2 = abilitys[1];
 
-            if (lastAbility.ability == CommonData.ABILITY.NONE)
+            if (lastAbility.ability == CommonData.EQUIPMENT_ABILITY.NONE)
             {
                 lastAbility = ab1;
             }

@@ -1039,6 +1039,7 @@ namespace SelvaTec.Game.Component.Inven {
 		/// </summary>
 		private void ItemApply() {
 			//아이템 사용 셋팅..
+			PlayData.Instance.ItemActive(selectedItem.StoreItem);
 			selectedItem.UpdateState();
 			if (OnItemApplyEvent != null) {
 				OnItemApplyEvent(selectedItem.StoreItem);
