@@ -8,24 +8,16 @@
 // Debug lines go to standard output.
 using System;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
+using SelvaTec.Common;
+using SelvaTec.Game;
+using SelvaTec.Game.BossLobby;
+using SelvaTec.Lobby;
+using SelvaTec.Player;
+using SelvaTec.Player.Hero;
 
 public static class Program
 {
-    // scene name → director type (full name); other scene names (StoryIntro…) load empty
-    static readonly string[][] Scenes =
-    {
-        new[] { "Front_New", "FrontNewDirector" },
-        new[] { "Front", "FrontDirector" },
-        new[] { "Game", "SelvaTec.Game.GameDirector" },
-        new[] { "Lobby", "SelvaTec.Lobby.LobbyDirector" },
-        new[] { "BossLobby", "SelvaTec.Game.BossLobby.BossLobbyDirector" },
-        new[] { "GameChange", "GameChangeDirector" },
-        new[] { "HeroCostume", "HeroCostumeDirector" },
-        new[] { "NetTest", "NetTestDirector" },
-    };
-
     static void Main(string[] args)
     {
         Boot();
@@ -49,19 +41,34 @@ public static class Program
         GameServer.Servers.Stop();
     }
 
+    // the three heroes a scene holds, in HERO order, each with its serialized HeroType
+    static HeroManager[] Heroes()
+    {
+        return new HeroManager[]
+        {
+            Host.Add<KnightManager>("Knight", h => h.HeroType = CommonData.HERO.KNIGHT),
+            Host.Add<ArcherManager>("Archer", h => h.HeroType = CommonData.HERO.ARCHER),
+            Host.Add<WizardManager>("Wizard", h => h.HeroType = CommonData.HERO.WIZARD),
+        };
+    }
+
     // the game's server and chat stand-ins on this machine (API_SERVER_ROOT points the game at them), then the scenes
     public static void Boot()
     {
         if (Environment.GetEnvironmentVariable("API_SERVER_ROOT") == null)
             Environment.SetEnvironmentVariable("API_SERVER_ROOT", "http://127.0.0.1:8900/api");
         GameServer.Servers.Start();
-        Assembly game = Assembly.Load("Game");
-        foreach (string[] s in Scenes)
+        Host.RegisterScene("Front_New", () => new GameObject("FrontNewDirector").AddComponent<FrontNewDirector>());
+        Host.RegisterScene("Front", () => Host.Add<FrontDirector>("FrontDirector", d => d.Heros = Heroes()));
+        Host.RegisterScene("Game", () =>
         {
-            string scene = s[0], director = s[1];
-            Type type = game.GetType(director);
-            if (type == null) Host.RegisterScene(scene, () => Debug.Log(director + " is not in the build: scene '" + scene + "' is empty"));
-            else Host.RegisterScene(scene, () => new GameObject(type.Name).AddComponent(type));
-        }
+            Host.Add<PlayerManager>("PlayerManager", p => p.Heros = Heroes());
+            new GameObject("GameDirector").AddComponent<GameDirector>();
+        });
+        Host.RegisterScene("Lobby", () => Host.Add<LobbyDirector>("LobbyDirector", d => d.Heros = Heroes()));
+        Host.RegisterScene("BossLobby", () => new GameObject("BossLobbyDirector").AddComponent<BossLobbyDirector>());
+        Host.RegisterScene("GameChange", () => new GameObject("GameChangeDirector").AddComponent<GameChangeDirector>());
+        Host.RegisterScene("HeroCostume", () => new GameObject("HeroCostumeDirector").AddComponent<HeroCostumeDirector>());
+        Host.RegisterScene("NetTest", () => new GameObject("NetTestDirector").AddComponent<NetTestDirector>());
     }
 }

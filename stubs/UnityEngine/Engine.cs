@@ -35,7 +35,7 @@ namespace UnityEngine
 
         // ---- components and their messages ----
 
-        internal static Component AddComponent(GameObject go, Type type)
+        internal static Component AddComponent(GameObject go, Type type, Action<Component> serialized = null)
         {
             if (typeof(Transform).IsAssignableFrom(type))
             {
@@ -52,6 +52,7 @@ namespace UnityEngine
             try { c = (Component)Activator.CreateInstance(type, true); }
             catch (TargetInvocationException e) { Debug.LogException(e.InnerException); return null; }
             go.Attach(c);
+            if (serialized != null) serialized(c);
             if (c is MonoBehaviour mb && !go.asset) Placeholders.Fill(mb);
             if (c is Behaviour b) Refresh(b);
             return c;

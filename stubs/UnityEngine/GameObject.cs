@@ -151,7 +151,9 @@ namespace UnityEngine
         // an active object by name
         public static GameObject Find(string name)
         {
-            return Engine.Live().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
+            // a named scene object that is not here is a blank placeholder, made once for the scene
+            return Engine.Live().FirstOrDefault(g => g.name == name && g.activeInHierarchy)
+                ?? Engine.Live().FirstOrDefault(g => g.name == name && g.placeholder) ?? Placeholders.NewObject(name);
         }
     }
 }

@@ -18,6 +18,12 @@ namespace UnityEngine
         // build makes the scene's objects, e.g. () => new GameObject("Director").AddComponent<GameDirector>()
         public static void RegisterScene(string name, Action build) { Scenes.registry[name] = build; }
 
+        // a scene object whose component gets the values the scene file holds before its Awake, as a scene load gives them
+        public static T Add<T>(string name, Action<T> serialized) where T : Component
+        {
+            return (T)Engine.AddComponent(new GameObject(name), typeof(T), c => serialized((T)c));
+        }
+
         public static void LoadScene(string name) { Scenes.LoadNow(name); }
 
         public static void Frame() { Engine.RunFrame(); }

@@ -86,9 +86,33 @@ namespace UnityEngine
             }
         }
 
+        // The scene's arrays and lists of objects are not here either: an art table (Sprite[], AudioClip[]…) holds
+        // ArtCount blank assets, as many as the largest table the scripts index (a sound per SoundManager.SOUND);
+        // an array or list of scene objects holds SceneCount placeholders of its own (one per stage, the most the
+        // scene's object lists hold).
+        const int ArtCount = 64, SceneCount = 5;
+
+        static object Elements(Type type, string name, MonoBehaviour owner)
+        {
+            Type e = type.IsArray ? type.GetElementType() : IsList(type) ? type.GetGenericArguments()[0] : null;
+            if (e == null || !typeof(Object).IsAssignableFrom(e) || e.IsAbstract) return null;
+            bool scene = e == typeof(GameObject) || typeof(Component).IsAssignableFrom(e);
+            if (scene && !Concrete(e)) return null;
+            int count = scene ? SceneCount : ArtCount;
+            Array items = Array.CreateInstance(e, count);
+            for (int i = 0; i < count; i++)
+            {
+                string n = name + i;
+                object item = !scene ? Blank(e, n) : e == typeof(GameObject) ? Made(owner, NewObject(n))
+                    : typeof(Transform).IsAssignableFrom(e) ? (object)Made(owner, NewObject(n)).transform : Made(owner, NewObject(n)).AddComponent(e);
+                items.SetValue(item, i);
+            }
+            return type.IsArray ? items : Activator.CreateInstance(type, items);
+        }
+
         static object ForField(Type type, string name, MonoBehaviour owner)
         {
-            object plain = Empty(type, 0);
+            object plain = Elements(type, name, owner) ?? Empty(type, 0);
             if (plain != null) return plain;
             if (type == typeof(GameObject)) return Made(owner, NewObject(name));
             if (typeof(Component).IsAssignableFrom(type))
