@@ -235,6 +235,10 @@ public class DirectorBase : SelvaTecBehaviour
 
     protected void RestRewardCheck()
     {
+        if (PlayData.Instance.GetRestRewardGold() > 0)
+        {
+            OnRestRewardEvent();
+        }
     }
 
     protected bool sendFront = true;

@@ -97,7 +97,7 @@ namespace UnityEngine
             Type e = type.IsArray ? type.GetElementType() : IsList(type) ? type.GetGenericArguments()[0] : null;
             if (e == null || !typeof(Object).IsAssignableFrom(e) || e.IsAbstract) return null;
             bool scene = e == typeof(GameObject) || typeof(Component).IsAssignableFrom(e);
-            if (scene && !Concrete(e)) return null;
+            if (scene && e != typeof(GameObject) && !Concrete(e)) return null;
             int count = scene ? SceneCount : ArtCount;
             Array items = Array.CreateInstance(e, count);
             for (int i = 0; i < count; i++)
@@ -119,8 +119,11 @@ namespace UnityEngine
             {
                 if (!Concrete(type)) return null;
                 if (typeof(Transform).IsAssignableFrom(type)) return Made(owner, NewObject(name)).transform;   // a transform of its own, never another object's
-                // a game component reuses the scene's object of that type; an engine part (Text, Image…) is the field's own
-                if (type.Assembly != typeof(Object).Assembly)
+                // a game component reuses the scene's object of that type; an engine part (Text, Image…) and a widget
+                // that takes pointer events (each button of a scene is its own object) are the field's own, and so is
+                // the game's list scroller (XScrollManager: each list view has its own scroll view and rows)
+                if (type.Assembly != typeof(Object).Assembly && !typeof(EventSystems.IEventSystemHandler).IsAssignableFrom(type)
+                    && type.Name != "XScrollManager")
                     foreach (Component c in Engine.FindComponents(type, true))
                         if (c.GetType() == type) return c;
                 return Made(owner, NewObject(name)).AddComponent(type);

@@ -310,6 +310,12 @@ namespace SelvaTec.Component.UI
         {
             Heros = hs;
             InvenManager.SetHeros(hs);
+            // each hero's skill and weapon rows of the bag are built once
+            for (int i = 0, max = hs.Length; i < max; i++)
+            {
+                InvenManager.AddSkills(hs[i]);
+                InvenManager.AddWeapons(hs[i]);
+            }
         }
 
         /// <summary>
@@ -973,12 +979,29 @@ namespace SelvaTec.Component.UI
         }
 
         /// <summary>
-        /// Community menu: attendance. Records today's check-in in the attendance save.
+        /// Community menu: attendance. Records today's check-in in the attendance save; the day's
+        /// reward is paid once, when its claim is marked (ATTEND holds one claim per day of the run).
         /// </summary>
         public void ShowAttend()
         {
-            AttendManager.Instance.AttendCheck();
+            AttendManager am = AttendManager.Instance;
+            am.AttendCheck();
+            int day = am.attendCount;
+            if (am.GetAttendState(day) == AttendManager.ATTEND_STATE.RECEIVE)
+            {
+                am.setAttendCheck(day);
+                if (am.IsReceived(day))
+                {
+                    AddProperty(CommonData.PROPERTY_CODE.DIAMOND, ATTEND_REWARD_DIAMOND, "출석 보상");
+                    ADRewardResultManager.Instance.Show(CommonData.PROPERTY_CODE.DIAMOND, ATTEND_REWARD_DIAMOND);
+                }
+            }
         }
+
+        /// <summary>
+        /// Diamonds a day of attendance pays. Chosen value: nothing in the data holds one.
+        /// </summary>
+        private const long ATTEND_REWARD_DIAMOND = 10;
 
         /// <summary>
         /// HUD setup button.
