@@ -2,6 +2,7 @@
 // with the director object that stands for it, loads the first scene (Front_New unless named) and runs a few
 // frames, then reads host events from standard input, one a line:
 //   Type.Method [args...]   calls that public method on the scene's object of that type (a tap, an animation event)
+//   tap Type.Field[.Field]  taps the button at that field path from the scene's object of that type
 //   frames N                runs N frames
 //   pause / resume          the app goes to the background / comes back
 //   quit                    ends (so does the end of the input)
@@ -32,6 +33,7 @@ public static class Program
             int n, dot = words[0].LastIndexOf('.');
             if (words[0] == "quit") break;
             else if (words[0] == "frames" && words.Length == 2 && int.TryParse(words[1], out n)) Host.Frames(n);
+            else if (words[0] == "tap" && words.Length == 2) Host.Tap(words[1]);
             else if (words[0] == "pause") Host.Pause(true);
             else if (words[0] == "resume") Host.Pause(false);
             else if (dot > 0) Host.Call(words[0].Substring(0, dot), words[0].Substring(dot + 1), words.Skip(1).ToArray());

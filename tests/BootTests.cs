@@ -8,24 +8,9 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
 
-// a tap on the button at `path` (public fields from the scene's `type` object, array items by number),
-// pointer down then up as the EventSystem delivers it; run through Host.Call so it is a host event
-public static class BootTap
-{
-    public static void Press(string type, string path)
-    {
-        object o = UnityEngine.Object.FindObjectOfType(typeof(UIManager).Assembly.GetTypes().First(t => t.Name == type));
-        foreach (string f in path.Split('.'))
-            o = o is Array a ? a.GetValue(int.Parse(f)) : o.GetType().GetField(f).GetValue(o);
-        PointerEventData e = new PointerEventData();
-        ((IPointerDownHandler)o).OnPointerDown(e);
-        ((IPointerUpHandler)o).OnPointerUp(e);
-    }
-}
-
 public class BootTests
 {
-    static void Tap(string type, string path) { Play.Tap("BootTap", "Press", type, path); }
+    static void Tap(string type, string path) { Host.Tap(type + "." + path); Host.Frames(2); }
 
     static UIManager UI { get { return UnityEngine.Object.FindObjectOfType<UIManager>(); } }
 
@@ -63,6 +48,7 @@ public class BootTests
     {
         Play.Scene("Game", 20);
         AttendManager am = AttendManager.Instance;
+        am.attendCount = 0;
         am.lastAttendDate = DateTime.Now.AddDays(-1).Ticks;
         long dia = PlayData.Instance.DIAMOND;
         Tap("UIManager", "CManager.AttendBtn");

@@ -1,44 +1,286 @@
+// Jobs on the game's server (2 login, 4 nickname, 17 mailbox, 22 cloud save, 29 ranks, 33 time/ping/server events,
+// 37 balance tools, 38 cross-promotion), run against a server stand-in of their own that starts from a small seed
+// (letters, a ban, a partner game, a balance row). Each test signs in as its own player.
+using System;
 using System.IO;
-using SelvaTec.Save;
-using SelvaTec.Component.UI;
+using System.Linq;
+using System.Net.Http;
+using SelvaTec.Api;
+using SelvaTec.Api.Data;
+using SelvaTec.Common;
+using SelvaTec.Component;
 using SelvaTec.Component.Letter;
+using SelvaTec.Component.UI;
+using SelvaTec.Component.UI.Cloud;
+using SelvaTec.Game.Component.Store;
+using SelvaTec.Lang;
+using SelvaTec.Lobby.Balance;
+using SelvaTec.Save;
+using SelvaTec.Service;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using Xunit;
 
-public class ServerTests
+// a tap on a scene's button, pointer down then up, delivered as a host event
+public static class ServerTap
 {
-    const string SeedJson = @"{ ""letters"": [ { ""title"": ""Gift"", ""letter_type"": 102, ""reward_display"": ""Y"",
-        ""end_date"": ""2099-01-01 00:00:00"", ""property"": [ { ""property_type"": 1002, ""property_count"": 70 } ] } ],
-      ""banned"": [ { ""token"": ""t4-banned"", ""message"": ""cheating"" } ],
-      ""games"": [ { ""name"": ""Other"", ""appKey"": ""OTHER"", ""icon"": ""o.png"", ""introduce"": ""hi"", ""reward"": 5, ""link"": ""https://store/other"" } ] }";
+    static Component button;
+
+    public static void Press(Component b) { button = b; Play.Tap("ServerTap", "Pressed"); }
+
+    public static void Pressed()
+    {
+        PointerEventData e = new PointerEventData();
+        ((IPointerDownHandler)button).OnPointerDown(e);
+        ((IPointerUpHandler)button).OnPointerUp(e);
+    }
+}
+
+public class ServerTests : IDisposable
+{
+    const string Root = "http://127.0.0.1:8950/api";
+    const string Seed = @"{ ""letters"": [
+        { ""title"": ""Gift"", ""letter_type"": 102, ""reward_display"": ""Y"", ""property"": [ { ""property_type"": 1002, ""property_count"": 70 } ] },
+        { ""title"": ""Later"", ""letter_type"": 101, ""reward_display"": ""Y"", ""property"": [ { ""property_type"": 1001, ""property_count"": 5 } ] } ],
+      ""banned"": [ { ""token"": ""banned-token"", ""message"": ""cheating"" } ],
+      ""games"": [ { ""name"": ""Other"", ""appKey"": ""OTHER"", ""icon"": ""other.png"", ""introduce"": ""hi"", ""reward"": 5, ""link"": ""https://store/other"" } ],
+      ""balance"": [ { ""title"": ""t4"", ""data"": { ""warrior"": { ""level_gold"": 1234 }, ""wizard"": { ""level_gold"": 1 } } } ] }";
+
+    static readonly GameServer.ApiServer Server;
+    readonly string oldRoot = Environment.GetEnvironmentVariable("API_SERVER_ROOT");
 
     static ServerTests()
     {
-        string seed = Path.Combine(Path.GetTempPath(), "t4-seed-" + System.Environment.ProcessId + ".json");
-        File.WriteAllText(seed, SeedJson);
-        GameServer.Servers.Stop();
-        GameServer.Servers.Start(0, seed);
+        string seed = Path.Combine(Path.GetTempPath(), "t4-seed-" + Environment.ProcessId + ".json");
+        File.WriteAllText(seed, Seed);
+        Server = new GameServer.ApiServer(8950, GameServer.Seed.Load(seed, null));
+        Server.Start();
+        Environment.SetEnvironmentVariable("SELRILIX_ICON_ROOT", Root + "/Icon");
     }
 
-    static void Press(UIButton b) { b.OnPointerDown(null); b.OnPointerUp(null); Host.Frames(2); }
+    public ServerTests() { Environment.SetEnvironmentVariable("API_SERVER_ROOT", Root); }
+
+    public void Dispose() { Environment.SetEnvironmentVariable("API_SERVER_ROOT", oldRoot); }
+
+    static T Find<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType<T>(); }
+
+    // a player of this machine signed in to the game service under `id`, with no game account yet (logged out)
+    static void NewPlayer(string id)
+    {
+        Environment.SetEnvironmentVariable("GAME_SERVICE_PLAYER_ID", id);
+        GameServiceManager.Instance.SignIn(ok => { });
+        PlayData.Load();
+        PlayData.Instance.Init();
+    }
+
+    // the old title's login button with the nickname already chosen: registered, then the Game scene
+    static void LogIn(string nick)
+    {
+        NewPlayer(nick);
+        PlayData.Instance.NickName = nick;
+        Play.Scene("Front");
+        ServerTap.Press(Find<FrontDirector>().LoginBtnView);
+        Host.Frames(5);
+    }
+
+    static void Nick(NickManager n, string name, UIButton button)
+    {
+        n.NickInput.text = name;
+        ServerTap.Press(button);
+    }
 
     [Fact]
-    public void Mailbox()
+    public void GoogleWebLoginNamesTheNewMemberAndEntersTheGame()
     {
-        Play.Scene("Game");
-        long dia = PlayData.Instance.DIAMOND;
+        NewPlayer("WebUser");
+        Play.Scene("Front");
+        Play.Tap("FrontDirector", "OnSignin", "3");
+        Play.Tap("SystemMessageManager", "OnShowComplete");
+        ServerTap.Press(Find<SystemMessageManager>().ConfirmBtn);
+        string url;
+        lock (Host.Log) url = Host.Log.Last(l => l.StartsWith("OpenURL: ")).Substring(9);
+        new HttpClient().GetStringAsync(url + "&googleId=g-web").Wait();   // the player logs in in the browser
+        Host.Pause(true);
+        Host.Pause(false);
+        Host.Frames(2);
+        NickManager n = Find<FrontDirector>().NManager;
+        Nick(n, "WebUser", n.NickCheckBtn);
+        ServerTap.Press(n.ConfirmBtn);
+        Host.Frames(5);
+        Assert.Equal("Game", Host.CurrentScene);
+        Assert.Equal(PlayData.LOGIN_PROVIDER.GOOGLE_WEB, PlayData.Instance.LoginPrivider);
+        Assert.Equal("g-web", PlayData.Instance.Token);
+        Assert.True(Play.Logged("Server Connected"));
+    }
+
+    [Fact]
+    public void BannedAccountStaysOnTheTitleWithTheBanMessage()
+    {
+        NewPlayer("Banned");
+        PlayData.Instance.SetToken(PlayData.LOGIN_PROVIDER.GOOGLE_WEB, "banned-token");
+        Play.Scene("Front");
+        ServerTap.Press(Find<FrontDirector>().LoginBtnView);
+        Host.Frames(5);
+        Assert.Equal("Front", Host.CurrentScene);
+        Assert.Contains("cheating", Find<SystemMessageManager>().ContentText.text);
+        Assert.True(Find<FrontDirector>().LoginView.activeSelf);
+    }
+
+    [Fact]
+    public void NewMemberChoosesANicknameAndEntersTheGame()
+    {
+        NewPlayer("Named");
+        Play.Scene("Front");
+        ServerTap.Press(Find<FrontDirector>().LoginBtnView);
+        NickManager n = Find<FrontDirector>().NManager;
+        Assert.Equal("기사단 이름을 정해주세요", n.ChangeMessageText.text);
+        Nick(n, "Named", n.NickCheckBtn);
+        Assert.Equal("사용가능합니다", n.MessageText.text);
+        ServerTap.Press(n.ConfirmBtn);
+        Host.Frames(5);
+        Assert.Equal("Named", PlayData.Instance.NickName);
+        Assert.Equal("Game", Host.CurrentScene);
+    }
+
+    [Fact]
+    public void NicknameCheckRefusesBadOrUsedNamesAndConfirmNeedsAFreshCheck()
+    {
+        LogIn("Taken");
+        Play.Scene("Front");
+        NickManager n = Find<FrontDirector>().NManager;
+        n.Show();
+        Nick(n, "A", n.NickCheckBtn);
+        Assert.Equal("기사단이름은 최소 2글자 이상 입력하세요", n.MessageText.text);
+        Nick(n, "ab1", n.NickCheckBtn);
+        Assert.Equal("기사단이름은 한글과 영문, - _ 만 등록 가능합니다", n.MessageText.text);
+        Nick(n, "Taken", n.NickCheckBtn);
+        Assert.Equal("이미 등록된 기사단이름 입니다", n.MessageText.text);
+        Nick(n, "Fresh", n.NickCheckBtn);
+        Play.Tap("NickManager", "OnNickChanged");
+        ServerTap.Press(n.ConfirmBtn);
+        Assert.Equal("닉네임 중복 확인이 필요합니다", n.MessageText.text);
+    }
+
+    [Fact]
+    public void MailboxReceivePaysTheLetterAndRemovesIt()
+    {
+        LogIn("Mailer");
+        long diamonds = PlayData.Instance.DIAMOND;
         Play.Tap("LetterButtonManager", "OnLetterViewBtnEvent");
-        LetterManager lm = Object.FindObjectOfType<LetterManager>();
-        System.Console.WriteLine("items " + lm.Items.Count + " msg " + lm.Message.text);
-        foreach (var it in lm.Items) System.Console.WriteLine(it.gameObject.activeSelf + " " + it.LetterData?.title + " " + it.DataIndex);
-        System.Console.WriteLine("HRM " + (SelvaTec.Component.HeroResourceManager.Instance == null) + " " + lm.Items[0].GetType());
-        lm.Items[0].SetLetterData(null, new SelvaTec.Save.Letter.LetterData { title = "x", reward_display = "Y", idx = 1 });
-        var ll = JsonUtility.FromJson<SelvaTec.Api.Data.Letter.LetterList>("{\"List\":[{\"idx\":1,\"title\":\"Gift\",\"letter_type\":102,\"property\":[{\"property_type\":1002,\"property_count\":70}]}]}");
-        System.Console.WriteLine("LL " + ll.List.Count + " " + (ll.List[0] == null) + " " + ll.List[0]?.title + " " + ll.List[0]?.property?.Count);
-        var datas = (System.Collections.Generic.List<SelvaTec.Save.Letter.LetterData>)typeof(LetterManager).GetField("Datas", System.Reflection.BindingFlags.NonPublic|System.Reflection.BindingFlags.Instance).GetValue(lm);
-        foreach (var x in datas) System.Console.WriteLine("DATA " + (x == null) + " " + x?.title + " " + x?.idx);
-        var hrm = SelvaTec.Component.HeroResourceManager.Instance; System.Console.WriteLine("ARR " + (hrm.LetterIconSprite == null) + " " + hrm.gameObject.name);
-        hrm.LetterIcon(SelvaTec.Common.CommonData.LETTER_TYPE.GIFT);
-        lock (Host.Log) System.Console.WriteLine(string.Join("\n", Host.Log));
+        LetterManager lm = Find<LetterManager>();
+        LetterItem gift = lm.Items.First(i => i.gameObject.activeSelf && i.LetterData.title == "Gift");
+        ServerTap.Press(gift.ReceiveBtn);
+        Assert.Equal(diamonds + 70, PlayData.Instance.DIAMOND);
+        Assert.Contains("를 받았습니다", lm.LRManager.Message.text);
+        Play.Tap("LetterButtonManager", "OnLetterViewBtnEvent");
+        Assert.DoesNotContain(lm.Items, i => i.gameObject.activeSelf && i.LetterData.title == "Gift");
+        Assert.Contains(lm.Items, i => i.gameObject.activeSelf && i.LetterData.title == "Later");
+    }
+
+    [Fact]
+    public void CloudSaveKeepsAllKeysAndLoadPutsThemBack()
+    {
+        LogIn("Saver");
+        SetupViewManager setup = Find<SetupViewManager>();
+        CloudViewManager cloud = setup.CloudManager;
+        SystemMessageManager msg = Find<SystemMessageManager>();
+        long gold = PlayData.Instance.GOLD;
+        ServerTap.Press(setup.CloudSaveBtn);
+        ServerTap.Press(cloud.SaveBtn);
+        Play.Tap("SystemMessageManager", "OnShowComplete");
+        ServerTap.Press(msg.ConfirmBtn);
+        Assert.Equal(Language.Instance.MESSAGE_88, msg.ContentText.text);
+        PlayData.Instance.AddProperty(CommonData.PROPERTY_CODE.GOLD, 500);
+        ServerTap.Press(setup.CloudSaveBtn);
+        ServerTap.Press(cloud.LoadBtn);
+        Play.Tap("SystemMessageManager", "OnShowComplete");
+        ServerTap.Press(msg.ConfirmBtn);
+        Host.Frames(5);
+        Play.Tap("SystemMessageManager", "OnShowComplete");
+        ServerTap.Press(msg.OKBtn);
+        Host.Frames(2);
+        Assert.Equal("Front_New", Host.CurrentScene);
+        Assert.Equal(gold, PlayData.Instance.GOLD);
+    }
+
+    [Fact]
+    public void RanksListThePlayersWithTheirOwnRank()
+    {
+        LogIn("Ranker");
+        StageData.Instance.AddTravelPoint(30);
+        Play.Tap("TravelRankManager", "Show", "TRAVEL_STAGE", "FOREST_OF_WARRIOR");
+        Host.Frames(25);
+        TravelRankManager tr = Find<TravelRankManager>();
+        Assert.Equal("Ranker", tr.Items[0].NickText.text);
+        Assert.Equal("30", tr.Items[0].LevelText.text);
+        Assert.True(tr.MyRankView.activeSelf);
+        Assert.Equal("1", tr.MyRankText.text);
+
+        CommonState.InitBossRushScore();
+        CommonState.AddBossRushScore(7);
+        APIManager.Instance.RegistBossRushRank(null);
+        Host.Frames(2);
+        Play.Tap("TimeAttackRankManager", "Show", "BOSS_RUSH", "0", "0");
+        TimeAttackRankManager ta = Find<TimeAttackRankManager>();
+        Assert.Equal("Ranker", ta.RankItems[0].NickText.text);
+        Assert.Equal("1", ta.MyRankText.text);
+        Assert.Equal("7", ta.MyScoreText.text);
+    }
+
+    [Fact]
+    public void TimeSyncAndPingBringServerTimeAndLetterAlert()
+    {
+        LogIn("Pinger");
+        Play.Tap("SystemTimer", "TimeSync");
+        Assert.True(SystemTimer.Instance.IsTimeSync);
+        Assert.True(Play.Logged("타임싱크 완료"));
+        LetterButtonManager lb = Find<LetterButtonManager>();
+        Play.Tap("APIManager", "PingCheck", "true");
+        Host.Frames(1201);
+        Assert.True(lb.NewView.activeSelf);
+    }
+
+    [Fact]
+    public void ReplacedLoginKeyRaisesReconnectThatSendsTheGameLog()
+    {
+        LogIn("Twice");
+        GameLog.Instance.SetHero(CommonData.HERO.KNIGHT);
+        Assert.True(GameLog.Instance.IsChanged);
+        // the same player logs in on another device: this one's key is replaced
+        string other = "{\"game_id\":\"Twice\"}";
+        new HttpClient().PostAsync(Root + "/MEMBER/REGIST", new FormUrlEncodedContent(new[] { KeyValuePair("data", other) })).Wait();
+        Play.Tap("APIManager", "PingCheck", "true");
+        Host.Frames(1201);
+        Assert.False(GameLog.Instance.IsChanged);
+    }
+
+    static System.Collections.Generic.KeyValuePair<string, string> KeyValuePair(string k, string v) { return new System.Collections.Generic.KeyValuePair<string, string>(k, v); }
+
+    [Fact]
+    public void BalanceRowFromTheServerReplacesGameData()
+    {
+        Play.Scene("Front_New");
+        Play.Tap("BalanceManager", "Show");
+        BalanceItem row = UnityEngine.Object.FindObjectsOfType<BalanceItem>().First(b => b.TitleText.text == "t4");
+        ServerTap.Press(row.ApplyBtn);
+        Assert.Equal(1234, GameData.Instance.Hero(CommonData.HERO.KNIGHT).level_gold);
+        Assert.Equal("t4", CommonData.BALANCE_TITLE);
+        ServerTap.Press(Find<BalanceManager>().InitBtn);
+        Assert.Equal(1000, GameData.Instance.Hero(CommonData.HERO.KNIGHT).level_gold);
+    }
+
+    [Fact]
+    public void PartnerGamesAreListedWithCachedIconsAndClicksLogged()
+    {
+        LogIn("Partner");
+        File.Delete(Path.Combine(Application.persistentDataPath, "other.png"));
+        Play.Tap("SelriLixManager", "Init");
+        SelriLixItem item = Find<SelriLixManager>().Items[0];
+        Assert.Equal("Other", item.TitleText.text);
+        Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "other.png")));
+        Assert.True(item.Icon.gameObject.activeSelf);
+        ServerTap.Press(item.DownBtn);
+        Assert.Equal(1, Server.ClickCount("OTHER"));
+        Assert.True(Play.Logged("OpenURL: https://store/other"));
     }
 }

@@ -68,6 +68,26 @@ namespace UnityEngine
             return Event(() => Engine.Call(target, m, values));
         }
 
+        // a tap on a button wired in the scene: "Type.Field.Field" names it from the scene's object of that type
+        // (a number picks an array element); the button gets a pointer down and up, as a finger gives it
+        public static void Tap(string path)
+        {
+            string[] parts = path.Split('.');
+            Type type = FindType(parts[0]);
+            object o = type == null ? null : Engine.FindComponents(type, false).FirstOrDefault() ?? Engine.FindComponents(type, true).FirstOrDefault();
+            for (int i = 1; i < parts.Length && o != null; i++)
+                o = o is Array a ? a.GetValue(int.Parse(parts[i]))
+                    : o.GetType().GetField(parts[i], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.GetValue(o);
+            if (!(o is EventSystems.IPointerUpHandler)) { Debug.LogError("Host.Tap: no button at " + path); return; }
+            EventSystems.PointerEventData e = new EventSystems.PointerEventData();
+            Event(() =>
+            {
+                if (o is EventSystems.IPointerDownHandler down) Engine.Call(o, typeof(EventSystems.IPointerDownHandler).GetMethod("OnPointerDown"), new object[] { e });
+                Engine.Call(o, typeof(EventSystems.IPointerUpHandler).GetMethod("OnPointerUp"), new object[] { e });
+                return null;
+            });
+        }
+
         static object Convert(string s, Type t)
         {
             if (t == typeof(string)) return s;

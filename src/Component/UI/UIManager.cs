@@ -150,6 +150,8 @@ namespace SelvaTec.Component.UI
 
             CManager.OnLetterOpenEvent += ShowLetter;
             CManager.OnAcheivementOpenEvent += ShowAchievement;
+            // a daily quest (and the all-clear bonus) pays its reward the moment it completes
+            QuestData.Instance.AddRewardEvent(QuestData_OnRewardEvent);
             CManager.OnAttendOpenEvent += ShowAttend;
             LBManager.OnLetterViewEvent += ShowLetter;
             LManager.OnPropertyUpdateEvent += UpdateProperty;
@@ -965,6 +967,11 @@ namespace SelvaTec.Component.UI
         public void ShowAchievement()
         {
             AVManager.Show();
+        }
+
+        private void QuestData_OnRewardEvent(CommonData.PROPERTY_CODE code, long count)
+        {
+            AddProperty(code, count, "퀘스트 보상");
         }
 
         /// <summary>
