@@ -3,6 +3,7 @@
 // frames, then reads host events from standard input, one a line:
 //   Type.Method [args...]   calls that public method on the scene's object of that type (a tap, an animation event)
 //   tap Type.Field[.Field]  taps the button at that field path from the scene's object of that type
+//   type Type.Field text    types the text into the input field at that field path
 //   frames N                runs N frames
 //   pause / resume          the app goes to the background / comes back
 //   quit                    ends (so does the end of the input)
@@ -34,6 +35,7 @@ public static class Program
             if (words[0] == "quit") break;
             else if (words[0] == "frames" && words.Length == 2 && int.TryParse(words[1], out n)) Host.Frames(n);
             else if (words[0] == "tap" && words.Length == 2) Host.Tap(words[1]);
+            else if (words[0] == "type" && words.Length > 2) Host.TypeText(words[1], string.Join(" ", words.Skip(2)));
             else if (words[0] == "pause") Host.Pause(true);
             else if (words[0] == "resume") Host.Pause(false);
             else if (dot > 0) Host.Call(words[0].Substring(0, dot), words[0].Substring(dot + 1), words.Skip(1).ToArray());
@@ -59,6 +61,8 @@ public static class Program
     {
         if (Environment.GetEnvironmentVariable("API_SERVER_ROOT") == null)
             Environment.SetEnvironmentVariable("API_SERVER_ROOT", "http://127.0.0.1:8900/api");
+        if (Environment.GetEnvironmentVariable("SELRILIX_ICON_ROOT") == null)
+            Environment.SetEnvironmentVariable("SELRILIX_ICON_ROOT", "http://127.0.0.1:8900/api/Icon");
         GameServer.Servers.Start();
         Host.RegisterScene("Front_New", () => new GameObject("FrontNewDirector").AddComponent<FrontNewDirector>());
         Host.RegisterScene("Front", () => Host.Add<FrontDirector>("FrontDirector", d => d.Heros = Heroes()));

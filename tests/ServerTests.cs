@@ -2,43 +2,28 @@
 // 37 balance tools, 38 cross-promotion), run against a server stand-in of their own that starts from a small seed
 // (letters, a ban, a partner game, a balance row). Each test signs in as its own player.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
 using System.Net.Http;
+using System.Net.Sockets;
 using SelvaTec.Api;
 using SelvaTec.Api.Data;
 using SelvaTec.Common;
 using SelvaTec.Component;
 using SelvaTec.Component.Letter;
 using SelvaTec.Component.UI;
-using SelvaTec.Component.UI.Cloud;
 using SelvaTec.Game.Component.Store;
 using SelvaTec.Lang;
 using SelvaTec.Lobby.Balance;
 using SelvaTec.Save;
 using SelvaTec.Service;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using Xunit;
-
-// a tap on a scene's button, pointer down then up, delivered as a host event
-public static class ServerTap
-{
-    static Component button;
-
-    public static void Press(Component b) { button = b; Play.Tap("ServerTap", "Pressed"); }
-
-    public static void Pressed()
-    {
-        PointerEventData e = new PointerEventData();
-        ((IPointerDownHandler)button).OnPointerDown(e);
-        ((IPointerUpHandler)button).OnPointerUp(e);
-    }
-}
 
 public class ServerTests : IDisposable
 {
-    const string Root = "http://127.0.0.1:8950/api";
     const string Seed = @"{ ""letters"": [
         { ""title"": ""Gift"", ""letter_type"": 102, ""reward_display"": ""Y"", ""property"": [ { ""property_type"": 1002, ""property_count"": 70 } ] },
         { ""title"": ""Later"", ""letter_type"": 101, ""reward_display"": ""Y"", ""property"": [ { ""property_type"": 1001, ""property_count"": 5 } ] } ],
@@ -47,29 +32,42 @@ public class ServerTests : IDisposable
       ""balance"": [ { ""title"": ""t4"", ""data"": { ""warrior"": { ""level_gold"": 1234 }, ""wizard"": { ""level_gold"": 1 } } } ] }";
 
     static readonly GameServer.ApiServer Server;
+    static readonly string Root;
     readonly string oldRoot = Environment.GetEnvironmentVariable("API_SERVER_ROOT");
+    readonly string oldPlayer = Environment.GetEnvironmentVariable("GAME_SERVICE_PLAYER_ID");
 
     static ServerTests()
     {
-        string seed = Path.Combine(Path.GetTempPath(), "t4-seed-" + Environment.ProcessId + ".json");
+        string seed = Path.Combine(Path.GetTempPath(), "server-tests-seed-" + Environment.ProcessId + ".json");
         File.WriteAllText(seed, Seed);
-        Server = new GameServer.ApiServer(8950, GameServer.Seed.Load(seed, null));
+        TcpListener free = new TcpListener(IPAddress.Loopback, 0);   // a port no other run holds
+        free.Start();
+        int port = ((IPEndPoint)free.LocalEndpoint).Port;
+        free.Stop();
+        Root = "http://127.0.0.1:" + port + "/api";
+        Server = new GameServer.ApiServer(port, GameServer.Seed.Load(seed, null));
         Server.Start();
         Environment.SetEnvironmentVariable("SELRILIX_ICON_ROOT", Root + "/Icon");
     }
 
     public ServerTests() { Environment.SetEnvironmentVariable("API_SERVER_ROOT", Root); }
 
-    public void Dispose() { Environment.SetEnvironmentVariable("API_SERVER_ROOT", oldRoot); }
+    public void Dispose()
+    {
+        Environment.SetEnvironmentVariable("API_SERVER_ROOT", oldRoot);
+        Environment.SetEnvironmentVariable("GAME_SERVICE_PLAYER_ID", oldPlayer);
+    }
 
     static T Find<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType<T>(); }
+
+    // a tap on the button at that field path of the scene, then the frames it starts
+    static void Tap(string path) { Host.Tap(path); Host.Frames(2); }
 
     // a player of this machine signed in to the game service under `id`, with no game account yet (logged out)
     static void NewPlayer(string id)
     {
         Environment.SetEnvironmentVariable("GAME_SERVICE_PLAYER_ID", id);
         GameServiceManager.Instance.SignIn(ok => { });
-        PlayData.Load();
         PlayData.Instance.Init();
     }
 
@@ -79,14 +77,15 @@ public class ServerTests : IDisposable
         NewPlayer(nick);
         PlayData.Instance.NickName = nick;
         Play.Scene("Front");
-        ServerTap.Press(Find<FrontDirector>().LoginBtnView);
+        Tap("FrontDirector.LoginBtnView");
         Host.Frames(5);
     }
 
-    static void Nick(NickManager n, string name, UIButton button)
+    // a name typed into the nickname view, then its check button
+    static void Check(NickManager n, string name)
     {
         n.NickInput.text = name;
-        ServerTap.Press(button);
+        Tap("FrontDirector.NManager.NickCheckBtn");
     }
 
     [Fact]
@@ -96,7 +95,7 @@ public class ServerTests : IDisposable
         Play.Scene("Front");
         Play.Tap("FrontDirector", "OnSignin", "3");
         Play.Tap("SystemMessageManager", "OnShowComplete");
-        ServerTap.Press(Find<SystemMessageManager>().ConfirmBtn);
+        Tap("SystemMessageManager.ConfirmBtn");
         string url;
         lock (Host.Log) url = Host.Log.Last(l => l.StartsWith("OpenURL: ")).Substring(9);
         new HttpClient().GetStringAsync(url + "&googleId=g-web").Wait();   // the player logs in in the browser
@@ -104,8 +103,8 @@ public class ServerTests : IDisposable
         Host.Pause(false);
         Host.Frames(2);
         NickManager n = Find<FrontDirector>().NManager;
-        Nick(n, "WebUser", n.NickCheckBtn);
-        ServerTap.Press(n.ConfirmBtn);
+        Check(n, "WebUser");
+        Tap("FrontDirector.NManager.ConfirmBtn");
         Host.Frames(5);
         Assert.Equal("Game", Host.CurrentScene);
         Assert.Equal(PlayData.LOGIN_PROVIDER.GOOGLE_WEB, PlayData.Instance.LoginPrivider);
@@ -119,7 +118,7 @@ public class ServerTests : IDisposable
         NewPlayer("Banned");
         PlayData.Instance.SetToken(PlayData.LOGIN_PROVIDER.GOOGLE_WEB, "banned-token");
         Play.Scene("Front");
-        ServerTap.Press(Find<FrontDirector>().LoginBtnView);
+        Tap("FrontDirector.LoginBtnView");
         Host.Frames(5);
         Assert.Equal("Front", Host.CurrentScene);
         Assert.Contains("cheating", Find<SystemMessageManager>().ContentText.text);
@@ -131,12 +130,12 @@ public class ServerTests : IDisposable
     {
         NewPlayer("Named");
         Play.Scene("Front");
-        ServerTap.Press(Find<FrontDirector>().LoginBtnView);
+        Tap("FrontDirector.LoginBtnView");
         NickManager n = Find<FrontDirector>().NManager;
         Assert.Equal("기사단 이름을 정해주세요", n.ChangeMessageText.text);
-        Nick(n, "Named", n.NickCheckBtn);
+        Check(n, "Named");
         Assert.Equal("사용가능합니다", n.MessageText.text);
-        ServerTap.Press(n.ConfirmBtn);
+        Tap("FrontDirector.NManager.ConfirmBtn");
         Host.Frames(5);
         Assert.Equal("Named", PlayData.Instance.NickName);
         Assert.Equal("Game", Host.CurrentScene);
@@ -149,15 +148,15 @@ public class ServerTests : IDisposable
         Play.Scene("Front");
         NickManager n = Find<FrontDirector>().NManager;
         n.Show();
-        Nick(n, "A", n.NickCheckBtn);
+        Check(n, "A");
         Assert.Equal("기사단이름은 최소 2글자 이상 입력하세요", n.MessageText.text);
-        Nick(n, "ab1", n.NickCheckBtn);
+        Check(n, "ab1");
         Assert.Equal("기사단이름은 한글과 영문, - _ 만 등록 가능합니다", n.MessageText.text);
-        Nick(n, "Taken", n.NickCheckBtn);
+        Check(n, "Taken");
         Assert.Equal("이미 등록된 기사단이름 입니다", n.MessageText.text);
-        Nick(n, "Fresh", n.NickCheckBtn);
+        Check(n, "Fresh");
         Play.Tap("NickManager", "OnNickChanged");
-        ServerTap.Press(n.ConfirmBtn);
+        Tap("FrontDirector.NManager.ConfirmBtn");
         Assert.Equal("닉네임 중복 확인이 필요합니다", n.MessageText.text);
     }
 
@@ -168,8 +167,8 @@ public class ServerTests : IDisposable
         long diamonds = PlayData.Instance.DIAMOND;
         Play.Tap("LetterButtonManager", "OnLetterViewBtnEvent");
         LetterManager lm = Find<LetterManager>();
-        LetterItem gift = lm.Items.First(i => i.gameObject.activeSelf && i.LetterData.title == "Gift");
-        ServerTap.Press(gift.ReceiveBtn);
+        Assert.Equal("Gift", lm.Items[0].LetterData.title);
+        Tap("LetterManager.Items.0.ReceiveBtn");
         Assert.Equal(diamonds + 70, PlayData.Instance.DIAMOND);
         Assert.Contains("를 받았습니다", lm.LRManager.Message.text);
         Play.Tap("LetterButtonManager", "OnLetterViewBtnEvent");
@@ -181,23 +180,20 @@ public class ServerTests : IDisposable
     public void CloudSaveKeepsAllKeysAndLoadPutsThemBack()
     {
         LogIn("Saver");
-        SetupViewManager setup = Find<SetupViewManager>();
-        CloudViewManager cloud = setup.CloudManager;
-        SystemMessageManager msg = Find<SystemMessageManager>();
         long gold = PlayData.Instance.GOLD;
-        ServerTap.Press(setup.CloudSaveBtn);
-        ServerTap.Press(cloud.SaveBtn);
+        Tap("SetupViewManager.CloudSaveBtn");
+        Tap("SetupViewManager.CloudManager.SaveBtn");
         Play.Tap("SystemMessageManager", "OnShowComplete");
-        ServerTap.Press(msg.ConfirmBtn);
-        Assert.Equal(Language.Instance.MESSAGE_88, msg.ContentText.text);
+        Tap("SystemMessageManager.ConfirmBtn");
+        Assert.Equal(Language.Instance.MESSAGE_88, Find<SystemMessageManager>().ContentText.text);
         PlayData.Instance.AddProperty(CommonData.PROPERTY_CODE.GOLD, 500);
-        ServerTap.Press(setup.CloudSaveBtn);
-        ServerTap.Press(cloud.LoadBtn);
+        Tap("SetupViewManager.CloudSaveBtn");
+        Tap("SetupViewManager.CloudManager.LoadBtn");
         Play.Tap("SystemMessageManager", "OnShowComplete");
-        ServerTap.Press(msg.ConfirmBtn);
+        Tap("SystemMessageManager.ConfirmBtn");
         Host.Frames(5);
         Play.Tap("SystemMessageManager", "OnShowComplete");
-        ServerTap.Press(msg.OKBtn);
+        Tap("SystemMessageManager.OKBtn");
         Host.Frames(2);
         Assert.Equal("Front_New", Host.CurrentScene);
         Assert.Equal(gold, PlayData.Instance.GOLD);
@@ -212,7 +208,7 @@ public class ServerTests : IDisposable
         Host.Frames(25);
         TravelRankManager tr = Find<TravelRankManager>();
         Assert.Equal("Ranker", tr.Items[0].NickText.text);
-        Assert.Equal("30", tr.Items[0].LevelText.text);
+        Assert.Equal(StageData.Instance.TravelPoint.ToString(), tr.Items[0].LevelText.text);
         Assert.True(tr.MyRankView.activeSelf);
         Assert.Equal("1", tr.MyRankText.text);
 
@@ -235,6 +231,7 @@ public class ServerTests : IDisposable
         Assert.True(SystemTimer.Instance.IsTimeSync);
         Assert.True(Play.Logged("타임싱크 완료"));
         LetterButtonManager lb = Find<LetterButtonManager>();
+        Assert.False(lb.NewView.activeSelf);
         Play.Tap("APIManager", "PingCheck", "true");
         Host.Frames(1201);
         Assert.True(lb.NewView.activeSelf);
@@ -247,25 +244,23 @@ public class ServerTests : IDisposable
         GameLog.Instance.SetHero(CommonData.HERO.KNIGHT);
         Assert.True(GameLog.Instance.IsChanged);
         // the same player logs in on another device: this one's key is replaced
-        string other = "{\"game_id\":\"Twice\"}";
-        new HttpClient().PostAsync(Root + "/MEMBER/REGIST", new FormUrlEncodedContent(new[] { KeyValuePair("data", other) })).Wait();
+        var other = new Dictionary<string, string> { { "data", "{\"game_id\":\"Twice\"}" } };
+        new HttpClient().PostAsync(Root + "/MEMBER/REGIST", new FormUrlEncodedContent(other)).Wait();
         Play.Tap("APIManager", "PingCheck", "true");
         Host.Frames(1201);
         Assert.False(GameLog.Instance.IsChanged);
     }
-
-    static System.Collections.Generic.KeyValuePair<string, string> KeyValuePair(string k, string v) { return new System.Collections.Generic.KeyValuePair<string, string>(k, v); }
 
     [Fact]
     public void BalanceRowFromTheServerReplacesGameData()
     {
         Play.Scene("Front_New");
         Play.Tap("BalanceManager", "Show");
-        BalanceItem row = UnityEngine.Object.FindObjectsOfType<BalanceItem>().First(b => b.TitleText.text == "t4");
-        ServerTap.Press(row.ApplyBtn);
+        Assert.Equal("t4", Find<BalanceItem>().TitleText.text);
+        Tap("BalanceItem.ApplyBtn");
         Assert.Equal(1234, GameData.Instance.Hero(CommonData.HERO.KNIGHT).level_gold);
         Assert.Equal("t4", CommonData.BALANCE_TITLE);
-        ServerTap.Press(Find<BalanceManager>().InitBtn);
+        Tap("BalanceManager.InitBtn");
         Assert.Equal(1000, GameData.Instance.Hero(CommonData.HERO.KNIGHT).level_gold);
     }
 
@@ -279,7 +274,7 @@ public class ServerTests : IDisposable
         Assert.Equal("Other", item.TitleText.text);
         Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "other.png")));
         Assert.True(item.Icon.gameObject.activeSelf);
-        ServerTap.Press(item.DownBtn);
+        Tap("SelriLixManager.Items.0.DownBtn");
         Assert.Equal(1, Server.ClickCount("OTHER"));
         Assert.True(Play.Logged("OpenURL: https://store/other"));
     }

@@ -68,16 +68,11 @@ namespace UnityEngine
             return Event(() => Engine.Call(target, m, values));
         }
 
-        // a tap on a button wired in the scene: "Type.Field.Field" names it from the scene's object of that type
-        // (a number picks an array element); the button gets a pointer down and up, as a finger gives it
+        // a tap on a button wired in the scene, named by its field path (see At); the button gets a pointer down
+        // and up, as a finger gives it
         public static void Tap(string path)
         {
-            string[] parts = path.Split('.');
-            Type type = FindType(parts[0]);
-            object o = type == null ? null : Engine.FindComponents(type, false).FirstOrDefault() ?? Engine.FindComponents(type, true).FirstOrDefault();
-            for (int i = 1; i < parts.Length && o != null; i++)
-                o = o is Array a ? a.GetValue(int.Parse(parts[i]))
-                    : o.GetType().GetField(parts[i], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.GetValue(o);
+            object o = At(path);
             if (!(o is EventSystems.IPointerUpHandler)) { Debug.LogError("Host.Tap: no button at " + path); return; }
             EventSystems.PointerEventData e = new EventSystems.PointerEventData();
             Event(() =>
@@ -86,6 +81,26 @@ namespace UnityEngine
                 Engine.Call(o, typeof(EventSystems.IPointerUpHandler).GetMethod("OnPointerUp"), new object[] { e });
                 return null;
             });
+        }
+
+        // text typed into an input field wired in the scene, named by its field path (see At)
+        public static void TypeText(string path, string text)
+        {
+            UI.InputField field = At(path) as UI.InputField;
+            if (field == null) Debug.LogError("Host.TypeText: no input field at " + path);
+            else field.text = text;
+        }
+
+        // "Type.Field.Field": a field path from the scene's object of that type (a number picks an array or list element)
+        static object At(string path)
+        {
+            string[] parts = path.Split('.');
+            Type type = FindType(parts[0]);
+            object o = type == null ? null : Engine.FindComponents(type, false).FirstOrDefault() ?? Engine.FindComponents(type, true).FirstOrDefault();
+            for (int i = 1; i < parts.Length && o != null; i++)
+                o = o is System.Collections.IList a ? a[int.Parse(parts[i])]
+                    : o.GetType().GetField(parts[i], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.GetValue(o);
+            return o;
         }
 
         static object Convert(string s, Type t)
