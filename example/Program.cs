@@ -12,6 +12,7 @@ using System;
 using System.Linq;
 using UnityEngine;
 using SelvaTec.Common;
+using SelvaTec.Component.Loader;
 using SelvaTec.Game;
 using SelvaTec.Game.BossLobby;
 using SelvaTec.Lobby;
@@ -46,14 +47,26 @@ public static class Program
     }
 
     // the three heroes a scene holds, in HERO order, each with its serialized HeroType
-    static HeroManager[] Heroes()
+    static HeroManager[] Heroes(string prefix = "")
     {
         return new HeroManager[]
         {
-            Host.Add<KnightManager>("Knight", h => h.HeroType = CommonData.HERO.KNIGHT),
-            Host.Add<ArcherManager>("Archer", h => h.HeroType = CommonData.HERO.ARCHER),
-            Host.Add<WizardManager>("Wizard", h => h.HeroType = CommonData.HERO.WIZARD),
+            Host.Add<KnightManager>(prefix + "Knight", h => h.HeroType = CommonData.HERO.KNIGHT),
+            Host.Add<ArcherManager>(prefix + "Archer", h => h.HeroType = CommonData.HERO.ARCHER),
+            Host.Add<WizardManager>(prefix + "Wizard", h => h.HeroType = CommonData.HERO.WIZARD),
         };
+    }
+
+    // every scene holds the loader, with the hero prefabs it runs across (inactive, as prefabs are), then its own objects
+    static void Register(string scene, Action build)
+    {
+        Host.RegisterScene(scene, () =>
+        {
+            GameObject[] prefabs = Heroes("Loader").Select(h => h.gameObject).ToArray();
+            foreach (GameObject go in prefabs) go.SetActive(false);
+            Host.Add<LoaderManager>("Loader", l => l.HeroBase = prefabs);
+            build();
+        });
     }
 
     // the game's server and chat stand-ins on this machine (API_SERVER_ROOT points the game at them), then the scenes
@@ -64,17 +77,17 @@ public static class Program
         if (Environment.GetEnvironmentVariable("SELRILIX_ICON_ROOT") == null)
             Environment.SetEnvironmentVariable("SELRILIX_ICON_ROOT", "http://127.0.0.1:8900/api/Icon");
         GameServer.Servers.Start();
-        Host.RegisterScene("Front_New", () => new GameObject("FrontNewDirector").AddComponent<FrontNewDirector>());
-        Host.RegisterScene("Front", () => Host.Add<FrontDirector>("FrontDirector", d => d.Heros = Heroes()));
-        Host.RegisterScene("Game", () =>
+        Register("Front_New", () => new GameObject("FrontNewDirector").AddComponent<FrontNewDirector>());
+        Register("Front", () => Host.Add<FrontDirector>("FrontDirector", d => d.Heros = Heroes()));
+        Register("Game", () =>
         {
             Host.Add<PlayerManager>("PlayerManager", p => p.Heros = Heroes());
             new GameObject("GameDirector").AddComponent<GameDirector>();
         });
-        Host.RegisterScene("Lobby", () => Host.Add<LobbyDirector>("LobbyDirector", d => d.Heros = Heroes()));
-        Host.RegisterScene("BossLobby", () => new GameObject("BossLobbyDirector").AddComponent<BossLobbyDirector>());
-        Host.RegisterScene("GameChange", () => new GameObject("GameChangeDirector").AddComponent<GameChangeDirector>());
-        Host.RegisterScene("HeroCostume", () => new GameObject("HeroCostumeDirector").AddComponent<HeroCostumeDirector>());
-        Host.RegisterScene("NetTest", () => new GameObject("NetTestDirector").AddComponent<NetTestDirector>());
+        Register("Lobby", () => Host.Add<LobbyDirector>("LobbyDirector", d => d.Heros = Heroes()));
+        Register("BossLobby", () => new GameObject("BossLobbyDirector").AddComponent<BossLobbyDirector>());
+        Register("GameChange", () => new GameObject("GameChangeDirector").AddComponent<GameChangeDirector>());
+        Register("HeroCostume", () => new GameObject("HeroCostumeDirector").AddComponent<HeroCostumeDirector>());
+        Register("NetTest", () => new GameObject("NetTestDirector").AddComponent<NetTestDirector>());
     }
 }

@@ -88,6 +88,7 @@ namespace SelvaTec.Component.UI
         public GameObject CompassBtnView;
         public GameObject RestRewardBtnView;
         public GameObject InvenNewView;
+        public SelvaTec.Component.StoreItem.StoreItemViewManager SIVManager;
 
         [Header("보스전")]
         public BossTimerManager BTManager;
@@ -139,6 +140,7 @@ namespace SelvaTec.Component.UI
             InvenManager.OnWeaponUpgradeEvent += UpdateCharacterInfo;
             InvenManager.OnItemApplyEvent += InvenManager_OnItemApplyEvent;
             InvenManager.OnPetCallEvent += InvenManager_OnPetCallEvent;
+            InvenManager.OnHeroInvenEvent += InvenManager_OnHeroInvenEvent;
 
             SNManager.OnGiveUpEvent += OnGiveUp;
 
@@ -194,6 +196,15 @@ namespace SelvaTec.Component.UI
 
             CommonUtil.SetActive(RestRewardBtnView, false);
             CommonUtil.SetActive(InvenNewView, false);
+            SIVManager.Init();
+        }
+
+        /// <summary>
+        /// The running boosters' icons count down each frame; a finished one ends or starts its next use.
+        /// </summary>
+        void Update()
+        {
+            SIVManager.GameUpdate();
         }
 
         #region 재화
@@ -287,10 +298,19 @@ namespace SelvaTec.Component.UI
 
         private void InvenManager_OnItemApplyEvent(CommonData.STORE_ITEM item)
         {
+            SIVManager.SetItem(item);
             if (OnItemApplyEvent != null)
             {
                 OnItemApplyEvent(item);
             }
+        }
+
+        /// <summary>
+        /// A class tab of the bag: its lists are loaded for that hero (0 knight, 1 archer, 2 wizard).
+        /// </summary>
+        private void InvenManager_OnHeroInvenEvent(int idx)
+        {
+            InvenManager.LoadInventory(Heros[idx]);
         }
 
         private void InvenManager_OnPetCallEvent(CommonData.PET_CODE code)
