@@ -82,6 +82,7 @@ public static class Program
         Register("Game", () =>
         {
             Host.Add<PlayerManager>("PlayerManager", p => p.Heros = Heroes());
+            InventoryScene.Add();
             new GameObject("GameDirector").AddComponent<GameDirector>();
         });
         Register("Lobby", () => Host.Add<LobbyDirector>("LobbyDirector", d => d.Heros = Heroes()));

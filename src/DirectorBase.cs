@@ -174,6 +174,12 @@ public class DirectorBase : SelvaTecBehaviour
         InitDirector();
     }
 
+    // the director is the root of the scene's GameUpdate chain: Unity's frame drives it
+    private void Update()
+    {
+        GameUpdate();
+    }
+
     protected override void GameUpdateProc()
     {
         if (Input.GetKeyUp(KeyCode.Escape))

@@ -127,10 +127,9 @@ public class SceneTests
         try
         {
             Host.Pause(true);
-            LocalNotification.Scheduled n = LocalNotification.Pending.Last();
-            Assert.InRange((n.FireTime - DateTime.Now).TotalSeconds, 500, 600);
+            Assert.Contains(LocalNotification.Pending, n => (n.FireTime - DateTime.Now).TotalSeconds is > 500 and <= 600);
             Host.Pause(false);
-            Assert.DoesNotContain(n, LocalNotification.Pending);
+            Assert.Empty(LocalNotification.Pending);
         }
         finally
         {

@@ -108,6 +108,10 @@ namespace SelvaTec.Game {
             var log = GameLog.Instance;
 
             UpdateList = new List<SelvaTecBehaviour>();
+            // the scene's parts that run on the director's frame: monster group, background scroll, hero talk
+            AddUpdate(MManager);
+            AddUpdate(BackScrollManager);
+            AddUpdate(CommunicationManager.Instance);
 
             CommonState.OnAttackEvent += CommonState_OnAttackEvent;
 

@@ -73,12 +73,13 @@ namespace UnityEngine
         public static void Tap(string path)
         {
             object o = At(path);
-            if (!(o is EventSystems.IPointerUpHandler)) { Debug.LogError("Host.Tap: no button at " + path); return; }
+            // a tab that acts on the press alone (InventoryTab) takes a tap too
+            if (!(o is EventSystems.IPointerUpHandler) && !(o is EventSystems.IPointerDownHandler)) { Debug.LogError("Host.Tap: no button at " + path); return; }
             EventSystems.PointerEventData e = new EventSystems.PointerEventData();
             Event(() =>
             {
                 if (o is EventSystems.IPointerDownHandler down) Engine.Call(o, typeof(EventSystems.IPointerDownHandler).GetMethod("OnPointerDown"), new object[] { e });
-                Engine.Call(o, typeof(EventSystems.IPointerUpHandler).GetMethod("OnPointerUp"), new object[] { e });
+                if (o is EventSystems.IPointerUpHandler) Engine.Call(o, typeof(EventSystems.IPointerUpHandler).GetMethod("OnPointerUp"), new object[] { e });
                 return null;
             });
         }

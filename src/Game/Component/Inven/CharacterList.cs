@@ -57,7 +57,8 @@ namespace SelvaTec.Game.Component.Inven
         public override void AddSkills(HeroManager h)
         {
             List<SkillBase> l = h.Skills;
-            ItemList = InitList<SkillItem>(h.HeroType, l.Count);
+            // keeps the character row (child 0) and the rows of the heroes added before
+            ItemList = InitList<SkillItem>(h.HeroType, l.Count, false, 1);
             switch (h.HeroType)
             {
                 case CommonData.HERO.KNIGHT:
@@ -230,6 +231,7 @@ namespace SelvaTec.Game.Component.Inven
 
         private void Item_OnSkillAttachEvent(SkillBase s)
         {
+            OnSkillAttach(s);
         }
 
         /// <summary>

@@ -233,10 +233,14 @@ namespace SelvaTec.Game.Component.Inven
 		
 		protected override void LanguageChange ()
 		{
-			for (int i = 0, imax = Items.Count; i < imax; i ++)
+			// only the rows in use hold a costume; the unused rows of the pool have none to redraw
+			if(ItemList != null)
 			{
-				CostumeItem item = Items [i];
-				item.UpdateState();
+				for (int i = 0, imax = ItemList.Count; i < imax; i ++)
+				{
+					CostumeItem item = ItemList [i];
+					item.UpdateState();
+				}
 			}
 		}
 	
