@@ -51,9 +51,9 @@ public static class Program
     {
         return new HeroManager[]
         {
-            Host.Add<KnightManager>(prefix + "Knight", h => h.HeroType = CommonData.HERO.KNIGHT),
-            Host.Add<ArcherManager>(prefix + "Archer", h => h.HeroType = CommonData.HERO.ARCHER),
-            Host.Add<WizardManager>(prefix + "Wizard", h => h.HeroType = CommonData.HERO.WIZARD),
+            Host.Add<KnightManager>(prefix + "Knight", h => { h.HeroType = CommonData.HERO.KNIGHT; h.HeroAttackType = CommonData.HERO_ATTACK_TYPE.SWORD; }),
+            Host.Add<ArcherManager>(prefix + "Archer", h => { h.HeroType = CommonData.HERO.ARCHER; h.HeroAttackType = CommonData.HERO_ATTACK_TYPE.ARROW; }),
+            Host.Add<WizardManager>(prefix + "Wizard", h => { h.HeroType = CommonData.HERO.WIZARD; h.HeroAttackType = CommonData.HERO_ATTACK_TYPE.FIREBALL; }),
         };
     }
 
@@ -81,9 +81,10 @@ public static class Program
         Register("Front", () => Host.Add<FrontDirector>("FrontDirector", d => d.Heros = Heroes()));
         Register("Game", () =>
         {
-            Host.Add<PlayerManager>("PlayerManager", p => p.Heros = Heroes());
+            Host.Add<PlayerManager>("PlayerManager", p => { p.Heros = Heroes(); BattleScene.Effects(p); });
             InventoryScene.Add();
-            new GameObject("GameDirector").AddComponent<GameDirector>();
+            BattleScene.Add();
+            BattleScene.Director();
         });
         Register("Lobby", () => Host.Add<LobbyDirector>("LobbyDirector", d => d.Heros = Heroes()));
         Register("BossLobby", () => new GameObject("BossLobbyDirector").AddComponent<BossLobbyDirector>());

@@ -201,10 +201,17 @@ namespace SelvaTec.Component.UI
 
         /// <summary>
         /// The running boosters' icons count down each frame; a finished one ends or starts its next use.
+        /// The skill icons count their cooldowns down (a finished one makes its skill usable again) and
+        /// the gold counter rolls toward the saved amount.
         /// </summary>
         void Update()
         {
             SIVManager.GameUpdate();
+            for (int i = 0, max = CIManager.SkillIcons.Length; i < max; i++)
+            {
+                CIManager.SkillIcons[i].GameUpdate();
+            }
+            PIManager.GameUpdate();
         }
 
         #region 재화
