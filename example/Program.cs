@@ -51,9 +51,9 @@ public static class Program
     {
         return new HeroManager[]
         {
-            Host.Add<KnightManager>(prefix + "Knight", h => { h.HeroType = CommonData.HERO.KNIGHT; h.HeroAttackType = CommonData.HERO_ATTACK_TYPE.SWORD; }),
-            Host.Add<ArcherManager>(prefix + "Archer", h => { h.HeroType = CommonData.HERO.ARCHER; h.HeroAttackType = CommonData.HERO_ATTACK_TYPE.ARROW; }),
-            Host.Add<WizardManager>(prefix + "Wizard", h => { h.HeroType = CommonData.HERO.WIZARD; h.HeroAttackType = CommonData.HERO_ATTACK_TYPE.FIREBALL; }),
+            Host.Add<KnightManager>(prefix + "Knight", h => { h.HeroType = CommonData.HERO.KNIGHT; BattleScene.Hero(h, CommonData.HERO_ATTACK_TYPE.SWORD); }),
+            Host.Add<ArcherManager>(prefix + "Archer", h => { h.HeroType = CommonData.HERO.ARCHER; BattleScene.Hero(h, CommonData.HERO_ATTACK_TYPE.ARROW); }),
+            Host.Add<WizardManager>(prefix + "Wizard", h => { h.HeroType = CommonData.HERO.WIZARD; BattleScene.Hero(h, CommonData.HERO_ATTACK_TYPE.FIREBALL); }),
         };
     }
 

@@ -18,6 +18,9 @@ public static class Play
         Program.Boot();
     }
 
+    // boots once (the static constructor), for tests that read the start's settings first
+    public static void Boot() { }
+
     // loads a scene as the start does and runs its first frames
     public static void Scene(string name, int frames = 5)
     {

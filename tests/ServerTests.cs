@@ -38,6 +38,7 @@ public class ServerTests : IDisposable
 
     static ServerTests()
     {
+        Play.Boot();
         string seed = Path.Combine(Path.GetTempPath(), "server-tests-seed-" + Environment.ProcessId + ".json");
         File.WriteAllText(seed, Seed);
         TcpListener free = new TcpListener(IPAddress.Loopback, 0);   // a port no other run holds
