@@ -103,9 +103,7 @@ namespace UnityEngine
             for (int i = 0; i < count; i++)
             {
                 string n = name + i;
-                object item = !scene ? Blank(e, n) : e == typeof(GameObject) ? Made(owner, NewObject(n))
-                    : typeof(Transform).IsAssignableFrom(e) ? (object)Made(owner, NewObject(n)).transform : Made(owner, NewObject(n)).AddComponent(e);
-                items.SetValue(item, i);
+                items.SetValue(scene ? Own(e, n, owner) : Blank(e, n), i);
             }
             return type.IsArray ? items : Activator.CreateInstance(type, items);
         }
@@ -114,11 +112,11 @@ namespace UnityEngine
         {
             object plain = Elements(type, name, owner) ?? Empty(type, 0);
             if (plain != null) return plain;
-            if (type == typeof(GameObject)) return Made(owner, NewObject(name));
+            if (type == typeof(GameObject)) return Own(type, name, owner);
             if (typeof(Component).IsAssignableFrom(type))
             {
                 if (!Concrete(type)) return null;
-                if (typeof(Transform).IsAssignableFrom(type)) return Made(owner, NewObject(name)).transform;   // a transform of its own, never another object's
+                if (typeof(Transform).IsAssignableFrom(type)) return Own(type, name, owner);   // a transform of its own, never another object's
                 // a game component reuses the scene's object of that type; an engine part (Text, Image…) and a widget
                 // that takes pointer events (each button of a scene is its own object) are the field's own, and so is
                 // the game's list scroller (XScrollManager: each list view has its own scroll view and rows)
@@ -126,10 +124,17 @@ namespace UnityEngine
                     && type.Name != "XScrollManager")
                     foreach (Component c in Engine.FindComponents(type, true))
                         if (c.GetType() == type) return c;
-                return Made(owner, NewObject(name)).AddComponent(type);
+                return Own(type, name, owner);
             }
             if (typeof(Object).IsAssignableFrom(type)) return Blank(type, name);
             return null;
+        }
+
+        // a placeholder of the field's (or element's) own: a blank scene object, its transform, or a component added to it
+        static object Own(Type type, string name, MonoBehaviour owner)
+        {
+            GameObject go = Made(owner, NewObject(name));
+            return type == typeof(GameObject) ? go : typeof(Transform).IsAssignableFrom(type) ? (object)go.transform : go.AddComponent(type);
         }
 
         // placeholders made for an object's fields go with it when it is kept by DontDestroyOnLoad
