@@ -28,7 +28,6 @@ public class BattleTests
     static PlayerManager Party { get { return UnityEngine.Object.FindObjectOfType<PlayerManager>(); } }
     static int MaxPhase { get { return GameData.Instance.Phase.max_phase; } }
 
-    static void Tap(string path) { Host.Tap(path); Host.Frames(2); }
 
     // frames of the fight; each dropped pickup's pop animation ends once (its event), so it flies to the counter
     static bool Fight(Func<bool> done, int frames = 2000)
@@ -74,8 +73,8 @@ public class BattleTests
     static void Travel(int card)
     {
         Play.Tap("UIManager", "OnCompassBtn");
-        Tap("UIManager.TVManager.StageItems." + card + ".MoveBtn");
-        Tap("SystemMessageManager.ConfirmBtn");
+        Play.Press("UIManager.TVManager.StageItems." + card + ".MoveBtn");
+        Play.Press("SystemMessageManager.ConfirmBtn");
         NextStage();
     }
 
@@ -98,7 +97,7 @@ public class BattleTests
         Assert.Equal(1, sd.StagePhase);
         Assert.Equal(token + 1, sd.GetStageStateInfo(STAGE.FOREST_OF_WARRIOR).stageToken);   // the clear's token bonus
         Assert.Contains("\"stageLevel\":1,", PlayerPrefs.GetString("STAGE_DATA"));
-        Tap("UIManager.CVManager.NextBtn");
+        Play.Press("UIManager.CVManager.NextBtn");
         Host.Frames(45);
         NextStage();
         Arrived();
@@ -183,15 +182,15 @@ public class BattleTests
         UnKnownStoreManager uk = UnityEngine.Object.FindObjectOfType<UnKnownStoreManager>();
         SelvaTec.Api.Data.Pet.PetData pet = uk.StoreItems[0].PetData;
         Assert.False(HeroData.Instance.PetContain(pet.petCode));
-        Tap("UIManager.UKStoreManager.StoreItems.0.PurchaseBtn");
-        Tap("UIManager.UKStoreManager.ConfirmManager.ConfirmBtn");
+        Play.Press("UIManager.UKStoreManager.StoreItems.0.PurchaseBtn");
+        Play.Press("UIManager.UKStoreManager.ConfirmManager.ConfirmBtn");
         Assert.Equal(tokens - pet.propertyCount, PlayData.Instance.GetToken(STAGE.FOREST_OF_WARRIOR));
         Assert.True(HeroData.Instance.PetContain(pet.petCode));
         Play.Tap("UnKnownStoreManager", "OnStoreTabSelected", "1");
         ArmorData costume = uk.StoreItems[0].ArmorData;
         Assert.Equal(-1, HeroData.Instance.ContainCosutme(costume.code));
-        Tap("UIManager.UKStoreManager.StoreItems.0.PurchaseBtn");
-        Tap("UIManager.UKStoreManager.ConfirmManager.ConfirmBtn");
+        Play.Press("UIManager.UKStoreManager.StoreItems.0.PurchaseBtn");
+        Play.Press("UIManager.UKStoreManager.ConfirmManager.ConfirmBtn");
         Assert.Equal(tokens - pet.propertyCount - costume.propertyCount, PlayData.Instance.GetToken(STAGE.FOREST_OF_WARRIOR));
         Assert.NotEqual(-1, HeroData.Instance.ContainCosutme(costume.code));
     }
@@ -205,9 +204,9 @@ public class BattleTests
         PlayData.Instance.AddProperty(CommonData.PROPERTY_CODE.KEY, keys);
         Play.Scene("BossLobby", 30);
         long key = PlayData.Instance.KEY;
-        Tap(enterBtn);
+        Play.Press(enterBtn);
         Host.Frames(30);
-        Tap("SystemMessageManager.ConfirmBtn");
+        Play.Press("SystemMessageManager.ConfirmBtn");
         Assert.Equal(key - keys, PlayData.Instance.KEY);
         Play.Tap("LoaderManager", "OnShowComplete");
         Host.Frames(100);
@@ -216,7 +215,7 @@ public class BattleTests
         Host.Frames(30);
         CommonState.SetTimeAttackTime(seconds);
         CommonState.SetBossRushTime(seconds);
-        Tap("UIManager.MTManager.StartBtn");
+        Play.Press("UIManager.MTManager.StartBtn");
         Arrived();
     }
 

@@ -10,8 +10,6 @@ using Xunit;
 
 public class BootTests
 {
-    static void Tap(string type, string path) { Host.Tap(type + "." + path); Host.Frames(2); }
-
     static UIManager UI { get { return UnityEngine.Object.FindObjectOfType<UIManager>(); } }
 
     [Fact]
@@ -51,10 +49,10 @@ public class BootTests
         am.attendCount = 0;
         am.lastAttendDate = DateTime.Now.AddDays(-1).Ticks;
         long dia = PlayData.Instance.DIAMOND;
-        Tap("UIManager", "CManager.AttendBtn");
+        Play.Press("UIManager.CManager.AttendBtn");
         Assert.True(am.IsReceived(am.attendCount));
         Assert.Contains("\"lastAttendDate\":" + am.lastAttendDate, PlayerPrefs.GetString("ATTEND"));
-        Tap("UIManager", "CManager.AttendBtn");
+        Play.Press("UIManager.CManager.AttendBtn");
         Assert.Equal(dia + 10, PlayData.Instance.DIAMOND);
     }
 
@@ -109,12 +107,12 @@ public class BootTests
         long gold = PlayData.Instance.GOLD, rest = PlayData.Instance.GetRestRewardGold();
         Assert.True(rest > 0);
         Play.Tap("UIManager", "OnRestRewardBtn");
-        Tap("UIManager", "RRManager.ReceiveBtn");
+        Play.Press("UIManager.RRManager.ReceiveBtn");
         Assert.Equal(gold + rest, PlayData.Instance.GOLD);
         Assert.Equal(0, PlayData.Instance.GetRestRewardGold());
         PlayData.Instance.restSeconds = 3600;
         Play.Tap("UIManager", "OnRestRewardBtn");
-        Tap("UIManager", "RRManager.ADReceiveBtn");
+        Play.Press("UIManager.RRManager.ADReceiveBtn");
         Host.Frames(10);                                         // the ad reward comes 0.2 s after the ad
         Assert.Equal(gold + 3 * rest, PlayData.Instance.GOLD);
     }
@@ -126,15 +124,15 @@ public class BootTests
         PlayData.Instance.couponOU = false;
         SetupViewManager sv = UI.SVManager;
         Play.Tap("UIManager", "OnSetupBtn");
-        Tap("UIManager", "SVManager.CouponBtn");
+        Play.Press("UIManager.SVManager.CouponBtn");
         sv.CouponInput.text = "ou";
-        Tap("UIManager", "SVManager.CouponRegistBtn");
+        Play.Press("UIManager.SVManager.CouponRegistBtn");
         Assert.Equal(SelvaTec.Lang.Language.Instance.MESSAGE_110, sv.CouponMessage.text);
         sv.CouponInput.text = "OU";
-        Tap("UIManager", "SVManager.CouponRegistBtn");
+        Play.Press("UIManager.SVManager.CouponRegistBtn");
         Assert.True(PlayData.Instance.COUPON_OU);
         Assert.True(HeroData.Instance.PetContain(CommonData.PET_CODE.OU));
-        Tap("UIManager", "SVManager.CouponRegistBtn");
+        Play.Press("UIManager.SVManager.CouponRegistBtn");
         Assert.Equal(SelvaTec.Lang.Language.Instance.MESSAGE_111, sv.CouponMessage.text);
     }
 
@@ -146,15 +144,15 @@ public class BootTests
         StageData sd = StageData.Instance;
         sd.SetStageLevel(st, 5);
         Play.Tap("UIManager", "OnCompassBtn");
-        Tap("UIManager", "TVManager.StageItems.0.CollectionBtn");
+        Play.Press("UIManager.TVManager.StageItems.0.CollectionBtn");
         Assert.Equal("", UI.TVManager.RebirthMessage.TitleText.text);      // below level 10: a message only
         sd.SetStageLevel(st, 25);
         sd.GetStageStateInfo(st).stageToken = 100;
         long tokens = PlayData.Instance.GetToken(st), reward = sd.GetRebirthReward(st);
         float power = sd.GetAddStagePowerPer(st) + sd.GetRebirthStagePowerBonus(st);
         int count = sd.GetStageStateInfo(st).RebirthCount;
-        Tap("UIManager", "TVManager.StageItems.0.CollectionBtn");
-        Tap("UIManager", "TVManager.RebirthMessage.ConfirmBtn");
+        Play.Press("UIManager.TVManager.StageItems.0.CollectionBtn");
+        Play.Press("UIManager.TVManager.RebirthMessage.ConfirmBtn");
         Play.Tap("ForgeCoverManager", "OnFadeOutComplete");
         Assert.Equal(1, sd.GetStageLevel(st));
         Assert.Equal(count + 1, sd.GetStageStateInfo(st).RebirthCount);
@@ -183,22 +181,22 @@ public class BootTests
         Play.Scene("Game", 20);
         bool bgm = SetupData.Instance.BGMPlay;
         Play.Tap("UIManager", "OnSetupBtn");
-        Tap("UIManager", "SVManager.BGMBtn");
+        Play.Press("UIManager.SVManager.BGMBtn");
         Host.Pause(true);
         Assert.Contains("\"BGMPlay\":" + (!bgm).ToString().ToLower(), PlayerPrefs.GetString("SETUP_DATA"));
         CommonData.LANGUAGE lang = PlayData.Instance.Lang;
         string close = SelvaTec.Lang.Language.Instance.UI_90;
-        Tap("UIManager", "SVManager.LanguageBtn");
+        Play.Press("UIManager.SVManager.LanguageBtn");
         Play.Tap("SetupViewManager", "OnLanguageSelected", lang == CommonData.LANGUAGE.JAPAN ? "0" : "2");
-        Tap("UIManager", "SVManager.LangApplyBtn");
+        Play.Press("UIManager.SVManager.LangApplyBtn");
         Assert.NotEqual(lang, PlayData.Instance.Lang);
         Assert.NotEqual(close, SelvaTec.Lang.Language.Instance.UI_90);
         Assert.Equal(SelvaTec.Lang.Language.Instance.UI_90, UI.SVManager.CloseBtnText.text);
         CommonLang.Instance.LoadLanguage(lang);
-        Tap("UIManager", "SVManager.ReviewBtn");
-        Tap("SystemMessageManager", "ConfirmBtn");
+        Play.Press("UIManager.SVManager.ReviewBtn");
+        Play.Press("SystemMessageManager.ConfirmBtn");
         Assert.True(Play.Logged("OpenURL: "));
-        Tap("UIManager", "SVManager.CreditBtn");
+        Play.Press("UIManager.SVManager.CreditBtn");
         Assert.True(UI.SVManager.CreditView.activeSelf);
     }
 
@@ -209,16 +207,16 @@ public class BootTests
         Play.Tap("UIManager", "OnSetupBtn");
         CommonState.LevelControlStage = CommonData.STAGE_TYPE.FOREST_OF_WARRIOR;
         CommonState.LevelControlGrade = 0;
-        Tap("UIManager", "SVManager.NumBtn");                       // +10
-        Tap("UIManager", "SVManager.LvUpBtn");
-        Tap("UIManager", "SVManager.LevelApplyBtn");
-        Tap("SystemMessageManager", "ConfirmBtn");
+        Play.Press("UIManager.SVManager.NumBtn");                       // +10
+        Play.Press("UIManager.SVManager.LvUpBtn");
+        Play.Press("UIManager.SVManager.LevelApplyBtn");
+        Play.Press("SystemMessageManager.ConfirmBtn");
         Assert.Equal(11, StageData.Instance.GetStageLevel(CommonData.STAGE_TYPE.FOREST_OF_WARRIOR));
-        Tap("UIManager", "SVManager.QuestInitBtn");
+        Play.Press("UIManager.SVManager.QuestInitBtn");
         QuestData.Instance.DayTimeCheck();
         Assert.InRange(QuestData.Instance.questEndTime, DateTime.Now.Ticks, DateTime.Now.AddSeconds(4).Ticks);
-        Tap("UIManager", "SVManager.SaveClearBtn");
-        Tap("SystemMessageManager", "ConfirmBtn");
+        Play.Press("UIManager.SVManager.SaveClearBtn");
+        Play.Press("SystemMessageManager.ConfirmBtn");
         Host.Frames(2);
         Assert.Equal("Front_New", Host.CurrentScene);
         Assert.Equal("", PlayerPrefs.GetString("STAGE_DATA"));

@@ -37,5 +37,12 @@ public static class Play
         return result;
     }
 
+    // a tap on the button at that field path, then a frame for what it starts
+    public static void Press(string path)
+    {
+        Host.Tap(path);
+        Host.Frames(2);
+    }
+
     public static bool Logged(string text) { lock (Host.Log) return Host.Log.Any(l => l.Contains(text)); }
 }

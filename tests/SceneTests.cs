@@ -20,7 +20,6 @@ using AT = SelvaTec.Save.AchievementsData.ACHIEVEMENT_TYPE;
 public class SceneTests
 {
     // a tap on a scene button named by its field path, then a frame for what it starts
-    static void Tap(string path) { Host.Tap(path); Host.Frames(2); }
 
     // the loader's show animation ends (its event), then the hero runs in, the scene loads and it runs out
     static void RunLoader()
@@ -49,12 +48,12 @@ public class SceneTests
         long diamonds = PlayData.Instance.DIAMOND;
 
         a.AddGold(a.AchievementLimit(AT.GOLD, false) - a.AchievementValue(AT.GOLD) - 1);
-        Tap("AchievementsViewManager.AchievementItems.0.AchievenemtCompletBtn");
+        Play.Press("AchievementsViewManager.AchievementItems.0.AchievenemtCompletBtn");
         Assert.Equal(diamonds, PlayData.Instance.DIAMOND);   // one short of the target: nothing to claim
 
         a.AddGold(1);
-        Tap("AchievementsViewManager.AchievementItems.0.AchievenemtCompletBtn");
-        Tap("AchievementsViewManager.AchievementItems.0.AchievenemtCompletBtn");
+        Play.Press("AchievementsViewManager.AchievementItems.0.AchievenemtCompletBtn");
+        Play.Press("AchievementsViewManager.AchievementItems.0.AchievenemtCompletBtn");
         Assert.Equal(diamonds + a.AchievementRewardCount(AT.GOLD), PlayData.Instance.DIAMOND);
         Assert.False(a.ClearCheckAchievement(AT.GOLD));      // next grade, higher target
     }
@@ -87,9 +86,9 @@ public class SceneTests
     {
         CommonState.SetGameMode(CommonData.GAME_MODE.BOSS_RUSH);
         Play.Scene("BossLobby");
-        Tap("BossLobbyUIManager.GoFieldBtn");
+        Play.Press("BossLobbyUIManager.GoFieldBtn");
         Play.Tap("SystemMessageManager", "OnShowComplete");
-        Tap("SystemMessageManager.ConfirmBtn");
+        Play.Press("SystemMessageManager.ConfirmBtn");
         Assert.Equal(CommonData.GAME_MODE.NORMAL, CommonState.GameMode);
         RunLoader();
         Assert.Equal("Game", Host.CurrentScene);

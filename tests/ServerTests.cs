@@ -62,7 +62,6 @@ public class ServerTests : IDisposable
     static T Find<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType<T>(); }
 
     // a tap on the button at that field path of the scene, then the frames it starts
-    static void Tap(string path) { Host.Tap(path); Host.Frames(2); }
 
     // a player of this machine signed in to the game service under `id`, with no game account yet (logged out)
     static void NewPlayer(string id)
@@ -78,7 +77,7 @@ public class ServerTests : IDisposable
         NewPlayer(nick);
         PlayData.Instance.NickName = nick;
         Play.Scene("Front");
-        Tap("FrontDirector.LoginBtnView");
+        Play.Press("FrontDirector.LoginBtnView");
         Host.Frames(5);
     }
 
@@ -86,7 +85,7 @@ public class ServerTests : IDisposable
     static void Check(NickManager n, string name)
     {
         n.NickInput.text = name;
-        Tap("FrontDirector.NManager.NickCheckBtn");
+        Play.Press("FrontDirector.NManager.NickCheckBtn");
     }
 
     [Fact]
@@ -96,7 +95,7 @@ public class ServerTests : IDisposable
         Play.Scene("Front");
         Play.Tap("FrontDirector", "OnSignin", "3");
         Play.Tap("SystemMessageManager", "OnShowComplete");
-        Tap("SystemMessageManager.ConfirmBtn");
+        Play.Press("SystemMessageManager.ConfirmBtn");
         string url;
         lock (Host.Log) url = Host.Log.Last(l => l.StartsWith("OpenURL: ")).Substring(9);
         new HttpClient().GetStringAsync(url + "&googleId=g-web").Wait();   // the player logs in in the browser
@@ -105,7 +104,7 @@ public class ServerTests : IDisposable
         Host.Frames(2);
         NickManager n = Find<FrontDirector>().NManager;
         Check(n, "WebUser");
-        Tap("FrontDirector.NManager.ConfirmBtn");
+        Play.Press("FrontDirector.NManager.ConfirmBtn");
         Host.Frames(5);
         Assert.Equal("Game", Host.CurrentScene);
         Assert.Equal(PlayData.LOGIN_PROVIDER.GOOGLE_WEB, PlayData.Instance.LoginPrivider);
@@ -119,7 +118,7 @@ public class ServerTests : IDisposable
         NewPlayer("Banned");
         PlayData.Instance.SetToken(PlayData.LOGIN_PROVIDER.GOOGLE_WEB, "banned-token");
         Play.Scene("Front");
-        Tap("FrontDirector.LoginBtnView");
+        Play.Press("FrontDirector.LoginBtnView");
         Host.Frames(5);
         Assert.Equal("Front", Host.CurrentScene);
         Assert.Contains("cheating", Find<SystemMessageManager>().ContentText.text);
@@ -131,12 +130,12 @@ public class ServerTests : IDisposable
     {
         NewPlayer("Named");
         Play.Scene("Front");
-        Tap("FrontDirector.LoginBtnView");
+        Play.Press("FrontDirector.LoginBtnView");
         NickManager n = Find<FrontDirector>().NManager;
         Assert.Equal("기사단 이름을 정해주세요", n.ChangeMessageText.text);
         Check(n, "Named");
         Assert.Equal("사용가능합니다", n.MessageText.text);
-        Tap("FrontDirector.NManager.ConfirmBtn");
+        Play.Press("FrontDirector.NManager.ConfirmBtn");
         Host.Frames(5);
         Assert.Equal("Named", PlayData.Instance.NickName);
         Assert.Equal("Game", Host.CurrentScene);
@@ -157,7 +156,7 @@ public class ServerTests : IDisposable
         Assert.Equal("이미 등록된 기사단이름 입니다", n.MessageText.text);
         Check(n, "Fresh");
         Play.Tap("NickManager", "OnNickChanged");
-        Tap("FrontDirector.NManager.ConfirmBtn");
+        Play.Press("FrontDirector.NManager.ConfirmBtn");
         Assert.Equal("닉네임 중복 확인이 필요합니다", n.MessageText.text);
     }
 
@@ -169,7 +168,7 @@ public class ServerTests : IDisposable
         Play.Tap("LetterButtonManager", "OnLetterViewBtnEvent");
         LetterManager lm = Find<LetterManager>();
         Assert.Equal("Gift", lm.Items[0].LetterData.title);
-        Tap("LetterManager.Items.0.ReceiveBtn");
+        Play.Press("LetterManager.Items.0.ReceiveBtn");
         Assert.Equal(diamonds + 70, PlayData.Instance.DIAMOND);
         Assert.Contains("를 받았습니다", lm.LRManager.Message.text);
         Play.Tap("LetterButtonManager", "OnLetterViewBtnEvent");
@@ -182,19 +181,19 @@ public class ServerTests : IDisposable
     {
         LogIn("Saver");
         long gold = PlayData.Instance.GOLD;
-        Tap("SetupViewManager.CloudSaveBtn");
-        Tap("SetupViewManager.CloudManager.SaveBtn");
+        Play.Press("SetupViewManager.CloudSaveBtn");
+        Play.Press("SetupViewManager.CloudManager.SaveBtn");
         Play.Tap("SystemMessageManager", "OnShowComplete");
-        Tap("SystemMessageManager.ConfirmBtn");
+        Play.Press("SystemMessageManager.ConfirmBtn");
         Assert.Equal(Language.Instance.MESSAGE_88, Find<SystemMessageManager>().ContentText.text);
         PlayData.Instance.AddProperty(CommonData.PROPERTY_CODE.GOLD, 500);
-        Tap("SetupViewManager.CloudSaveBtn");
-        Tap("SetupViewManager.CloudManager.LoadBtn");
+        Play.Press("SetupViewManager.CloudSaveBtn");
+        Play.Press("SetupViewManager.CloudManager.LoadBtn");
         Play.Tap("SystemMessageManager", "OnShowComplete");
-        Tap("SystemMessageManager.ConfirmBtn");
+        Play.Press("SystemMessageManager.ConfirmBtn");
         Host.Frames(5);
         Play.Tap("SystemMessageManager", "OnShowComplete");
-        Tap("SystemMessageManager.OKBtn");
+        Play.Press("SystemMessageManager.OKBtn");
         Host.Frames(2);
         Assert.Equal("Front_New", Host.CurrentScene);
         Assert.Equal(gold, PlayData.Instance.GOLD);
@@ -258,10 +257,10 @@ public class ServerTests : IDisposable
         Play.Scene("Front_New");
         Play.Tap("BalanceManager", "Show");
         Assert.Equal("t4", Find<BalanceItem>().TitleText.text);
-        Tap("BalanceItem.ApplyBtn");
+        Play.Press("BalanceItem.ApplyBtn");
         Assert.Equal(1234, GameData.Instance.Hero(CommonData.HERO.KNIGHT).level_gold);
         Assert.Equal("t4", CommonData.BALANCE_TITLE);
-        Tap("BalanceManager.InitBtn");
+        Play.Press("BalanceManager.InitBtn");
         Assert.Equal(1000, GameData.Instance.Hero(CommonData.HERO.KNIGHT).level_gold);
     }
 
@@ -275,7 +274,7 @@ public class ServerTests : IDisposable
         Assert.Equal("Other", item.TitleText.text);
         Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "other.png")));
         Assert.True(item.Icon.gameObject.activeSelf);
-        Tap("SelriLixManager.Items.0.DownBtn");
+        Play.Press("SelriLixManager.Items.0.DownBtn");
         Assert.Equal(1, Server.ClickCount("OTHER"));
         Assert.True(Play.Logged("OpenURL: https://store/other"));
     }
