@@ -28,7 +28,6 @@ public class BattleTests
     static PlayerManager Party { get { return UnityEngine.Object.FindObjectOfType<PlayerManager>(); } }
     static int MaxPhase { get { return GameData.Instance.Phase.max_phase; } }
 
-
     // frames of the fight; each dropped pickup's pop animation ends once (its event), so it flies to the counter
     static bool Fight(Func<bool> done, int frames = 2000)
     {
