@@ -1,6 +1,8 @@
-// The Game scene's battle contents, as the scene file holds them: the start adds these objects before the
+// The Game scene's battle contents and panels, as the scene file holds them: the start adds these objects before the
 // GameDirector, so the director's and the HUD's placeholders reuse them. Counts are those the scripts index.
+using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using SelvaTec.Common;
 using SelvaTec.Compoenent.Roost;
@@ -8,25 +10,50 @@ using SelvaTec.Component.Roost;
 using SelvaTec.Component.UI;
 using SelvaTec.Game;
 using SelvaTec.Game.Component;
+using SelvaTec.Save;
+using SelvaTec.Player;
+using SelvaTec.Player.Monster;
 
 public static class BattleScene
 {
     public static void Add()
     {
-        // the monster group: a monster field whose name differs from its monster's class holds that class's
-        // prefab (the others are found by their field name), and the effects every fighter plays
+        // the monster group: each monster field holds the prefab of its monster's class (the field's name unless
+        // named below) with its hit area, and the effects every fighter plays
+        Dictionary<string, string> classes = new Dictionary<string, string>
+        {
+            { "BlueSlime", "Slime" }, { "Goblin", "Goblin1" }, { "GoblinWarrior", "Goblin2" }, { "GoblinWizard", "Goblin3" },
+            { "CactusBoxer", "BoxingCactus" }, { "CactusWizard", "WizardCactus" }, { "SandMan", "Sander" }, { "Rabbit", "GiantRabbit" },
+        };
         Host.Add<MonsterManager>("MonsterManager", m =>
         {
             Effects(m);
-            m.BlueSlime = Prefab("Slime");
-            m.Goblin = Prefab("Goblin1");
-            m.GoblinWarrior = Prefab("Goblin2");
-            m.GoblinWizard = Prefab("Goblin3");
-            m.CactusBoxer = Prefab("BoxingCactus");
-            m.CactusWizard = Prefab("WizardCactus");
-            m.SandMan = Prefab("Sander");
-            m.Rabbit = Prefab("GiantRabbit");
+            foreach (FieldInfo f in typeof(MonsterManager).GetFields(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly))
+            {
+                string name;
+                System.Type type = typeof(MonsterBase).Assembly.GetType("SelvaTec.Player.Monster." + (classes.TryGetValue(f.Name, out name) ? name : f.Name));
+                if (f.FieldType == typeof(GameObject) && type != null) f.SetValue(m, Monster(type));
+            }
         });
+        // the scene's camera, where a new scene has it: ten units before the play field
+        new GameObject("Main Camera").AddComponent<Camera>().transform.position = new Vector3(0f, 0f, -10f);
+        // the mummy's bats and bandages, tagged for the touches that break them, in front of the heroes
+        Host.Add<SkillActManager>("SkillActManager", a =>
+        {
+            a.MummyBatsBase = Touchable("MummyBats");
+            a.BandageLockBase = Touchable("MummyBand");
+        });
+        // the seller who passes by now and then, tagged for the touch that opens his store, above the fighters
+        Host.Add<UKSManager>("UnknownSeller", u =>
+        {
+            u.transform.position = new Vector3(0f, 4f, 0f);
+            HitArea(u.gameObject, "UnknownSeller");
+        });
+        // the achievement board's cells, one per achievement in the type's order, and the chat box
+        Host.Add<AchievementsViewManager>("AchievementsViewManager", a => a.AchievementItems = Enumerable.Range(1, 5)
+            .Select(i => Host.Add<AchievementsItem>("Achievement" + i, c => c.AchievementType = (AchievementsData.ACHIEVEMENT_TYPE)i))
+            .ToArray());
+        Host.Add<ChatManager>("ChatManager", c => { });
         // the character card's three skill icons, each with the six digits of its cooldown
         Host.Add<CharaterInfoManager>("CharaterInfoManager", c => c.SkillIcons = Enumerable.Range(0, 3)
             .Select(i => Host.Add<SkillIconManager>("SkillIcon" + i, s => s.CoolTimeImage = Images("CoolTime" + i + "_", 6)))
@@ -46,21 +73,67 @@ public static class BattleScene
 
     // a hero's attack and its own parts (fever gauge, silence counter, skill-ready view, talk box): each hero of a
     // scene holds its own, not one shared with the others
-    public static void Hero(SelvaTec.Player.HeroManager h, CommonData.HERO_ATTACK_TYPE attack)
+    public static void Hero(HeroManager h, CommonData.HERO_ATTACK_TYPE attack)
     {
-        string n = h.gameObject.name;
         h.HeroAttackType = attack;
-        h.FeverManager = Host.Add<HeroFeverManager>(n + "Fever", f => { });
-        h.SilentCounter = Host.Add<SilentCountManager>(n + "Silent", s => { });
-        h.SkillReady = Host.Add<SkillReadyManager>(n + "SkillReady", s => { });
-        h.TalkManager = Host.Add<TalkBoxManager>(n + "Talk", t => { });
+        h.FeverManager = Part<HeroFeverManager>(h, "Fever");
+        h.SilentCounter = Part<SilentCountManager>(h, "Silent");
+        h.SkillReady = Part<SkillReadyManager>(h, "SkillReady");
+        h.TalkManager = Part<TalkBoxManager>(h, "Talk");
+        GameObject area = Host.Add<HitAreaManager>(h.gameObject.name + "HitArea", a => a.ParentObj = h.gameObject).gameObject;
+        area.transform.SetParent(h.transform, false);
+        HitArea(area, "Hero");
+        h.HitArea = area;
     }
 
-    // the director, with the dragon's three fire lanes
+    // a part of a hero, a child of its object as in the hero's prefab
+    static T Part<T>(HeroManager h, string name) where T : Component
+    {
+        T part = Host.Add<T>(h.gameObject.name + name, p => { });
+        part.transform.SetParent(h.transform, false);
+        return part;
+    }
+
+    // a monster prefab of that class: its hit area is a child, tagged for the touches that look for monsters
+    static GameObject Monster(System.Type type)
+    {
+        GameObject prefab = Host.Prefab(type.Name), area = Host.Prefab("HitArea");
+        area.transform.SetParent(prefab.transform, false);
+        area.AddComponent<HitAreaManager>().ParentObj = prefab;
+        MonsterBase monster = (MonsterBase)prefab.AddComponent(type);
+        monster.HitArea = area;
+        BoxCollider box = HitArea(area, "Monster");
+        if (monster is DesertSnakeBoss snake) snake.HitBox = box;
+        return prefab;
+    }
+
+    // a prefab that touches look for by its tag, a unit before its parent
+    static GameObject Touchable(string tag)
+    {
+        GameObject prefab = Host.Prefab(tag);
+        prefab.transform.localPosition = new Vector3(0f, 0f, -1f);
+        HitArea(prefab, tag);
+        return prefab;
+    }
+
+    // the tag and box collider (a fighter's size, standing on its point) that touches look for
+    static BoxCollider HitArea(GameObject area, string tag)
+    {
+        area.tag = tag;
+        BoxCollider box = area.AddComponent<BoxCollider>();
+        box.center = new Vector3(0f, 1f, 0f);
+        box.size = new Vector3(1.5f, 2f, 1f);
+        return box;
+    }
+
+    // the director, with the dragon's three fire lanes; its coin list is empty (the director fills its pool)
     public static GameDirector Director()
     {
-        return Host.Add<GameDirector>("GameDirector",
-            d => d.FireWarning = Enumerable.Range(0, 3).Select(i => new GameObject("FireWarning" + i)).ToArray());
+        return Host.Add<GameDirector>("GameDirector", d =>
+        {
+            d.FireWarning = Enumerable.Range(0, 3).Select(i => new GameObject("FireWarning" + i)).ToArray();
+            d.PropertyList = new List<PropertyManager>();
+        });
     }
 
     // the effect prefabs a fighter group hands its fighters: one per PrefabsName, in the enum's order

@@ -2,13 +2,18 @@
 // with the director object that stands for it, loads the first scene (Front_New unless named) and runs a few
 // frames, then reads host events from standard input, one a line:
 //   Type.Method [args...]   calls that public method on the scene's object of that type (a tap, an animation event)
+//   all Type.Method [args]  calls it on every active object of that type (each dropped coin's pop ending)
 //   tap Type.Field[.Field]  taps the button at that field path from the scene's object of that type
+//   touch Type[.N]          a finger on the screen at the (Nth) active object of that type, for one frame
+//   spine Type.Field Name   raises the Spine event of that name on the skeleton at that field path
+//   push Key Value          a push message arrives with that data (the value is the rest of the line)
 //   type Type.Field text    types the text into the input field at that field path
 //   frames N                runs N frames
 //   pause / resume          the app goes to the background / comes back
 //   quit                    ends (so does the end of the input)
 // Debug lines go to standard output.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using SelvaTec.Common;
@@ -35,7 +40,13 @@ public static class Program
             int n, dot = words[0].LastIndexOf('.');
             if (words[0] == "quit") break;
             else if (words[0] == "frames" && words.Length == 2 && int.TryParse(words[1], out n)) Host.Frames(n);
+            else if (words[0] == "all" && words.Length > 1 && (dot = words[1].LastIndexOf('.')) > 0)
+                Host.CallAll(words[1].Substring(0, dot), words[1].Substring(dot + 1), words.Skip(2).ToArray());
             else if (words[0] == "tap" && words.Length == 2) Host.Tap(words[1]);
+            else if (words[0] == "touch" && words.Length == 2) Host.Touch(words[1]);
+            else if (words[0] == "spine" && words.Length == 3) Host.Spine(words[1], words[2]);
+            else if (words[0] == "push" && words.Length > 2)
+                Firebase.Messaging.FirebaseMessaging.Deliver(new Dictionary<string, string> { { words[1], string.Join(" ", words.Skip(2)) } }, "/topics/all");
             else if (words[0] == "type" && words.Length > 2) Host.TypeText(words[1], string.Join(" ", words.Skip(2)));
             else if (words[0] == "pause") Host.Pause(true);
             else if (words[0] == "resume") Host.Pause(false);
@@ -87,7 +98,16 @@ public static class Program
             BattleScene.Director();
         });
         Register("Lobby", () => Host.Add<LobbyDirector>("LobbyDirector", d => d.Heros = Heroes()));
-        Register("BossLobby", () => new GameObject("BossLobbyDirector").AddComponent<BossLobbyDirector>());
+        Register("BossLobby", () =>
+        {
+            // the time attack board's seven day tabs
+            Host.Add<TimeAttackManager>("TimeAttackManager", t =>
+            {
+                t.DayTabImage = Enumerable.Range(0, 7).Select(i => new GameObject("DayTab" + i).AddComponent<UnityEngine.UI.Image>()).ToArray();
+                t.DayTabRect = t.DayTabImage.Select(i => i.rectTransform).ToArray();
+            });
+            new GameObject("BossLobbyDirector").AddComponent<BossLobbyDirector>();
+        });
         Register("GameChange", () => new GameObject("GameChangeDirector").AddComponent<GameChangeDirector>());
         Register("HeroCostume", () => new GameObject("HeroCostumeDirector").AddComponent<HeroCostumeDirector>());
         Register("NetTest", () => new GameObject("NetTestDirector").AddComponent<NetTestDirector>());

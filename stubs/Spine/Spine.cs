@@ -1,7 +1,7 @@
 // Stand-in for the Spine runtime (spine-csharp 3.6+, namespace Spine): AnimationState, TrackEntry, Animation,
 // Event and Skeleton as the scripts use them. No skeleton data is loaded and nothing is drawn: every animation
 // lasts a fixed nominal time (AnimationState.NominalDuration seconds of animation time), then raises Complete
-// (again each loop when looping). No Spine Event is ever raised, because no animation data holds any.
+// (again each loop when looping). No animation data holds a Spine Event: the host raises one by name (Host.Spine).
 using System;
 using System.Collections.Generic;
 
@@ -90,6 +90,13 @@ namespace Spine
             while (tracks.Count <= trackIndex) tracks.Add(null);
             tracks[trackIndex] = entry;
             return entry;
+        }
+
+        /// <summary>For the host: the named event of the animation on track 0, as its data would raise it now.</summary>
+        internal void RaiseEvent(string name)
+        {
+            TrackEntry entry = GetCurrent(0);
+            if (Event != null) Event(entry, new Event(entry == null ? 0f : (float)entry.time, new EventData(name)));
         }
 
         /// <summary>The entry playing on a track, or null.</summary>

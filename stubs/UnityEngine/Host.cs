@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine: the host's side of it (not Unity API). The start program and the tests use it
 // to register and load scenes, run frames, and deliver what Unity would deliver from outside the scripts:
-// taps and animation events (Call), app pause/resume and quit. Every Debug line is kept in Log.
+// taps and animation events (Call, CallAll, Tap, Spine), touches (Touch), app pause/resume and quit.
+// Every Debug line is kept in Log.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -39,10 +40,34 @@ namespace UnityEngine
         public static object Call(string typeName, string method, params string[] args)
         {
             Type type = FindType(typeName);
+            object[] values;
+            MethodInfo m = Method(type, typeName, method, args, out values);
+            if (m == null) return null;
+            object target = null;
+            if (!m.IsStatic)
+            {
+                target = Engine.FindComponents(type, false).FirstOrDefault() ?? Engine.FindComponents(type, true).FirstOrDefault()
+                    ?? (object)Placeholders.ForFind(type);
+                if (target == null) { Debug.LogError("Host.Call: no object of type " + type.Name); return null; }
+            }
+            return Event(() => Engine.Call(target, m, values));
+        }
+
+        // calls it on every active object of that type, as each one's own animator would (every dropped coin ending its pop)
+        public static void CallAll(string typeName, string method, params string[] args)
+        {
+            Type type = FindType(typeName);
+            object[] values;
+            MethodInfo m = Method(type, typeName, method, args, out values);
+            if (m != null)
+                foreach (Component c in Engine.FindComponents(type, false).ToArray()) Event(() => Engine.Call(c, m, values));
+        }
+
+        // the public method of that name and argument count whose parameters the arguments convert to
+        static MethodInfo Method(Type type, string typeName, string method, string[] args, out object[] values)
+        {
+            values = null;
             if (type == null) { Debug.LogError("Host.Call: no type " + typeName); return null; }
-            // the public method of that name and argument count whose parameters the arguments convert to
-            MethodInfo m = null;
-            object[] values = null;
             string problem = "no public method " + type.Name + "." + method + " taking " + args.Length + " arguments";
             foreach (MethodInfo x in type.GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static))
             {
@@ -52,20 +77,43 @@ namespace UnityEngine
                 {
                     values = new object[ps.Length];
                     for (int i = 0; i < ps.Length; i++) values[i] = Convert(args[i], ps[i].ParameterType);
-                    m = x;
-                    break;
+                    return x;
                 }
                 catch (Exception e) { problem = "bad argument for " + type.Name + "." + method + ": " + e.Message; }
             }
-            if (m == null) { Debug.LogError("Host.Call: " + problem); return null; }
-            object target = null;
-            if (!m.IsStatic)
-            {
-                target = Engine.FindComponents(type, false).FirstOrDefault() ?? Engine.FindComponents(type, true).FirstOrDefault()
-                    ?? (object)Placeholders.ForFind(type);
-                if (target == null) { Debug.LogError("Host.Call: no object of type " + type.Name); return null; }
-            }
-            return Event(() => Engine.Call(target, m, values));
+            Debug.LogError("Host.Call: " + problem);
+            return null;
+        }
+
+        // a finger on the screen at an active scene object of that type ("Type" or "Type.N", the Nth), for one frame:
+        // Input reports a touch beginning at the object's screen point, and that frame runs
+        public static void Touch(string target)
+        {
+            string[] parts = target.Split('.');
+            Type type = FindType(parts[0]);
+            Component c = type == null ? null : Engine.FindComponents(type, false).Skip(parts.Length > 1 ? int.Parse(parts[1]) : 0).FirstOrDefault();
+            if (c == null) { Debug.LogError("Host.Touch: no active " + target); return; }
+            Input.touchPosition = Camera.main.WorldToScreenPoint(c.transform.position);
+            Input.touchFrame = Time.frameCount + 1;
+            Engine.RunFrame();
+        }
+
+        // a Spine event of that name on the skeleton at a field path (see At), as its animation's data would raise it
+        public static void Spine(string path, string eventName)
+        {
+            global::Spine.Unity.SkeletonAnimation skeleton = At(path) as global::Spine.Unity.SkeletonAnimation;
+            if (skeleton == null) Debug.LogError("Host.Spine: no skeleton at " + path);
+            else Event(() => { skeleton.state.RaiseEvent(eventName); return null; });
+        }
+
+        // a prefab asset of the start's own making (not in the scene, never awakened): a placeholder, so what
+        // its clones ask for and it does not hold is made for them; a parent makes it a child of that prefab
+        public static GameObject Prefab(string name, GameObject parent = null)
+        {
+            GameObject prefab = new GameObject(name, false, true);
+            prefab.placeholder = true;
+            if ((object)parent != null) prefab.transform.SetParent(parent.transform, false);
+            return prefab;
         }
 
         // a tap on a button wired in the scene, named by its field path (see At); the button gets a pointer down
@@ -161,6 +209,7 @@ namespace UnityEngine
             Resources.Clear();
             Placeholders.Clear();
             Time.Reset();
+            Input.touchFrame = -1;
             lock (Log) Log.Clear();
         }
     }

@@ -97,7 +97,7 @@ namespace UnityEngine
             Type e = type.IsArray ? type.GetElementType() : IsList(type) ? type.GetGenericArguments()[0] : null;
             if (e == null || !typeof(Object).IsAssignableFrom(e) || e.IsAbstract) return null;
             bool scene = e == typeof(GameObject) || typeof(Component).IsAssignableFrom(e);
-            if (scene && !Concrete(e)) return null;
+            if (scene && e != typeof(GameObject) && !Concrete(e)) return null;
             int count = scene ? SceneCount : ArtCount;
             Array items = Array.CreateInstance(e, count);
             for (int i = 0; i < count; i++)

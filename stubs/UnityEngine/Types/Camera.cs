@@ -36,6 +36,16 @@ namespace UnityEngine
                 cam.z + position.z);
         }
 
+        /// <summary>World to screen pixels, the inverse of ScreenToWorldPoint (z: distance from the camera).</summary>
+        internal Vector3 WorldToScreenPoint(Vector3 position)
+        {
+            Vector3 cam = transform.position;
+            return new Vector3(
+                ((position.x - cam.x) / (orthographicSize * aspect) + 1f) / 2f * Screen.width,
+                ((position.y - cam.y) / orthographicSize + 1f) / 2f * Screen.height,
+                position.z - cam.z);
+        }
+
         /// <summary>An orthographic ray: starts on the near plane under the point and looks along +z.</summary>
         public Ray ScreenPointToRay(Vector3 pos)
         {
