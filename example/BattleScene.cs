@@ -6,13 +6,14 @@ using System.Reflection;
 using UnityEngine;
 using SelvaTec.Common;
 using SelvaTec.Compoenent.Roost;
+using SelvaTec.Component;
 using SelvaTec.Component.Roost;
 using SelvaTec.Component.UI;
 using SelvaTec.Game;
 using SelvaTec.Game.Component;
-using SelvaTec.Save;
 using SelvaTec.Player;
 using SelvaTec.Player.Monster;
+using SelvaTec.Save;
 
 public static class BattleScene
 {
@@ -43,6 +44,8 @@ public static class BattleScene
             a.MummyBatsBase = Touchable("MummyBats");
             a.BandageLockBase = Touchable("MummyBand");
         });
+        // the skill effect pools (no effect prefabs here: a skill plays without its effect)
+        Host.Add<SkillEffectManager>("SkillEffectManager", e => { });
         // the seller who passes by now and then, tagged for the touch that opens his store, above the fighters
         Host.Add<UKSManager>("UnknownSeller", u =>
         {
@@ -71,11 +74,12 @@ public static class BattleScene
             .Select(i => Host.Add<TravelStageItem>("StageCard" + i, s => s.StageType = (CommonData.STAGE_TYPE)i)).ToArray());
     }
 
-    // a hero's attack and its own parts (fever gauge, silence counter, skill-ready view, talk box): each hero of a
-    // scene holds its own, not one shared with the others
-    public static void Hero(HeroManager h, CommonData.HERO_ATTACK_TYPE attack)
+    // a hero's attack, its lane slot's place (1.5 units apart) and its own parts (fever gauge, silence counter,
+    // skill-ready view, talk box, hit area): each hero of a scene holds its own, not one shared with the others
+    public static void Hero(HeroManager h, CommonData.HERO_ATTACK_TYPE attack, int slot)
     {
         h.HeroAttackType = attack;
+        h.transform.localPosition = new Vector3(-1f - 1.5f * slot, 0f, 0f);
         h.FeverManager = Part<HeroFeverManager>(h, "Fever");
         h.SilentCounter = Part<SilentCountManager>(h, "Silent");
         h.SkillReady = Part<SkillReadyManager>(h, "SkillReady");

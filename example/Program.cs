@@ -57,14 +57,15 @@ public static class Program
         GameServer.Servers.Stop();
     }
 
-    // the three heroes a scene holds, in HERO order, each with its serialized HeroType
+    // the three heroes a scene holds, in HERO order, each with its serialized HeroType, standing in their lane
+    // slots (the front slot nearest the monsters, the others behind it)
     static HeroManager[] Heroes(string prefix = "")
     {
         return new HeroManager[]
         {
-            Host.Add<KnightManager>(prefix + "Knight", h => { h.HeroType = CommonData.HERO.KNIGHT; BattleScene.Hero(h, CommonData.HERO_ATTACK_TYPE.SWORD); }),
-            Host.Add<ArcherManager>(prefix + "Archer", h => { h.HeroType = CommonData.HERO.ARCHER; BattleScene.Hero(h, CommonData.HERO_ATTACK_TYPE.ARROW); }),
-            Host.Add<WizardManager>(prefix + "Wizard", h => { h.HeroType = CommonData.HERO.WIZARD; BattleScene.Hero(h, CommonData.HERO_ATTACK_TYPE.FIREBALL); }),
+            Host.Add<KnightManager>(prefix + "Knight", h => { h.HeroType = CommonData.HERO.KNIGHT; BattleScene.Hero(h, CommonData.HERO_ATTACK_TYPE.SWORD, 0); }),
+            Host.Add<ArcherManager>(prefix + "Archer", h => { h.HeroType = CommonData.HERO.ARCHER; BattleScene.Hero(h, CommonData.HERO_ATTACK_TYPE.ARROW, 1); }),
+            Host.Add<WizardManager>(prefix + "Wizard", h => { h.HeroType = CommonData.HERO.WIZARD; BattleScene.Hero(h, CommonData.HERO_ATTACK_TYPE.FIREBALL, 2); }),
         };
     }
 

@@ -1341,7 +1341,7 @@ namespace SelvaTec.Game
                 else
                 {
                     PlaySkillReady(activeSkill);
-                    SlowRelease(SkillOwner, HERO_SKILL_ACT.STATE);
+                    SlowRelease(SkillOwner, HERO_SKILL_ACT.STATE, true, null, null, activeSkill);
                 }
                 hm.ApplySkill(activeSkill);
                 activeSkill.Active();
