@@ -120,12 +120,11 @@ public static class BattleScene
         return prefab;
     }
 
-    // the tag and box collider (a fighter's size, standing on its point) that touches look for
+    // the tag and box collider (a fighter's size, around its point) that touches look for
     static BoxCollider HitArea(GameObject area, string tag)
     {
         area.tag = tag;
         BoxCollider box = area.AddComponent<BoxCollider>();
-        box.center = new Vector3(0f, 1f, 0f);
         box.size = new Vector3(1.5f, 2f, 1f);
         return box;
     }

@@ -39,7 +39,7 @@ public class NetTestDirector : MonoBehaviour
         Debug.Log("데이터 대기중..");
         // Blocks this thread until one datagram arrives, and then the thread ends.
         byte[] rb = cu.Receive(ref RemoteIpEndPoint);
-        string res = Encoding.ASCII.GetString(rb);
+        string res = Encoding.UTF8.GetString(rb);
         Debug.Log("Receive : " + res);
     }
     // Update is called once per frame
@@ -52,14 +52,12 @@ public class NetTestDirector : MonoBehaviour
     {
         if(cu != null)
         {
-            // The message is sent as UTF-8, while received bytes are decoded as ASCII, so
-            // non-ASCII text arrives garbled.
             var sendBytes = Encoding.UTF8.GetBytes("안녕");
             int res = cu.Send(sendBytes, sendBytes.Length);
             Debug.Log("Result > " + res);
-            // After one send the receive thread is stopped and the client closed, so later presses
-            // use a closed socket.
-            t.Abort();
+            // After one send the receive thread takes the echo and ends, then the client is closed,
+            // so later presses use a closed socket.
+            t.Join();
             cu.Close();
         }
     }

@@ -15,6 +15,7 @@ using SelvaTec.Game.Component;
 using SelvaTec.Player;
 using SelvaTec.Save;
 using SelvaTec.Service;
+using SelvaTec.Skill;
 using UnityEngine;
 using Xunit;
 using STAGE = SelvaTec.Common.CommonData.STAGE_TYPE;
@@ -131,6 +132,34 @@ public class BattleTests
     }
 
     [Fact]
+    public void ArmedSkillPlaysOnTheTouchedMonsterOrHeroAndAMissReleasesIt()
+    {
+        Roost();
+        HeroData.Instance.LevelUP(CommonData.HERO.WIZARD, 4);                                // cure opens at level 5
+        HeroData.Instance.SkillLevelUP(CommonData.HERO.WIZARD, CommonData.SKILL_CODE.SKILL_0008);
+        Travel(0);
+        Arrived();
+        Play.Tap("UIManager", "OnPositionChangeBtn");                                        // the archer to the front
+        Fight(() => false, 20);
+        SkillBase headShot = Party.Heros[1].AttachedSkill[1];
+        Play.Tap("CharaterInfoManager", "OnSkill", "1");
+        Host.Touch("KnightManager");                                                         // a hero is no target for it
+        Host.Touch("MonsterBase");                                                           // released: this touch takes nothing
+        Assert.Equal(CommonData.SKILL_ACTIVE_STATE.ACTIVE, headShot.ActiveState);
+        Play.Tap("CharaterInfoManager", "OnSkill", "1");
+        Host.Touch("MonsterBase");
+        Assert.Equal(CommonData.SKILL_ACTIVE_STATE.COOL, headShot.ActiveState);
+        Fight(() => false, 100);                                                             // the head shot plays out
+        Play.Tap("UIManager", "OnPositionChangeBtn");                                        // the wizard to the front
+        Fight(() => false, 20);
+        Play.Tap("CharaterInfoManager", "OnSkill", "1");
+        Host.Touch("KnightManager");
+        Assert.Equal(CommonData.SKILL_ACTIVE_STATE.COOL, Party.Heros[2].AttachedSkill[1].ActiveState);
+        Host.Frames(20);
+        Assert.Equal(1f, Time.timeScale);                                                   // the slow motion of its cast ends
+    }
+
+    [Fact]
     public void TutorialTalksThenReleasesTheNewMember()
     {
         PlayData.Instance.SetNewMember();
@@ -177,7 +206,7 @@ public class BattleTests
         Roost();
         PlayData.Instance.AddProperty(CommonData.PROPERTY_CODE.LEAF_OF_LIFE, 1000);
         long tokens = PlayData.Instance.GetToken(STAGE.FOREST_OF_WARRIOR);
-        Play.Tap("UIManager", "ShowUnknownStore");                                           // the seller is touched
+        Host.Touch("UKSManager");                                                            // a touch on the seller opens his store
         UnKnownStoreManager uk = UnityEngine.Object.FindObjectOfType<UnKnownStoreManager>();
         SelvaTec.Api.Data.Pet.PetData pet = uk.StoreItems[0].PetData;
         Assert.False(HeroData.Instance.PetContain(pet.petCode));
@@ -262,6 +291,27 @@ public class BattleTests
         TimeOver(2f);
         Assert.True(UnityEngine.Object.FindObjectOfType<SelvaTec.Component.UI.BossRushResultManager>().gameObject.activeSelf);
         Assert.Equal(1, RankScore(e => APIManager.Instance.BossRushRankList(GameServiceManager.Instance.GameID, 0, e)));
+    }
+
+    [Fact]
+    public void BossStrikesAtItsSpineEventAndTheHiddenSnakeComesOutOnTouches()
+    {
+        Enter("BossLobbyUIManager.BManager.EnterBtn", CommonState.BossRushKeyCount, 600f);
+        MonsterBase goblin = Monsters.FrontMonster;
+        Party.SetAllWait();
+        for (int i = 0; i < 6000 && goblin.State != CommonData.MONSTER_STATE.ABSOLUTE_SKILL; i++) Host.Frame();   // it rolls for its attack
+        Assert.False(CommonState.HeroStateOver);
+        Host.Spine("GoblinBoss.SpineAnim", "Attack");                                        // the attack's impact frame
+        Assert.True(CommonState.HeroStateOver);
+        goblin.Damaged(Party.Heros[0], CommonData.ATTACK_RANGE.BOTH, 1000000, 0, CommonData.DAMAGE_TYPE.NORMAL, CommonData.SKILL_TYPE.SWORD);
+        Assert.True(Fight(() => Monsters.FrontMonster?.Monster == CommonData.MONSTER.DESERT_SNAKE_BOSS, 200));
+        MonsterBase snake = Monsters.FrontMonster;
+        snake.Damaged(Party.Heros[0], CommonData.ATTACK_RANGE.BOTH, snake.CurrentEnergy / 2, 0, CommonData.DAMAGE_TYPE.NORMAL, CommonData.SKILL_TYPE.SWORD);
+        Host.Frames(60);                                                                     // past two thirds it goes under
+        Assert.Equal(CommonData.MONSTER_STATE.INVINCIBILITY, snake.State);
+        for (int i = 0; i < 19; i++) Host.Touch("DesertSnakeBoss");                        // 15 to 19 touches bring it out
+        Host.Frames(30);
+        Assert.Equal(CommonData.MONSTER_STATE.PLAY, snake.State);
     }
 
     [Fact]

@@ -42,6 +42,16 @@ public class BootTests
     }
 
     [Fact]
+    public void FirstAdOnTheTitlePaysAndTheTitleGoesOn()
+    {
+        Play.Scene("Front_New");
+        Play.Tap("FrontNewDirector", "ShowAd");
+        Host.Frames(10);
+        Assert.True(Play.Logged(">>REWARD"));
+        Assert.Equal(1f, Time.timeScale);
+    }
+
+    [Fact]
     public void AttendanceMarksTheDayAndPaysOnce()
     {
         Play.Scene("Game", 20);

@@ -40,9 +40,6 @@ public class SceneTests
     {
         Play.Scene("Game");
         Play.Tap("UIManager", "ShowAchievement");
-        AchievementsViewManager board = UnityEngine.Object.FindObjectOfType<AchievementsViewManager>();
-        AchievementsItem item = board.AchievementItems[0];
-        item.AchievementType = AT.GOLD;   // as the scene sets the first cell
         Play.Tap("AchievementsViewManager", "OnAchievementTab");
         AchievementsData a = AchievementsData.Instance;
         long diamonds = PlayData.Instance.DIAMOND;
@@ -86,6 +83,8 @@ public class SceneTests
     {
         CommonState.SetGameMode(CommonData.GAME_MODE.BOSS_RUSH);
         Play.Scene("BossLobby");
+        Play.Tap("TimeAttackManager", "LoadDay", "6");                 // every day of the week has its tab
+        Assert.False(Play.Logged("Exception"));
         Play.Press("BossLobbyUIManager.GoFieldBtn");
         Play.Tap("SystemMessageManager", "OnShowComplete");
         Play.Press("SystemMessageManager.ConfirmBtn");
@@ -190,6 +189,7 @@ public class SceneTests
         Assert.Same(Resources.Load<Sprite>("Costume/Warrior/Head/(3)_Cha1_Hair"), c.HairSprite.sprite);
         Assert.Same(Resources.Load<Sprite>("Costume/Warrior/Body/Armor/Body"), c.BodySprite.sprite);
         Assert.Same(Resources.Load<Sprite>("Costume/Warrior/Body/Armor/Leg2"), c.LeftLegSprite.sprite);
+        Assert.False(Play.Logged("Exception"));
     }
 
     [Fact]
@@ -199,6 +199,7 @@ public class SceneTests
         Assert.True(Until(() => Play.Logged("데이터 대기중..")));
         Play.Tap("NetTestDirector", "OnSend");
         Assert.True(Play.Logged("Result > 6"));
-        Assert.True(Until(() => Play.Logged("Receive : ")));
+        Assert.True(Until(() => Play.Logged("Receive : 안녕")));
+        Assert.False(Play.Logged("Exception"));
     }
 }

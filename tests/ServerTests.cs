@@ -29,7 +29,8 @@ public class ServerTests : IDisposable
         { ""title"": ""Later"", ""letter_type"": 101, ""reward_display"": ""Y"", ""property"": [ { ""property_type"": 1001, ""property_count"": 5 } ] } ],
       ""banned"": [ { ""token"": ""banned-token"", ""message"": ""cheating"" } ],
       ""games"": [ { ""name"": ""Other"", ""appKey"": ""OTHER"", ""icon"": ""other.png"", ""introduce"": ""hi"", ""reward"": 5, ""link"": ""https://store/other"" } ],
-      ""balance"": [ { ""title"": ""t4"", ""data"": { ""warrior"": { ""level_gold"": 1234 }, ""wizard"": { ""level_gold"": 1 } } } ] }";
+      ""balance"": [ { ""title"": ""t4"", ""data"": { ""warrior"": { ""level_gold"": 1234 }, ""wizard"": { ""level_gold"": 1 } } } ],
+      ""weapon"": [ { ""title"": ""w2"", ""data"": { ""warrior"": { ""enchantPower"": 9 }, ""archer"": { }, ""wizard"": { } } } ] }";
 
     static readonly GameServer.ApiServer Server;
     static readonly string Root;
@@ -60,8 +61,6 @@ public class ServerTests : IDisposable
     }
 
     static T Find<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType<T>(); }
-
-    // a tap on the button at that field path of the scene, then the frames it starts
 
     // a player of this machine signed in to the game service under `id`, with no game account yet (logged out)
     static void NewPlayer(string id)
@@ -177,6 +176,18 @@ public class ServerTests : IDisposable
     }
 
     [Fact]
+    public void MailboxReceiveAllPaysEveryLetterOnceAndEmptiesTheList()
+    {
+        LogIn("AllMail");
+        long diamonds = PlayData.Instance.DIAMOND, gold = PlayData.Instance.GOLD;
+        Play.Tap("LetterButtonManager", "OnLetterViewBtnEvent");
+        Play.Press("LetterManager.AllReceiveBtn");
+        Play.Press("LetterManager.AllReceiveBtn");
+        Assert.Equal((diamonds + 70, gold + 5), (PlayData.Instance.DIAMOND, PlayData.Instance.GOLD));
+        Assert.Equal("받은 편지가 없습니다", Find<LetterManager>().Message.text);
+    }
+
+    [Fact]
     public void CloudSaveKeepsAllKeysAndLoadPutsThemBack()
     {
         LogIn("Saver");
@@ -265,11 +276,23 @@ public class ServerTests : IDisposable
     }
 
     [Fact]
+    public void WeaponBalanceRowAppliesAndInitPutsTheShippedWeaponsBack()
+    {
+        Play.Scene("Front_New");
+        float shipped = EquipmentData.Instance.GetHeroEquipment(CommonData.HERO.KNIGHT).enchantPower;
+        Play.Tap("WeaponBalanceManager", "Show");
+        Play.Press("WeaponBalanceItem.ApplyBtn");
+        Assert.Equal(9f, EquipmentData.Instance.GetHeroEquipment(CommonData.HERO.KNIGHT).enchantPower);
+        Play.Press("WeaponBalanceManager.InitBtn");
+        Assert.Equal(shipped, EquipmentData.Instance.GetHeroEquipment(CommonData.HERO.KNIGHT).enchantPower);
+    }
+
+    [Fact]
     public void PartnerGamesAreListedWithCachedIconsAndClicksLogged()
     {
         LogIn("Partner");
         File.Delete(Path.Combine(Application.persistentDataPath, "other.png"));
-        Play.Tap("SelriLixManager", "Init");
+        Play.Tap("StorePropertyManager", "OnTabSelected", "3");                             // the store's partner games tab
         SelriLixItem item = Find<SelriLixManager>().Items[0];
         Assert.Equal("Other", item.TitleText.text);
         Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "other.png")));

@@ -78,8 +78,8 @@ namespace SelvaTec.Common
         private bool adColonyInit = false;
 
         /// <summary>
-        /// Lazily creates a hidden GameObject with this component on first access, so Start runs on
-        /// the next frame, not during the getter call.
+        /// Lazily creates a hidden GameObject with this component on first access; Awake runs during
+        /// the getter call, so the ad options exist before the first ad is shown.
         /// </summary>
         public static AdmobManager Instance
         {
@@ -94,10 +94,10 @@ namespace SelvaTec.Common
 
         }
 
-        private void Start()
+        private void Awake()
         {      
             // Banners are created here; reward providers other than Unity Ads are not set up from
-            // Start.
+            // Awake.
             initAdmob();
             initUnity();            
 

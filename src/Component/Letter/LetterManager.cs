@@ -97,6 +97,15 @@ namespace SelvaTec.Component.Letter
 
         private void AllReceiveBtn_OnClickEvent()
         {
+            // Each listed letter is received as its row's receive button receives it, through the
+            // first pool row set to that letter.
+            LetterItem row = Items[0];
+
+            foreach (LetterData data in Datas.ToArray())
+            {
+                row.SetLetterData(HeroResourceManager.Instance.LetterIcon(data.letter_type), data);
+                Item_OnReceiveEvent(row);
+            }
         }
 
         private void CloseBtn_OnClickEvent()

@@ -31,6 +31,8 @@ namespace SelvaTec.Lobby.Weapon
         }
 
         void InitBtn_OnClickEvent() {
+            // Only the weapon overrides are dropped, so the bundled weapon data applies again.
+            EquipmentData.Instance.Clear();
         }
 
         void CloseBtn_OnClickEvent() {
