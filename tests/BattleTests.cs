@@ -51,6 +51,8 @@ public class BattleTests
         if (PlayData.Instance.isNewMember) PlayData.Instance.ReleaseNewMember();
         Play.Scene("Front_New", 1);                                                          // any scene loads the saves
         HeroData.Instance.Init();
+        HeroData.Reload();                                                                   // read back as a new start reads it
+        CommonState.UIState = CommonData.UI_STATE.NONE;                                      // no panel left open
         CommonState.SetGameMode(MODE.ROOST);
         popped.Clear();
         Play.Scene("Game", 40);
