@@ -1,5 +1,5 @@
-// The Game scene's battle contents and panels, as the scene file holds them: the start adds these objects before the
-// GameDirector, so the director's and the HUD's placeholders reuse them. Counts are those the scripts index.
+// The Game scene's battle contents and panels, as the scene file holds them: the start adds these objects before
+// the GameDirector, so the director's and the HUD's placeholders reuse them. Counts are those the scripts index.
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;

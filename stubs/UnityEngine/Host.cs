@@ -106,13 +106,12 @@ namespace UnityEngine
             else Event(() => { skeleton.state.RaiseEvent(eventName); return null; });
         }
 
-        // a prefab asset of the start's own making (not in the scene, never awakened): a placeholder, so what
-        // its clones ask for and it does not hold is made for them; a parent makes it a child of that prefab
-        public static GameObject Prefab(string name, GameObject parent = null)
+        // a prefab asset (or a part of one) of the start's own making, not in the scene and never awakened: a
+        // placeholder, so what its clones ask for and it does not hold is made for them
+        public static GameObject Prefab(string name)
         {
             GameObject prefab = new GameObject(name, false, true);
             prefab.placeholder = true;
-            if ((object)parent != null) prefab.transform.SetParent(parent.transform, false);
             return prefab;
         }
 
