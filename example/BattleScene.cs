@@ -134,7 +134,7 @@ public static class BattleScene
     {
         return Host.Add<GameDirector>("GameDirector", d =>
         {
-            d.FireWarning = Enumerable.Range(0, 3).Select(i => new GameObject("FireWarning" + i)).ToArray();
+            d.FireWarning = InventoryScene.Objects("FireWarning", 3);
             d.PropertyList = new List<PropertyManager>();
         });
     }
@@ -153,7 +153,7 @@ public static class BattleScene
         return Enumerable.Range(0, count).Select(i => new GameObject(name + i).AddComponent<SpriteRenderer>()).ToArray();
     }
 
-    static UnityEngine.UI.Image[] Images(string name, int count)
+    public static UnityEngine.UI.Image[] Images(string name, int count)
     {
         return Enumerable.Range(0, count).Select(i => new GameObject(name + i).AddComponent<UnityEngine.UI.Image>()).ToArray();
     }

@@ -69,7 +69,7 @@ public static class InventoryScene
         return Enumerable.Range(0, count).Select(i => Resources.Load<GameObject>(name + "_" + i)).ToArray();
     }
 
-    static GameObject[] Objects(string name, int count)
+    public static GameObject[] Objects(string name, int count)
     {
         return Enumerable.Range(0, count).Select(i => new GameObject(name + i)).ToArray();
     }

@@ -104,7 +104,7 @@ public static class Program
             // the time attack board's seven day tabs
             Host.Add<TimeAttackManager>("TimeAttackManager", t =>
             {
-                t.DayTabImage = Enumerable.Range(0, 7).Select(i => new GameObject("DayTab" + i).AddComponent<UnityEngine.UI.Image>()).ToArray();
+                t.DayTabImage = BattleScene.Images("DayTab", 7);
                 t.DayTabRect = t.DayTabImage.Select(i => i.rectTransform).ToArray();
             });
             new GameObject("BossLobbyDirector").AddComponent<BossLobbyDirector>();

@@ -95,7 +95,7 @@ namespace UnityEngine
             if (c == null) { Debug.LogError("Host.Touch: no active " + target); return; }
             Input.touchPosition = Camera.main.WorldToScreenPoint(c.transform.position);
             Input.touchFrame = Time.frameCount + 1;
-            Engine.RunFrame();
+            Frame();
         }
 
         // a Spine event of that name on the skeleton at a field path (see At), as its animation's data would raise it
