@@ -154,6 +154,7 @@ public class BattleTests
         Fight(() => false, 100);                                                             // the head shot plays out
         Play.Tap("UIManager", "OnPositionChangeBtn");                                        // the wizard to the front
         Fight(() => false, 20);
+        Fight(() => Monsters.FrontMonster != null);                                          // a skill plays with a monster in front
         Play.Tap("CharaterInfoManager", "OnSkill", "1");
         Host.Touch("KnightManager");
         Assert.Equal(CommonData.SKILL_ACTIVE_STATE.COOL, Party.Heros[2].AttachedSkill[1].ActiveState);
