@@ -153,8 +153,8 @@ public class BattleTests
         Assert.Equal(CommonData.SKILL_ACTIVE_STATE.COOL, headShot.ActiveState);
         Fight(() => false, 100);                                                             // the head shot plays out
         Play.Tap("UIManager", "OnPositionChangeBtn");                                        // the wizard to the front
-        Fight(() => false, 20);
-        Fight(() => Monsters.FrontMonster != null);                                          // a skill plays with a monster in front
+        Fight(() => false, 20);                                                              // a skill plays in battle, not while a wave comes in
+        Fight(() => CommonState.State == CommonData.PLAY_STATE.PLAY && Party.Heros[2].State == CommonData.HERO_STATE.BATTLE);
         Play.Tap("CharaterInfoManager", "OnSkill", "1");
         Host.Touch("KnightManager");
         Assert.Equal(CommonData.SKILL_ACTIVE_STATE.COOL, Party.Heros[2].AttachedSkill[1].ActiveState);
