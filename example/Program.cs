@@ -45,8 +45,7 @@ public static class Program
             else if (words[0] == "tap" && words.Length == 2) Host.Tap(words[1]);
             else if (words[0] == "touch" && words.Length == 2) Host.Touch(words[1]);
             else if (words[0] == "spine" && words.Length == 3) Host.Spine(words[1], words[2]);
-            else if (words[0] == "push" && words.Length > 2)
-                Firebase.Messaging.FirebaseMessaging.Deliver(new Dictionary<string, string> { { words[1], string.Join(" ", words.Skip(2)) } }, "/topics/all");
+            else if (words[0] == "push" && words.Length > 2) Host.Push(words[1], string.Join(" ", words.Skip(2)));
             else if (words[0] == "type" && words.Length > 2) Host.TypeText(words[1], string.Join(" ", words.Skip(2)));
             else if (words[0] == "pause") Host.Pause(true);
             else if (words[0] == "resume") Host.Pause(false);

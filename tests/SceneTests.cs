@@ -136,6 +136,16 @@ public class SceneTests
         }
     }
 
+    [Fact]
+    public void PushWhoseHandlerThrowsIsLoggedAndTheNextPushStillArrives()
+    {
+        Play.Scene("Game", 40);
+        Host.Push(FirebaseManager.Data, "{\"messageType\":100}");                      // a letter push with no content
+        Assert.True(Play.Logged("NullReferenceException") && Play.Logged("GameDirector.Instance_OnMessageReceivedEvent"));
+        Host.Push(FirebaseManager.Data, "{\"messageType\":100,\"content\":\"{\\\"count\\\":2}\"}");
+        Assert.True(UnityEngine.Object.FindObjectOfType<SelvaTec.Component.Letter.LetterButtonManager>().NewView.activeSelf);
+    }
+
     static Dictionary<string, string> Push(PushMessage.MESSAGE_TYPE type, string content)
     {
         PushMessage m = new PushMessage { messageType = type, content = content };

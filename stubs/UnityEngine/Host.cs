@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine: the host's side of it (not Unity API). The start program and the tests use it
 // to register and load scenes, run frames, and deliver what Unity would deliver from outside the scripts:
-// taps and animation events (Call, CallAll, Tap, Spine), touches (Touch), app pause/resume and quit.
+// taps and animation events (Call, CallAll, Tap, Spine), touches (Touch), push messages (Push), app pause/resume and quit.
 // Every Debug line is kept in Log.
 using System;
 using System.Collections.Generic;
@@ -103,7 +103,14 @@ namespace UnityEngine
         {
             global::Spine.Unity.SkeletonAnimation skeleton = At(path) as global::Spine.Unity.SkeletonAnimation;
             if (skeleton == null) Debug.LogError("Host.Spine: no skeleton at " + path);
-            else Event(() => { skeleton.state.RaiseEvent(eventName); return null; });
+            else Event(() => Engine.Call(skeleton.state, typeof(global::Spine.AnimationState).GetMethod("RaiseEvent", BindingFlags.Instance | BindingFlags.NonPublic), new object[] { eventName }));
+        }
+
+        // a push message with that data arrives for the topic every device takes, as the messaging service hands it on
+        public static void Push(string key, string value)
+        {
+            Dictionary<string, string> data = new Dictionary<string, string> { { key, value } };
+            Event(() => Engine.Call(null, typeof(Firebase.Messaging.FirebaseMessaging).GetMethod("Deliver"), new object[] { data, "/topics/all" }));
         }
 
         // a prefab asset (or a part of one) of the start's own making, not in the scene and never awakened: a
