@@ -103,14 +103,13 @@ namespace UnityEngine
         {
             global::Spine.Unity.SkeletonAnimation skeleton = At(path) as global::Spine.Unity.SkeletonAnimation;
             if (skeleton == null) Debug.LogError("Host.Spine: no skeleton at " + path);
-            else Event(() => Engine.Call(skeleton.state, typeof(global::Spine.AnimationState).GetMethod("RaiseEvent", BindingFlags.Instance | BindingFlags.NonPublic), new object[] { eventName }));
+            else Event(() => { skeleton.state.RaiseEvent(eventName); return null; });
         }
 
         // a push message with that data arrives for the topic every device takes, as the messaging service hands it on
         public static void Push(string key, string value)
         {
-            Dictionary<string, string> data = new Dictionary<string, string> { { key, value } };
-            Event(() => Engine.Call(null, typeof(Firebase.Messaging.FirebaseMessaging).GetMethod("Deliver"), new object[] { data, "/topics/all" }));
+            Event(() => { Firebase.Messaging.FirebaseMessaging.Deliver(new Dictionary<string, string> { { key, value } }, "/topics/all"); return null; });
         }
 
         // a prefab asset (or a part of one) of the start's own making, not in the scene and never awakened: a
@@ -183,11 +182,13 @@ namespace UnityEngine
                 ?? types.FirstOrDefault(t => t.Name == name);
         }
 
+        // every host event is delivered as in a frame; an exception from the game's handler is logged (Engine.Call)
+        // and the run goes on
         static object Event(Func<object> deliver)
         {
             bool outer = Engine.inFrame;
             Engine.inFrame = true;
-            try { return deliver(); }
+            try { return Engine.Call(deliver, deliver.GetType().GetMethod("Invoke"), null); }
             finally { Engine.inFrame = outer; }
         }
 
