@@ -231,15 +231,15 @@ namespace SelvaTec.Background.Component {
 		}
 
 		/// <summary>
-		/// The tint returns to normal only when the last active skill ends; State is set directly,
-		/// so changeChecker is not reset by this path.
+		/// The tint returns to normal only when the last active skill ends; the transition is
+		/// started through SetState, so changeChecker is reset by this path.
 		/// </summary>
 		public void SetRollback(CommonData.SKILL_TYPE skill) {
 			if (actSkill.Contains(skill)) {
 				actSkill.Remove(skill);
 			}
 			if (actSkill.Count == 0) {
-				State = BACKGROUND_STATE.TO_NORMAL;
+				SetState(BACKGROUND_STATE.TO_NORMAL);
 			}
 		}
 
