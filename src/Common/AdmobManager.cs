@@ -251,9 +251,8 @@ namespace SelvaTec.Common
             }
             else if(result == ShowResult.Failed)
             {
-                // A failed Unity show retries the whole request, so the caller's delegate stays
-                // pending and rewardConfirm is reset again before the next attempt.
-                CallRewardVideo();                
+                // A failed Unity show is reported to the caller as REWARD_FAIL.
+                RewardADEvent(AD_RESULT.REWARD_FAIL, true);                
             }
             else if(result == ShowResult.Skipped)
             {
