@@ -284,6 +284,9 @@ public class InventoryTests
         Assert.Equal(stones - ReEnchantOptionStone(rerolls), PlayData.Instance.ENCHANT_STONE);
         Assert.Equal(rerolls + 1, HeroData.Instance.GetWeapon(HERO.ARCHER, w.WeaponCode).reEnchantCount);
         Assert.True(forge.OptionConfirmManager.gameObject.activeSelf);
+        foreach (EquipmentAbility a in Abilitys)                               // a rolled option stays in its range
+            for (int i = 0; i < 50; i++)
+                Assert.InRange(a.GetAbility().value, a.min_value, a.max_value);
     }
 
     [Fact]

@@ -75,15 +75,15 @@ namespace SelvaTec.Common
                     valueLevel = 1;
                 }
                 
-                // Bands are measured from zero, not from min_value, and are then clamped into the
+                // Bands are measured from min_value and are then clamped into the
                 // range. Example: min 0 and max 10 give a band width of 2; a rarity of 0.9 picks
                 // level 3, so the value is drawn between 4 and 6.
-                clamp_min = (valueLevel - 1) * clampVal;
+                clamp_min = min_value + (valueLevel - 1) * clampVal;
                 if (clamp_min < min_value) //최소값 보정.
                 {
                     clamp_min = min_value;
                 }
-                clamp_max = valueLevel * clampVal;
+                clamp_max = min_value + valueLevel * clampVal;
                 if (clamp_max > max_value) //최대값 보정.
                 {
                     clamp_max = max_value;
