@@ -174,6 +174,7 @@ namespace SelvaTec.Common
 				// it.
 				int id = LocalNotification.SendNotification(TimeSpan.FromSeconds( time ), t, m, Color.white, smallIcon:"heroc_icon");
 				AddNotiId( id );
+				Save();
 				break;
 
 			case RuntimePlatform.IPhonePlayer :
