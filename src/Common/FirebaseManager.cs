@@ -290,16 +290,20 @@ namespace SelvaTec.Common
 
         /// <summary>
         /// Order matters. Each SetStageProperty call writes all five stage keys, so the last call
-        /// (HELLFIRE_HILL) decides the final values: the first four stages end as NEXT_STAGE and
-        /// HELLFIRE_HILL gets its own level bucket.
+        /// decides the final values. Later stages are only processed once reached (max level of 1
+        /// or more), so the furthest reached stage gets its own level bucket.
         /// </summary>
         public void SetPlayProperty()
         {
             SetStageProperty(CommonData.STAGE_TYPE.FOREST_OF_WARRIOR);
-            SetStageProperty(CommonData.STAGE_TYPE.ENDLESS_DESERT);
-            SetStageProperty(CommonData.STAGE_TYPE.FANTASY_FOREST);
-            SetStageProperty(CommonData.STAGE_TYPE.GRAVE_TOMB);
-            SetStageProperty(CommonData.STAGE_TYPE.HELLFIRE_HILL);
+            if(Save.StageData.Instance.GetStageMaxLevel(CommonData.STAGE_TYPE.ENDLESS_DESERT) >= 1)
+                SetStageProperty(CommonData.STAGE_TYPE.ENDLESS_DESERT);
+            if(Save.StageData.Instance.GetStageMaxLevel(CommonData.STAGE_TYPE.FANTASY_FOREST) >= 1)
+                SetStageProperty(CommonData.STAGE_TYPE.FANTASY_FOREST);
+            if(Save.StageData.Instance.GetStageMaxLevel(CommonData.STAGE_TYPE.GRAVE_TOMB) >= 1)
+                SetStageProperty(CommonData.STAGE_TYPE.GRAVE_TOMB);
+            if(Save.StageData.Instance.GetStageMaxLevel(CommonData.STAGE_TYPE.HELLFIRE_HILL) >= 1)
+                SetStageProperty(CommonData.STAGE_TYPE.HELLFIRE_HILL);
         }
 
 
