@@ -827,9 +827,8 @@ namespace SelvaTec.Common {
 
         /// <summary>
         /// Replaces every balance override at once, even with null. An entry that is null in bd
-        /// removes any earlier override for it, so that getter returns the default again. bd,
-        /// bd.warrior and bd.wizard must be non-null, because the logging below reads from them
-        /// before any check.
+        /// removes any earlier override for it, so that getter returns the default again. bd
+        /// must be non-null, because its fields are read before any check.
         /// </summary>
         public void SetBalanceData(BalanceData bd) {
             version = bd.version;
@@ -837,8 +836,8 @@ namespace SelvaTec.Common {
             warrior = bd.warrior;
             archer = bd.archer;
             wizard = bd.wizard;
-            Debug.Log("전사 골드 : " + warrior.level_gold);
-            Debug.Log("마법사 골드 : " + wizard.level_gold);
+            if (warrior != null) Debug.Log("전사 골드 : " + warrior.level_gold);
+            if (wizard != null) Debug.Log("마법사 골드 : " + wizard.level_gold);
 
             // Phase, Monster and Boss overrides are replaced in the same pass, so after this call
             // they all come from bd or from the defaults, never from an earlier download.
