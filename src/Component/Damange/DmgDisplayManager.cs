@@ -38,7 +38,7 @@ namespace SelvaTec.Component.Damange
 
         /// <summary>
         /// Horizontal offset of NumBase indexed by digit count minus one, so longer numbers shift
-        /// left to stay centred; eight or more digits use no offset.
+        /// left to stay centred; ten or more digits use no offset.
         /// </summary>
         private float[] NumX = new float[9] { 0f, -0.21f, -0.425f, -0.648f, -0.855f, -1.085f, -1.296f, -1.516f, -1.717f };
 
@@ -174,9 +174,9 @@ namespace SelvaTec.Component.Damange
         {
             int len = str.Length;
             float startX = 0;
-            // Without this guard a string of nine or more digits would index past NumX; empty
+            // Without this guard a string of ten or more digits would index past NumX; empty
             // strings are not expected since dmg is non-negative here.
-            if (len < NumX.Length)
+            if (len <= NumX.Length)
             {
                 startX = NumX[len - 1];
             }
