@@ -64,6 +64,7 @@ namespace SelvaTec.Component.Letter
 
         private void ReloadBtn_OnClickEvent()
         {
+            Datas.Clear();
             Reload();
         }
 
