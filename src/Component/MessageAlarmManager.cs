@@ -112,7 +112,7 @@ namespace SelvaTec.Component
         public void OnRewardShow()
         {
             // The reward row is shown only for quests, even when other types carry a Code.
-            if (displayMessage != null && displayMessage.MessageType == MESSAGE_TYPE.QUEST)
+            if (displayMessage != null && displayMessage.MessageType == MESSAGE_TYPE.QUEST && displayMessage.Code != CommonData.PROPERTY_CODE.NONE)
             {
                 CommonUtil.SetActive(RewardView, true);
             }
