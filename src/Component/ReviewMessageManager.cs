@@ -124,9 +124,8 @@ namespace SelvaTec.Component
         {
             if (e != null)
             {
-                // Callbacks accumulate with +=; a second Show before Close makes both fire on one
-                // click.
-                OnConfirmEvent += e;
+                // A new callback replaces any earlier one that was still pending.
+                OnConfirmEvent = e;
             }
 
             showType = SHOW_TYPE.SHOW;
@@ -170,7 +169,7 @@ namespace SelvaTec.Component
             // must not rely on a result.
             if(!PlayData.Instance.REVIEW_COMPLETE)
             {
-                OnConfirmEvent += e;
+                OnConfirmEvent = e;
 
                 showType = SHOW_TYPE.CONFIRM;
                 if (title != null)
@@ -218,7 +217,7 @@ namespace SelvaTec.Component
         {
             if (e != null)
             {
-                OnConfirmEvent += e;
+                OnConfirmEvent = e;
             }
 
             Progress(null, message, false);
@@ -227,8 +226,7 @@ namespace SelvaTec.Component
             OKText.text = Lang.Language.Instance.UI_54;
             if (forceStop)
             {
-                // The coroutine is not cancelled on Close, so it can change the text and show OK
-                // on a later dialog after wt seconds.
+                // The coroutine is not cancelled on Close; the next dialog's Show stops it.
                 StartCoroutine(ProgressForceStop(stopMessage, time));
             }
         }
@@ -272,14 +270,15 @@ namespace SelvaTec.Component
 
         private void OnButtonClick(bool isConfirm)
         {
-            if (this.OnConfirmEvent != null)
-            {
-                // The callback runs before Close clears it, so a handler that opens a new dialog
-                // here has that dialog's callback wiped.
-                this.OnConfirmEvent(isConfirm);
-            }
+            ReviewMessageManagerDelegate handler = this.OnConfirmEvent;
 
             Close();
+
+            if (handler != null)
+            {
+                // The callback runs after Close, so a handler may open a new dialog here.
+                handler(isConfirm);
+            }
         }
 
         public void Close()
@@ -329,6 +328,7 @@ namespace SelvaTec.Component
 
         private void Show()
         {
+            StopAllCoroutines();
             HideBtn();
             CommonUtil.SetActive(base.gameObject, true);
 
