@@ -257,9 +257,9 @@ new Firebase.Analytics.Parameter("Level", curLevel));
             float halfTitleWidth = titleWidth / 2f;
             float titleSpace = 40;
 
-            // Only a quarter of the icon width is added as spacing here, while its edges use the
-            // half width. The icon ends up left of the centered title.
-            float titleIconOffset = halfTitleWidth + titleIconHalfWidth/2 + titleSpace;
+            // Half of the icon width is added here, matching the half width its edges use.
+            // The icon ends up left of the centered title.
+            float titleIconOffset = halfTitleWidth + titleIconHalfWidth + titleSpace;
 
             TitleIconRect.offsetMin = new Vector2(-titleIconOffset-titleIconHalfWidth , TitleIconRect.offsetMin.y);
             TitleIconRect.offsetMax = new Vector2(-titleIconOffset+titleIconHalfWidth, TitleIconRect.offsetMax.y);
