@@ -147,6 +147,10 @@ namespace SelvaTec.Component.ScrollViewer {
                     float itemY = (itemHeight + YTerm) * i;
                     setItemPos(i, i, itemY);
                 }
+                for (int i = showItemCount, max = Items.Length; i < max; i++) {
+                    Items[i].SetIndex(-1, i);
+                    Items[i].Hide();
+                }
 
                 displayIndex = showItemCountIndex;
                 dataIndex = showItemCountIndex;
