@@ -243,7 +243,7 @@ namespace SelvaTec.Component {
         }
 
         public void StanPlay(bool isPlay) {
-            if (SetupData.Instance.EffectPlay) {
+            if (SetupData.Instance.EffectPlay || !isPlay) {
                 if (isPlay) {
                     // Claims an idle source and loops the faint sound on it. Later calls do
                     // nothing while one is held.
