@@ -183,9 +183,8 @@ namespace SelvaTec.Component.StoreItem
                 else
                 {
                     int min = Mathf.FloorToInt(adjustTime / 60f);
-                    // Seconds are rounded, not floored, so 59.6 seconds left shows "00:60" rather
-                    // than "00:59".
-                    int sec = Mathf.RoundToInt(adjustTime % 60f);
+                    // Seconds are floored, so 59.6 seconds left shows "00:59" rather than "00:60".
+                    int sec = Mathf.FloorToInt(adjustTime % 60f);
 
                     // From 60 minutes on, the text switches to hours:minutes, e.g. 3700 s gives
                     // min 61, shown as "01:01".
@@ -237,9 +236,8 @@ namespace SelvaTec.Component.StoreItem
             CommonUtil.SetActive(TimeText, true);
 
             var count = PlayData.Instance.ItemCount(activeItem);
-            // Here the badge shows only when more than one is stored, while UpdateState shows it
-            // from one upward.
-            CommonUtil.SetActive(CountText, count > 1);
+            // As in UpdateState, the badge shows from one stored use upward.
+            CommonUtil.SetActive(CountText, count > 0);
 
             if (isPaused == true)
             {
