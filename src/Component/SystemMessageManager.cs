@@ -366,6 +366,7 @@ namespace SelvaTec.Component
         {
             // Buttons start hidden and appear only when OnShowComplete is called, usually after
             // the open animation.
+            StopAllCoroutines();
             HideBtn();
             CommonUtil.SetActive(gameObject, true);
             Resize();  
