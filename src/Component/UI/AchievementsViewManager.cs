@@ -166,8 +166,9 @@ namespace SelvaTec.Component.UI
 			if (viewType == VIEW_TYPE.QUEST)
 			{
 				System.TimeSpan ts = SystemTimer.Instance.GetTimeSpan(QuestData.Instance.EndTime);
-				QuestTimeText.text = string.Format("{0}"
-					, Language.Instance.UI_198);	// 퀘스트 종료까지 남은 시간 : 
+				QuestTimeText.text = string.Format("{0}{1:00}:{2:00}:{3:00}"
+					, Language.Instance.UI_198	// 퀘스트 종료까지 남은 시간 : 
+					, (int)ts.TotalHours, ts.Minutes, ts.Seconds);
 
 				if (QuestData.Instance.DayTimeCheck())
 				{
