@@ -193,6 +193,10 @@ public class ServerTests : IDisposable
         LogIn("Saver");
         long gold = PlayData.Instance.GOLD;
         Play.Press("SetupViewManager.CloudSaveBtn");
+        Play.Press("SetupViewManager.CloudManager.LoadBtn");                 // no backup yet: the load does nothing
+        Play.Tap("SystemMessageManager", "OnShowComplete");
+        Play.Press("SystemMessageManager.ConfirmBtn");
+        Assert.False(Play.Logged("NullReferenceException"));
         Play.Press("SetupViewManager.CloudManager.SaveBtn");
         Play.Tap("SystemMessageManager", "OnShowComplete");
         Play.Press("SystemMessageManager.ConfirmBtn");

@@ -173,7 +173,7 @@ namespace SelvaTec.Service
         {
             CloudData data = new CloudData();
             data.LoadLocalData();
-            string saveTime = new DateTime(data.SaveTime).ToString("yyyy-MM-dd hh:mm:ss");
+            string saveTime = new DateTime(data.SaveTime).ToString("yyyy-MM-dd HH:mm:ss");
 
             provider.CloudSave(data.GetJson(), (string result) => {
                 callback("FAIL".Equals(result) ? "FAIL" : saveTime);

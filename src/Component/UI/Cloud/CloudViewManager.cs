@@ -82,6 +82,9 @@ namespace SelvaTec.Component.UI.Cloud {
     /// </summary>
     private void CloudLoadConfirm(bool isConfirm) {
       if(isConfirm) {
+        if(LoadedData == null) {
+          return;
+        }
         LoadedData.ApplyLocalData();
         StartCoroutine("CloudApplyProc");
       }
@@ -149,10 +152,9 @@ namespace SelvaTec.Component.UI.Cloud {
         try {
           LoadedData = JsonUtility.FromJson<CloudData>(result);
           if(LoadedData != null) {
-            // SaveTime is taken as DateTime ticks; "hh" gives a 12-hour clock with no AM/PM
-            // marker.
+            // SaveTime is taken as DateTime ticks; "HH" gives a 24-hour clock.
             DateTime t = new DateTime(LoadedData.SaveTime);
-            StateText.text = string.Format("{0}\r\n{1}", Language.Instance.UI_193, t.ToString("yyyy-MM-dd hh:mm:ss"));
+            StateText.text = string.Format("{0}\r\n{1}", Language.Instance.UI_193, t.ToString("yyyy-MM-dd HH:mm:ss"));
           }
           else {
             StateText.text = Language.Instance.MESSAGE_92;
