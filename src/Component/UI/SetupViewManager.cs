@@ -431,6 +431,7 @@ namespace SelvaTec.Component.UI
 				CouponMessage.text = Language.Instance.MESSAGE_110;
 			}
 			setCouponEnable(true);
+			isCouponCheck = false;
 			return;
 		}
 		private void RegistCouponComplete(ResultData r) {
