@@ -114,7 +114,7 @@ namespace SelvaTec.Component.UI
 
                 // Argument {1}, the label, is printed before {0}, the gold amount.
                 PriceText.text = string.Format("{1} {0}", Common.Util.GoldDisplay(cost_price), Language.Instance.UI_210);
-                CommonUtil.SetActive(PriceText, false);
+                CommonUtil.SetActive(PriceText, true);
             }
         }
 
