@@ -57,6 +57,7 @@ namespace SelvaTec.Component.UI
             LoadTipText.text = Language.Instance.MESSAGE_118;
             TipText.text = GameTipManager.Instance.Tip;
         
+            StopCoroutine("FadeInDelay");
             CommonUtil.SetActive(gameObject, true);
             if (AnimState == 0)
             {
