@@ -116,6 +116,7 @@ namespace SelvaTec.Component.UI
             setScore(CommonState.TimeAttackBestScore, 22,BestRect, BestNumber);
             setScore(CommonState.TimeAttackScore, 30, CurrentRect , CurrentNumber);
 
+            CommonUtil.SetActive(NewIcon, CommonState.TimeAttackNewBest == true);
             if (CommonState.TimeAttackNewBest == true)
             {
                 Debug.Log("베스트 등록!");
