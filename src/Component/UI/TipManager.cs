@@ -29,6 +29,7 @@ namespace SelvaTec.Component.UI
         private TipManagerDelegate tipEvent;
 
         private CommonData.TIP_TYPE tipType;
+        private int tipTidx;
 
         private static TipManager _instance;
         /// <summary>
@@ -66,7 +67,7 @@ namespace SelvaTec.Component.UI
         {
             // Reloads the tip in the new language; tipIndex is kept, so the same step is shown
             // again.
-            tipMessage = GameTipManager.Instance.GameTip(tipType);
+            tipMessage = GameTipManager.Instance.GameTip(tipType, tipTidx);
 
             if (BaseView.activeSelf)
             {
@@ -97,6 +98,7 @@ namespace SelvaTec.Component.UI
         {
             tipEvent = e;
             tipType = t;
+            tipTidx = tidx;
 
             tipMessage = GameTipManager.Instance.GameTip(tipType, tidx);
 
@@ -115,9 +117,11 @@ namespace SelvaTec.Component.UI
                 switch (t)
                 {
                     case CommonData.TIP_TYPE.BOSS_READY:
-                        // The info text is never turned back on here, so after a BOSS_READY tip it
-                        // stays hidden for later tips.
+                        // The info text is hidden for BOSS_READY tips and shown again for others.
                         CommonUtil.SetActive(InfoText, false);
+                        break;
+                    default:
+                        CommonUtil.SetActive(InfoText, true);
                         break;
                 }
             }
