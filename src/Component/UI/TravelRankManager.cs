@@ -84,6 +84,14 @@ namespace SelvaTec.Component.UI
         /// Cached one-second wait, reused by every LoadDelay run.
         /// </summary>
         private WaitForSeconds loadWait = new WaitForSeconds(1f);
+        /// <summary>
+        /// Ranking type of the most recent load.
+        /// </summary>
+        private RANK_TYPE loadType;
+        /// <summary>
+        /// Number of the most recent load; only its response is applied.
+        /// </summary>
+        private int loadRequest;
 
         private void Start()
         {
@@ -98,10 +106,13 @@ namespace SelvaTec.Component.UI
 
         private void ReloadBtn_OnClickEvent()
         {
-            // This hides the button at once so it can't be pressed twice. The button always
-            // requests the adventure ranking.
+            // This hides the button at once so it can't be pressed twice. The button requests
+            // the same ranking as the last load.
             ReloadBtn.Hide();
-            LoadTravelRank();
+            if (loadType == RANK_TYPE.STAGE)
+                LoadStageRank();
+            else
+                LoadTravelRank();
         }
 
         private void CloseBtn_OnClickEvent()
@@ -174,18 +185,24 @@ namespace SelvaTec.Component.UI
             // Forces the game log to send before the one-second wait and the ranking request.
             GameLog.Instance.ForceSend(null);
 
+            loadType = rt;
+            int req = ++loadRequest;
+
             yield return loadWait;
+
+            if (req != loadRequest)
+                yield break;
 
             switch (rt)
             {
                 case RANK_TYPE.TRAVEL:
                     {
-                        APIManager.Instance.GetTravelRank(LoadTravelRankComplete);
+                        APIManager.Instance.GetTravelRank(rd => { if (req == loadRequest) LoadTravelRankComplete(rd); });
                     }
                     break;
                 case RANK_TYPE.STAGE:
                     {
-                        APIManager.Instance.GetStageRank(stageType, LoadTravelRankComplete);
+                        APIManager.Instance.GetStageRank(stageType, rd => { if (req == loadRequest) LoadTravelRankComplete(rd); });
                     }
                     break;
             }
