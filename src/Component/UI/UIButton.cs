@@ -83,7 +83,10 @@ namespace SelvaTec.Component.UI
                 }
                 else
                 {
-                    transform.localScale = new Vector3(pushScale, Mathf.Abs(pushScale), Mathf.Abs(pushScale));
+                    if (IsPushAct)
+                    {
+                        transform.localScale = new Vector3(pushScale, Mathf.Abs(pushScale), Mathf.Abs(pushScale));
+                    }
                     isPushed = true;
                 }
             }
