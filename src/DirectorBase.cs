@@ -301,10 +301,6 @@ public class DirectorBase : SelvaTecBehaviour
                     break;
             }
 
-            // This reset means the dialog branch below never runs with the current code, so only
-            // the VERSION and RE_CONNECT side effects take place.
-            isConnect = false;
-
             if (isConnect)
             {
                 SystemMessageManager.Instance.Show(title, Message, OnServerEventConfirm, (string)null, false, SystemMessageManager.CONFIRM_STYPE.NORMAL);
