@@ -245,6 +245,10 @@ namespace SelvaTec.Game.BossLobby
 			{
 				this.RankManager.Hide();
 			}
+			else if (this.RewardManager.gameObject.activeSelf)
+			{
+				this.RewardManager.Hide();
+			}
 			else
 			{
 				SystemMessageManager.Instance.Confirm("Hero C 를 종료하시겠습니까?", new SystemMessageManager.SystemMessageManagerDelegate(this.ExitConfirm), "종료", "계속하기", false, SystemMessageManager.CONFIRM_STYPE.NORMAL);
