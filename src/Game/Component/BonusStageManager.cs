@@ -153,6 +153,7 @@ namespace SelvaTec.Game.Component
 			if(isBonus)
 			{
 				isBonus = false;
+				timeCheck = false;
 				CommonUtil.SetActive(SuccessView, true);
 				Anim.SetInteger("Success", 1);
 			}
