@@ -210,6 +210,7 @@ namespace SelvaTec.Game.Component
             {
                 case CommonData.GAME_MODE.NORMAL:
                     DrawGauge(EnergyGaugeRect, EnergyStart, EnergyWidth, val);
+                    EnergyText.text = string.Format("{0} / {1}", Util.GoldDisplay(monster.CurrentEnergy), Util.GoldDisplay(monster.FullEnergy));
                     break;
 
                 case CommonData.GAME_MODE.BOSS_RUSH:
@@ -700,7 +701,7 @@ namespace SelvaTec.Game.Component
         {
             SetNumber(min, 0, 1);
             SetNumber(sec, 2, 3);
-            SetNumber(msec, 4, 5);
+            SetNumber(msec / 10, 4, 5);
 
             Color c = Color.white;
             if (red) { c = Color.red; }
@@ -718,8 +719,8 @@ namespace SelvaTec.Game.Component
 
         /// <summary>
         /// Always fills two sprites. A single-digit value gets a leading zero, and only the first
-        /// two digits of a longer value are used. Milliseconds of 0 to 999 therefore show their
-        /// first two digits, or 0 plus the digit when below 10.
+        /// two digits of a longer value are used. Hundredths of 0 to 99 therefore show as two
+        /// digits, or 0 plus the digit when below 10.
         /// </summary>
         private void SetNumber(int t, int n1, int n2)
         {
