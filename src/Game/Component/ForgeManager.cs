@@ -1238,6 +1238,7 @@ namespace SelvaTec.Game.Component
                 var em = HammerEffect[i];
                 if (em.isPlaying == false)
                 {
+                    em.Play();
                     break;
                 }
             }
