@@ -169,8 +169,8 @@ namespace SelvaTec.Game.Component
         private void feverTimeUpdate()
         {
             feverCheck += Time.deltaTime;
-            // The bonus fever time lengthens the fever but the drain below divides by the base
-            // time only.
+            // The bonus fever time lengthens the fever and the drain below divides by the same
+            // total time.
             float fever_limit = FEVER_LIMIT + HeroData.Instance.GetHero(hero).ability_fever_time;
             if (feverCheck >= fever_limit)
             {
@@ -186,9 +186,9 @@ namespace SelvaTec.Game.Component
             }
             else
             {
-                // With base 3 s and 1.5 s gone the gauge shows half; with a bonus the fill reaches
-                // 0 early and then draws negative width.
-                float cFever = (feverCheck / CommonData.GetFeverTime(hero));
+                // With base 3 s and 1.5 s gone the gauge shows half; with a bonus the fill drains
+                // more slowly and reaches 0 as the fever ends.
+                float cFever = (feverCheck / fever_limit);
                 DrawGauge(1 - cFever);
             }
            
