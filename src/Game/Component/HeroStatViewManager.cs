@@ -187,13 +187,15 @@ namespace SelvaTec.Game.Component
 
 
                 List<EquipmentAbility> ebs = HeroData.Instance.GetArmor(h, body).abilitys;
-                // Body options show only if the head gave at least one, so a body with options
-                // under an empty head shows nothing.
-                if (ebs != null && optCount != 0)
+                // Body options are listed whether or not the head gave any.
+                if (ebs != null)
                 {
                     // Separates the body lines from the head lines, which end without a line
                     // break.
-                    sb.Append("\r\n");
+                    if (optCount != 0)
+                    {
+                        sb.Append("\r\n");
+                    }
                     for (int i=0, iLen = ebs.Count; i<iLen; ++i)
                     {
                         var b = ebs[i];
