@@ -259,6 +259,7 @@ namespace SelvaTec.Game.Component.Inven
 				// The data count must be set before the item loop, because items past costumeCount
 				// are hidden rather than refreshed.
 				SManager.InitDataCount(costumeCount, true);
+				ItemList = Items.GetRange(0, Math.Min(costumeCount, Items.Count));
 
 				switch(itemType)
 				{
