@@ -275,9 +275,9 @@ namespace SelvaTec.Game.Component.Inven
 
 
 
-            // This runs after both branches, so AttachText always ends up hidden, even though the
-            // active branch turned it on.
-            AttachText.gameObject.SetActive(false);
+            // This runs after both branches, so AttachText stays shown only for an unlocked skill,
+            // as the active branch turned it on.
+            AttachText.gameObject.SetActive(Skill.State != CommonData.SKILL_STATE.LOCK);
         }
 
 
