@@ -240,7 +240,7 @@ namespace SelvaTec
                     }
 
                     // Only checks the balance. Nothing is taken until the player confirms, and the
-                    // balance is not checked again at that point.
+                    // balance is checked again at that point.
                     if (Save.PlayData.Instance.CheckProperty(Common.CommonData.PROPERTY_CODE.ENCHANT_STONE, 10L))
                     {
                         SelvaTec.Component.SystemMessageManager.Instance.Confirm(string.Format(Lang.Language.Instance.MESSAGE_56, 10), EnchantRollConfirm, Lang.Language.Instance.UI_158, Lang.Language.Instance.UI_54);
@@ -253,7 +253,7 @@ namespace SelvaTec
 
                 void EnchantRollConfirm(bool isConfirm)
                 {
-                    if (isConfirm == true)
+                    if (isConfirm == true && Save.PlayData.Instance.CheckProperty(Common.CommonData.PROPERTY_CODE.ENCHANT_STONE, 10L))
                     {
                         // Currency is taken before the cover plays and before any result exists,
                         // so closing the dialog later does not refund it.
@@ -288,7 +288,7 @@ namespace SelvaTec
 
                 void DiamondRollConfirm(bool isConfirm)
                 {
-                    if (isConfirm == true)
+                    if (isConfirm == true && Save.PlayData.Instance.CheckProperty(Common.CommonData.PROPERTY_CODE.DIAMOND, 5L))
                     {
                         Save.PlayData.Instance.RemoveProperty(Common.CommonData.PROPERTY_CODE.DIAMOND, 5L, string.Empty);
                         UpdateProperty();

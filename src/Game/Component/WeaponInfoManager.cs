@@ -173,7 +173,7 @@ namespace SelvaTec.Game.Component {
         /// cancelled afterwards, so the spend stands.
         /// </summary>
         void EnchantRollConfirm(bool isConfirm) {
-            if (isConfirm) {
+            if (isConfirm && PlayData.Instance.CheckProperty(CommonData.PROPERTY_CODE.ENCHANT_STONE, 10L)) {
                 PlayData.Instance.RemoveProperty(CommonData.PROPERTY_CODE.ENCHANT_STONE, 10L);
                 UpdateProperty();
                 OptionRollAct();
@@ -195,7 +195,7 @@ namespace SelvaTec.Game.Component {
         }
 
         void DiamondRollConfirm(bool isConfirm) {
-            if (isConfirm) {
+            if (isConfirm && PlayData.Instance.CheckProperty(CommonData.PROPERTY_CODE.DIAMOND, 5L)) {
                 PlayData.Instance.RemoveProperty(CommonData.PROPERTY_CODE.DIAMOND, 5L);
                 UpdateProperty();
                 OptionRollAct();

@@ -342,15 +342,15 @@ namespace SelvaTec.Game.Component.Inven
 		
 		void CostumeBuyConfirm(bool isConfirm)
 		{
-			if(isConfirm)
+			// unlockArmor and heroType must still hold the values set when the confirm dialog
+			// opened; the balance is checked again, as it can change while the dialog is open.
+			ArmorData data = ArmorDataManager.Instance.GetArmor(heroType).GetArmor(unlockArmor);
+
+			if(isConfirm && PlayData.Instance.CheckProperty(data.propertyCode, data.propertyCount))
 			{
 				// The cover starts before the currency is removed; the actual unlock happens later
 				// in the fade-out handler using unlockArmor.
 				CoverManager.Show("Costume");
-				
-				// unlockArmor and heroType must still hold the values set when the confirm dialog
-				// opened.
-				ArmorData data = ArmorDataManager.Instance.GetArmor(heroType).GetArmor(unlockArmor);
 				
 				PlayData.Instance.RemoveProperty(data.propertyCode, data.propertyCount, string.Empty);
 				

@@ -970,12 +970,12 @@ namespace SelvaTec.Game.Component.Inven {
 		}
 
 		/// <summary>
-		/// Removes PurchaseCount diamonds and then adds the reward. The balance was checked when
-		/// the confirm opened and is not checked again here. The analytics value joins item and
+		/// Removes PurchaseCount diamonds and then adds the reward. The balance is checked again
+		/// here, as it can change while the dialog is open. The analytics value joins item and
 		/// price, e.g. GOLD with price 50 gives GOLD_50.
 		/// </summary>
 		private void DiamondPayConfirm(bool isConfirm) {
-			if (isConfirm) {
+			if (isConfirm && PlayData.Instance.CheckProperty(CommonData.PROPERTY_CODE.DIAMOND, selectedItem.PurchaseCount)) {
 				PlayData.Instance.RemoveProperty(CommonData.PROPERTY_CODE.DIAMOND, selectedItem.PurchaseCount, string.Empty);
 				AddProperty();
 				SoundManager.Instance.Play(SoundManager.SOUND.ITEM);

@@ -297,8 +297,16 @@ namespace SelvaTec.Game.Component.Inven
 				int price = WeaponData.EnchantWeaponCoin;
 				int stone = WeaponData.EnchantUpgradeStone;
 
-				// Nothing is checked again here. OnEnchantStart checked both coins and stones
-				// before it opened this dialog.
+				// Coins and stones are checked again at confirm time because the balances can
+				// change while the dialog is open.
+				if (PlayData.Instance.CheckProperty (CommonData.PROPERTY_CODE.WEAPON, price) == false) {
+					SystemMessageManager.Instance.Confirm (Language.Instance.MESSAGE_51, materialStoreConfirm, Language.Instance.UI_53, Language.Instance.UI_54, false, SystemMessageManager.CONFIRM_STYPE.NORMAL);
+					return;
+				}
+				if (PlayData.Instance.CheckProperty (CommonData.PROPERTY_CODE.ENCHANT_STONE, stone) == false) {
+					SystemMessageManager.Instance.Confirm (Language.Instance.MESSAGE_53, materialStoreConfirm, Language.Instance.UI_53, Language.Instance.UI_54, false, SystemMessageManager.CONFIRM_STYPE.NORMAL);
+					return;
+				}
 				PlayData.Instance.RemoveProperty (CommonData.PROPERTY_CODE.WEAPON, price, Language.Instance.UI_55);
 				PlayData.Instance.RemoveProperty (CommonData.PROPERTY_CODE.ENCHANT_STONE, stone, Language.Instance.UI_55);
 
