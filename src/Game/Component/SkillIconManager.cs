@@ -139,11 +139,15 @@ namespace SelvaTec.Game.Component
                     LockImage.gameObject.SetActive(false);
                     LevelText.text = $"Lv.{skill.SkillLevel}";
 
-                    // SilentView is only ever switched on here; SetSkill hides it before calling
-                    // this, so a refresh through UpdateSkillState alone will not hide it.
+                    // SilentView follows isSilent here, so a refresh through UpdateSkillState
+                    // also hides it once silence ends.
                     if (isSilent)
                     {
                         SilentView.SetActive(true);
+                    }
+                    else
+                    {
+                        SilentView.SetActive(false);
                     }
                 }                
             }
@@ -189,7 +193,7 @@ namespace SelvaTec.Game.Component
 
                             SetNumber(time.Minutes, 0, 1);
                             SetNumber(time.Seconds, 2, 3);
-                            SetNumber(time.Milliseconds, 4, 5);
+                            SetNumber(time.Milliseconds / 10, 4, 5);
                         }
                     }
 
