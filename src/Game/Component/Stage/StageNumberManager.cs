@@ -282,9 +282,9 @@ namespace SelvaTec.Game.Component.Stage
 			int phase = StageData.Instance.StagePhase;
 
 			// Markers move back before the saved phase is decremented, mirroring Next.
-			if (phase > 0)
+			if (phase > 1)
 			{
-				NumberList[GetIndex(ViewIndex - 2)].SetActPosition(stage, phase - 2, StageNumberView.MOVE_ACT.PREV_SHOW);
+				NumberList[GetIndex(ViewIndex - 2)].SetActPosition(stage, phase - 2, phase > 2 ? StageNumberView.MOVE_ACT.PREV_SHOW : StageNumberView.MOVE_ACT.HIDE);
 				NumberList[GetIndex(ViewIndex - 1)].SetActPosition(stage, phase - 1, StageNumberView.MOVE_ACT.ACTIVE);
 				NumberList[ViewIndex].SetActPosition(stage, phase, StageNumberView.MOVE_ACT.NEXT);
 				NumberList[GetIndex(ViewIndex + 1)].SetActPosition(stage, phase + 1, StageNumberView.MOVE_ACT.HIDE);
