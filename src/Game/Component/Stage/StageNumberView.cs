@@ -221,10 +221,10 @@ namespace SelvaTec.Game.Component.Stage
 			float lerpScale = Mathf.Lerp(cscale, Scale, speed);
 			BaseRect.localScale = new Vector3(lerpScale, lerpScale, lerpScale);
 
-			if (lerpScale > 0.9f)
+			if (lerpScale > Scale * 0.9f)
 			{
 				isMove = false;
-				BaseRect.localScale = new Vector3(1f, 1f, 1f);
+				BaseRect.localScale = new Vector3(Scale, Scale, Scale);
 			}
 		}
 
@@ -247,8 +247,8 @@ namespace SelvaTec.Game.Component.Stage
 		private void MoveActPlay(float speed)
 		{
 			float itemWidth = BaseRect.rect.width / 2;
-			// Reads the current centre from the left offset plus half the width.
-			float cposX = BaseRect.offsetMin.x + itemWidth;
+			// Reads the current position from the left offset, as written by SetXPosition.
+			float cposX = BaseRect.offsetMin.x;
 
 			float cscale = transform.localScale.x;
 			float lerpScale = 0f;
@@ -269,9 +269,9 @@ namespace SelvaTec.Game.Component.Stage
 			float lerpX = Mathf.Lerp(cposX, toPosition, speed);
 
 			SetXPosition(lerpX);
-			// Exact float equality; the lerp only reaches the target once the remaining gap is too
-			// small to register.
-			if (lerpX == toPosition)
+			// The lerp can stop one float step short of the target, so within half a unit counts as
+			// arrived.
+			if (Mathf.Abs(lerpX - toPosition) < 0.5f)
 			{
 				isMove = false;
 				SetXPosition(toPosition);
