@@ -342,8 +342,8 @@ namespace SelvaTec.Game.Component.Store
 					ItemTitle.text = string.Format ("{0} {1}", Util.GoldDisplay(goldCount), Language.Instance.StoreItemName (StoreItem));
 				}
 				break;
-			// SPEED is not listed here, so it falls to default and gets a count-style title,
-			// unlike in SetItemTitle.
+			// SPEED is listed with the other booster items, as in SetItemTitle.
+			case CommonData.STORE_ITEM.SPEED:
 			case CommonData.STORE_ITEM.GOLD_HIT:
 			case CommonData.STORE_ITEM.CRITICAL:
 			case CommonData.STORE_ITEM.POWER:
