@@ -113,7 +113,7 @@ namespace SelvaTec.Game.Component.Store
 			}
 			else
 			{
-				BuyBtnText.text = string.Format("<color='yellow'>\\{0:#,#}</color> 구매", IAPPrice);
+				BuyBtnText.text = string.Format("<color='yellow'>{0}</color> 구매", Lang.Language.Instance.Price(IAPPrice));
 				BuyBtn.SetEnable(true);
 			}
 		}
@@ -126,7 +126,7 @@ namespace SelvaTec.Game.Component.Store
 			// label.
 			if(lv == 0)
 			{
-				BuyBtnText.text = string.Format("<color='yellow'>\\{0:#,#}</color> 구매", IAPPrice);
+				BuyBtnText.text = string.Format("<color='yellow'>{0}</color> 구매", Lang.Language.Instance.Price(IAPPrice));
 				BuyBtn.SetEnable(true);
 			}
 			else
