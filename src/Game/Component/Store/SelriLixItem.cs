@@ -33,6 +33,21 @@ namespace SelvaTec.Game.Component.Store
 
         string appKey;
 
+        // Icon name most recently requested by LoadIcon; older downloads are not shown.
+        string iconRequest;
+
+        // Sprite built by this item, released before a new one replaces it.
+        Sprite createdSprite;
+
+        private void ReleaseIcon()
+        {
+            if (createdSprite == null)
+                return;
+            Destroy(createdSprite.texture);
+            Destroy(createdSprite);
+            createdSprite = null;
+        }
+
         void Start()
         {
             DownBtn.OnClickEvent += DownBtn_OnClickEvent;
@@ -59,6 +74,7 @@ namespace SelvaTec.Game.Component.Store
 
         private void LoadIcon(string iconName)
         {
+            iconRequest = iconName;
             string path = filePath(iconName);
             // A null path means the name resolves outside the persistent data folder, so the icon
             // is downloaded and shown but never saved.
@@ -75,7 +91,11 @@ namespace SelvaTec.Game.Component.Store
         private void SetIcon(string path)
         {
             Texture2D t = SelriLixItem.LoadTextureFile(path);
+            if (t == null)
+                return;
+            ReleaseIcon();
             Icon.sprite = Sprite.Create(t, new Rect(0, 0, t.width, t.height), new Vector2(0.5f, 0.5f));
+            createdSprite = Icon.sprite;
             CommonUtil.SetActive(Icon, true);
         }
 
@@ -144,8 +164,17 @@ namespace SelvaTec.Game.Component.Store
                 string localPath = filePath(name);
                 if (localPath != null)
                     SaveTextureFile(localPath, t);
-                Icon.sprite = Sprite.Create(t, new Rect(0, 0, t.width, t.height), new Vector2(0.5f, 0.5f));
-                CommonUtil.SetActive(Icon, true);
+                if (name == iconRequest)
+                {
+                    ReleaseIcon();
+                    Icon.sprite = Sprite.Create(t, new Rect(0, 0, t.width, t.height), new Vector2(0.5f, 0.5f));
+                    createdSprite = Icon.sprite;
+                    CommonUtil.SetActive(Icon, true);
+                }
+                else
+                {
+                    Destroy(t);
+                }
             }
             // Runs on both success and error, so the request is released either way.
             www.Dispose();
