@@ -141,6 +141,8 @@ namespace SelvaTec.Game.Component {
             hero = h;
             wcode = code;
             showOption = currentOptionShow;
+            CommonUtil.SetActive(CurrentOptionRect.gameObject, showOption);
+            CommonUtil.SetActive(CurrentOptionTitleText.gameObject, showOption);
             CommonUtil.SetActive(gameObject, true);
             init();
         }
