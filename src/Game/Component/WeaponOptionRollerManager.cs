@@ -257,7 +257,7 @@ namespace SelvaTec.Game.Component
 
             // A step counts once the current text reaches 0; it is then refilled and parked at 100
             // to come back round as the next text.
-            if (yPos <= 1.0f)
+            if (yPos <= 1.0f && rollCount < TotalRollCount)
             {
                 SoundManager.Instance.Play(SoundManager.SOUND.OPTION_ROLL);
 
@@ -395,6 +395,8 @@ namespace SelvaTec.Game.Component
 
         private void OptionChangeCancel()
         {
+            isRolling = false;
+
             if (OnOptionCancelEvent != null)
             {
                 OnOptionCancelEvent();
