@@ -107,6 +107,24 @@ public class BattleTests
     }
 
     [Fact]
+    public void BonusRoundClearedPaysItsRewardOnceThroughItsPickups()
+    {
+        Roost();
+        BonusStageManager bonus = UnityEngine.Object.FindObjectOfType<SelvaTec.Component.UI.UIManager>().BSManager;
+        bonus.Hide();
+        for (int i = 0; i < 1000 && !bonus.gameObject.activeSelf; i++) Play.Tap("UIManager", "BonusStage");   // the round comes by chance
+        bonus.OnShowComplete();                                                       // its animation events
+        Play.Tap("UIManager", "BonusClear");
+        long gold = PlayData.Instance.GOLD, reward = (long)(Util.RewardGold(CommonData.COIN_DROP_TYPE.BOSS) * 0.8f);
+
+        bonus.OnSuccessComplete();
+        Host.Frames(30);                                                              // the reward drops as pickups
+
+        Assert.Equal(gold, PlayData.Instance.GOLD);
+        Assert.Equal(reward, UnityEngine.Object.FindObjectsOfType<PropertyManager>().Where(p => p.IsPlay).Sum(p => p.Count));
+    }
+
+    [Fact]
     public void SkillsFeverAndSwapPlayAndCount()
     {
         Roost();

@@ -545,7 +545,6 @@ namespace SelvaTec.Game {
 
         void UManager_OnBonusRewardEvent(Vector2 p, PROPERTY_CODE code, long count) {
             StartCoroutine(DropReward(count, code, PManager.FrontPos, CommonData.COIN_DROP_TYPE.EVENT));
-            UManager.AddProperty(code, count, "보너스 골드");
         }
 
         void UManager_OnBonusTimeOverEvent() {
