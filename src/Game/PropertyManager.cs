@@ -58,6 +58,7 @@ namespace SelvaTec.Game {
                         break;
                 }
                 isMove = false;
+                CommonUtil.SetActive(ShadowView, true);
                 isPlay = true;
                 propertyCode = pc;
                 count = c;
