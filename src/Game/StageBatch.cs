@@ -52,7 +52,7 @@ namespace SelvaTec.Game
 
                     // A phase above every phaseBelow, but still below maxPhase, keeps using the
                     // last group. In the example above, phase 7 picks the second group.
-                    if (sel == null)
+                    if (sel == null && field.Count > 0)
                     {
                         sel = field[field.Count-1];
                     }
