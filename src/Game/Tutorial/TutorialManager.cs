@@ -49,13 +49,13 @@ namespace SelvaTec.Game.Tutorial
         /// </summary>
         private void TalkManager_OnShowCompleteEvent()
         {
-            // contentsIndex has already advanced past the line just shown, so 3 means the fourth
-            // line and 6 the seventh.
-            if(contentsIndex == 3)
+            // contentsIndex has already advanced past the line just shown, so 4 means the fourth
+            // line and 7 the seventh.
+            if(contentsIndex == 4)
             {
                 CommonUtil.SetActive(TutorialTitle, true);
             }
-            else if(contentsIndex == 6)
+            else if(contentsIndex == 7)
             {
                 TutorialAnim.Play("OutAnim");
             } 
