@@ -33,24 +33,29 @@ public class ICGM
     // iC&GM External URL
     public void OpenURL()
     {
-        // Values are appended without URL escaping, so a name containing & or = changes how the
-        // query is split.
+        // Values are URL escaped, so a name containing & or = does not change how the query is
+        // split.
         string URL = "https://cs.icgm.co.kr/?";
-        URL += "cpid=" + cpid;
-        URL += "&serviceid=" + serviceid;
-        URL += "&userid=" + userid;
-        URL += "&playerid=" + playerid;
-        URL += "&serverid=" + serverid;
-        URL += "&servername=" + servername;
-        URL += "&appversion=" + appversion;
-        URL += "&storesid=" + storesid;
-        URL += "&username=" + username;
-        URL += "&playername=" + playername;
-        URL += "&lang=" + lang;
-        URL += "&time=" + time;
+        URL += "cpid=" + EscapeValue(cpid);
+        URL += "&serviceid=" + EscapeValue(serviceid);
+        URL += "&userid=" + EscapeValue(userid);
+        URL += "&playerid=" + EscapeValue(playerid);
+        URL += "&serverid=" + EscapeValue(serverid);
+        URL += "&servername=" + EscapeValue(servername);
+        URL += "&appversion=" + EscapeValue(appversion);
+        URL += "&storesid=" + EscapeValue(storesid);
+        URL += "&username=" + EscapeValue(username);
+        URL += "&playername=" + EscapeValue(playername);
+        URL += "&lang=" + EscapeValue(lang);
+        URL += "&time=" + EscapeValue(time);
         // encryptkey stays empty unless CreateLocalEncryptKey or the caller has set it.
-        URL += "&encryptkey=" + encryptkey;
+        URL += "&encryptkey=" + EscapeValue(encryptkey);
         Application.OpenURL(URL);
+    }
+
+    private static string EscapeValue(string value)
+    {
+        return value == null ? string.Empty : Uri.EscapeDataString(value);
     }
 
     // 타임스탬프 계산하기
