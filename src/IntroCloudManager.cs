@@ -21,8 +21,9 @@ public class IntroCloudManager : SelvaTecBehaviour {
         speed = new float[CloudList.Length];
 
         for (int i = 0, max = speed.Length; i < max; i++) {
-            // Distance per frame, not per second, so drift speed depends on frame rate.
-            speed[i] = Random.Range(0.01f, 0.03f);
+            // Units per second before the 0.3 factor in GameUpdateProc: 2 to 6 gives the 0.01 to
+            // 0.03 a frame that clouds drift at 60 frames a second.
+            speed[i] = Random.Range(2f, 6f);
         }
     }
 
@@ -33,7 +34,7 @@ public class IntroCloudManager : SelvaTecBehaviour {
 
         for(int i = 0, max = CloudList.Length; i < max; i++) {
             GameObject go = CloudList[i];
-            float x = go.transform.position.x - speed[i];
+            float x = go.transform.position.x - speed[i] * s;
             // A cloud passing the left limit moves to the right limit and keeps its y and z.
             if(x < -width) {
                 x = width;
