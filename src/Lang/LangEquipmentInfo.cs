@@ -360,17 +360,17 @@ namespace SelvaTec.Lang
 
         public string HeadName(int idx)
         {
-            return HeadDetail(idx).Name;
+            return HeadDetail(idx) != null ? HeadDetail(idx).Name : string.Empty;
         }
 
         public string HeadInfo(int idx)
         {
-            return HeadDetail(idx).Info;
+            return HeadDetail(idx) != null ? HeadDetail(idx).Info : string.Empty;
         }
 
         public string HeadUnlock(int idx)
         {
-            return HeadDetail(idx).Unlock;
+            return HeadDetail(idx) != null ? HeadDetail(idx).Unlock : string.Empty;
         }
 
         private CostumeDetail BodyDetail(int idx)
@@ -385,17 +385,17 @@ namespace SelvaTec.Lang
 
         public string BodyName(int idx)
         {
-            return BodyDetail(idx).Name;
+            return BodyDetail(idx) != null ? BodyDetail(idx).Name : string.Empty;
         }
 
         public string BodyInfo(int idx)
         {
-            return BodyDetail(idx).Info;
+            return BodyDetail(idx) != null ? BodyDetail(idx).Info : string.Empty;
         }
 
         public string BodyUnlock(int idx)
         {
-            return BodyDetail(idx).Unlock;
+            return BodyDetail(idx) != null ? BodyDetail(idx).Unlock : string.Empty;
         }
     }
 
