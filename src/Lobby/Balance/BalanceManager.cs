@@ -89,11 +89,14 @@ namespace SelvaTec.Lobby.Balance
         }
 
         void Item_OnApplyDataEvent(int idx, string title) {
-            // The title is recorded when the request is sent, so a failed fetch still leaves the
-            // new title in place.
-            CommonData.BALANCE_TITLE = title;
-
-            APIManager.Instance.GetBalanceData(idx, LoadBalanceData);
+            // The title is recorded only once the fetch succeeds, so a failed fetch keeps the
+            // current title.
+            APIManager.Instance.GetBalanceData(idx, (ResultData rd) => {
+                if (rd.ResultState == ResultData.RESULT_STATE.SUCCESS) {
+                    CommonData.BALANCE_TITLE = title;
+                }
+                LoadBalanceData(rd);
+            });
         }
 
         void LoadBalanceData(ResultData rd) {
