@@ -659,7 +659,7 @@ namespace SelvaTec.Player
                 bool isMulti = false;
                 if (isMultiShot)
                 {
-                    isMulti = false;
+                    isMulti = true;
                     attackType = NORMAL_ATTACK_TYPE.ALL;
                 }
                 else
@@ -1271,11 +1271,11 @@ namespace SelvaTec.Player
                         break;
                     case CommonData.HERO_STATE.STATE_OVER:
                         // The stun stays untouchable for one second. Touch is enabled once the
-                        // timer goes negative, so an exact zero step waits one more frame.
+                        // timer reaches zero.
                         if (StanReleaseDelayTime > 0f)
                         {
                             StanReleaseDelayTime -= Time.deltaTime;
-                            if (StanReleaseDelayTime < 0f)
+                            if (StanReleaseDelayTime <= 0f)
                             {
                                 SetTouchme(true);
                                 StanReleaseDelayTime = 0f;
@@ -2040,8 +2040,8 @@ namespace SelvaTec.Player
                 if (result != 0)
                 {
                     // The enchant multiplier is allEnchantCount*eps+1. For example, 20 enchants at
-                    // 0.05 give 2.0x. The cast to int truncates large values.
-                    result = (int)((float)result * ((float)allEnchantCount * eps + 1));
+                    // 0.05 give 2.0x. The cast to long drops the fraction.
+                    result = (long)((float)result * ((float)allEnchantCount * eps + 1));
 
                     //장비 추가: enchant와 별개의 계산
                     result += AttachedWeaponDamage;
@@ -2832,6 +2832,7 @@ namespace SelvaTec.Player
                     InitAttackWaitTime();
                     if (attackTarget != null)
                     {
+                        attackTarget.OnDieEvent -= AttackTarget_OnDieEvent;
                         attackTarget.ReleaseAim();
                     }
                     attackTarget = null;
