@@ -1518,7 +1518,7 @@ namespace SelvaTec.Game {
         }
 
         void MouseEvent() {
-            if (Input.GetMouseButtonDown(0)) {
+            if (Input.touchCount == 0 && Input.GetMouseButtonDown(0)) {
                 Vector2 pos = Input.mousePosition;
                 SkillManager.DetectMonster(pos);
                 CheckSeller(pos);

@@ -21,9 +21,9 @@ namespace SelvaTec.Player
 
         void Update()
         {
-            // Mouse and touch are both polled, so one physical tap on a device that reports both
-            // may call DetectPoint twice in a frame.
-            if (Input.GetMouseButtonDown(0))
+            // Mouse is polled only when no touch is active, so one physical tap on a device that
+            // reports both calls DetectPoint once.
+            if (Input.touchCount == 0 && Input.GetMouseButtonDown(0))
             {
                 DetectPoint(Input.mousePosition);
             }

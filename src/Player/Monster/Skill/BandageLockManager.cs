@@ -98,7 +98,7 @@ namespace SelvaTec.Player.Monster.Skill
 
         void Update()
         {
-            if (Input.GetMouseButtonDown(0))
+            if (Input.touchCount == 0 && Input.GetMouseButtonDown(0))
             {
                 DetectPoint(Input.mousePosition);
             }
