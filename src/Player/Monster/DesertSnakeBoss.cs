@@ -178,7 +178,7 @@ namespace SelvaTec.Player.Monster
                 {
                     touchCount = 0;
                     CommonUtil.SetActive(TouchView.gameObject, false);
-                    State = CommonData.MONSTER_STATE.PLAY;
+                    State = CommonData.MONSTER_STATE.INVINCIBILITY;
                     isHide = false;
                     SetMotion(HIDE_OUT, false);
                     AttackPoint.transform.localPosition = OutAttackPosition;
