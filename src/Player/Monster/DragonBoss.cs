@@ -530,6 +530,7 @@ namespace SelvaTec.Player.Monster
                     // These share the magic motion; the skill fires on its Skill2 event.
                     if (skillCheck)
                         {
+                            State = CommonData.MONSTER_STATE.SKILL;
                             PlaySkill(D_Skill, skills[num]);
                             act = true;
                         }
