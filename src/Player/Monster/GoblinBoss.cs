@@ -209,7 +209,7 @@ namespace SelvaTec.Player.Monster
 
         protected override void SetMotionName()
         {
-            SetIdleName("G_IDLE");
+            SetIdleName(G_IDLE);
         }
 
         void SetName()
