@@ -24,6 +24,7 @@ namespace SelvaTec.Player.Monster.Skill
         private int count = 0;
         private int TURNOUT_COUNT;
         private bool isTurnoutStart;
+        private Vector3 lastHitPoint;
 
         public void Act(int outCount)
         {
@@ -41,7 +42,7 @@ namespace SelvaTec.Player.Monster.Skill
 
         void Update()
         {
-            if (Input.GetMouseButtonDown(0))
+            if (Input.GetMouseButtonDown(0) && Input.touchCount == 0)
             {
                 DetectPoint(Input.mousePosition);
             }
@@ -67,6 +68,7 @@ namespace SelvaTec.Player.Monster.Skill
             {
                 if (hit.collider.CompareTag("MummyBats") && hit.collider.gameObject.Equals(this.gameObject))
                 {
+                    lastHitPoint = p;
                     HitBat();
                 }
             }
@@ -86,8 +88,8 @@ namespace SelvaTec.Player.Monster.Skill
                 }
                 else
                 {
-                    // This uses the mouse position even when the hit came from a touch.
-                    Vector3 v = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+                    // This uses the screen point that produced the hit.
+                    Vector3 v = Camera.main.ScreenToWorldPoint(lastHitPoint);
                     if (OnHitBatEvent != null)
                     {
                         OnHitBatEvent(v);
