@@ -713,16 +713,13 @@ namespace SelvaTec.Player
                 // Otherwise the displaced skill is released.
                 int find = AttachedSkill.IndexOf(s);
                 SkillBase cs = AttachedSkill[idx];
-                if (cs != null)
+                if (find != -1)
                 {
-                    if (find != -1)
-                    {
-                        AttachedSkill[find] = cs;
-                    }
-                    else
-                    {
-                        cs.SetRelease();
-                    }
+                    AttachedSkill[find] = cs;
+                }
+                else if (cs != null)
+                {
+                    cs.SetRelease();
                 }
                 AttachedSkill[idx] = s;
                 s.SetAttach();
@@ -957,8 +954,8 @@ namespace SelvaTec.Player
             if (max != 0)
             {
                 // For heroes the whole row is shifted by a table offset for the icon count, so
-                // three icons move it to -0.619. More than five icons would index past the table.
-                float xpos = StateIconPos[max - 1];
+                // three icons move it to -0.619. More than five icons reuse the last table offset.
+                float xpos = StateIconPos[Mathf.Min(max, StateIconPos.Length) - 1];
                 StateView.transform.localPosition = new Vector3(xpos, 0f, 0f);
 
                 float term = 0.6f;  // 거리
