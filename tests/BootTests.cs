@@ -225,6 +225,11 @@ public class BootTests
         Play.Press("UIManager.SVManager.QuestInitBtn");
         QuestData.Instance.DayTimeCheck();
         Assert.InRange(QuestData.Instance.questEndTime, DateTime.Now.Ticks, DateTime.Now.AddSeconds(4).Ticks);
+        HeroData.Instance.UpdatePet(CommonData.PET_CODE.RED_SLIME, CommonData.PET_STATE.READY);
+        HeroData.Instance.SetCallPet(CommonData.PET_CODE.RED_SLIME);
+        Play.Tap("UIManager", "OnSaveInitBtn");                          // the save reset: heroes start over armed, no pet
+        Assert.NotNull(HeroData.Instance.GetAttachedWeapon(CommonData.HERO.KNIGHT));
+        Assert.Equal(0f, HeroData.Instance.PetAbility(CommonData.EQUIPMENT_ABILITY.DAMAGE));
         Play.Press("UIManager.SVManager.SaveClearBtn");
         Play.Press("SystemMessageManager.ConfirmBtn");
         Host.Frames(2);

@@ -162,9 +162,10 @@ namespace SelvaTec.Save
                 s.skillState = CommonData.SKILL_STATE.LOCK;
             }
 
-            // Lists are cleared, not nulled, so InitData below skips weapon and costume seeding
-            // for lists that already existed; only null lists are reseeded.
+            // Lists are cleared and then nulled so InitData below reseeds the starting weapon and
+            // costumes.
             if (weapon != null) weapon.Clear();
+            weapon = null;
             if (armor != null)
             {
                 armor.Clear();
@@ -174,6 +175,8 @@ namespace SelvaTec.Save
                 headCostumeList.Clear();
                 bodyCostumeList.Clear();
             }
+            headCostumeList = null;
+            bodyCostumeList = null;
 
             Debug.Log("초기화?");
 
