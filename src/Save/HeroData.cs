@@ -248,6 +248,7 @@ namespace SelvaTec.Save
             archer.Init();
             wizard.Init();
             CallingPet = CommonData.PET_CODE.NONE;
+            InitPetAbility();
             // The list is cleared rather than replaced, so any code that holds the same list sees
             // it emptied.
             if (pets != null)
