@@ -76,6 +76,9 @@ public class SceneTests
 
         Play.Tap("UIManager", "ShowAchievement");
         Assert.Contains("(1/" + q.QuestCount + ")", UnityEngine.Object.FindObjectOfType<AchievementsViewManager>().QuestInfoText.text);
+        q.questEndTime = DateTime.Now.Ticks - 1;                        // the day is over: a kill counts in the new set
+        q.AddMonsterKill();
+        Assert.Equal(1, q.QuestValue(QuestData.QUEST_TYPE.MONSTER_KILL));
     }
 
     [Fact]

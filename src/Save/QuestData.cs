@@ -129,6 +129,10 @@ namespace SelvaTec.Save
         }
         private void TimeUpdate()
         {
+            if (_instance != this)
+            {
+                return;
+            }
             DayTimeCheck();
         }
         public void Init()
@@ -629,9 +633,15 @@ namespace SelvaTec.Save
             if (tq != null)
             {
                 // Checking the day first lets a count that arrives after the deadline go to a
-                // fresh set; tq was taken from the old list, so that count lands on the discarded
-                // item.
-                DayTimeCheck();
+                // fresh set; tq is looked up again in the new list after a roll.
+                if (DayTimeCheck())
+                {
+                    tq = GetQuestItem(qt);
+                    if (tq == null)
+                    {
+                        return;
+                    }
+                }
                 // True only on the first time the target is reached, so each quest reward is
                 // announced once.
                 if (tq.AddCount(count))
