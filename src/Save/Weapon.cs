@@ -84,7 +84,7 @@ namespace SelvaTec.Save
 
             ret = SystemTimer.Instance.DateTime;
 
-            if (!string.Empty.Equals(completeTime))
+            if (completeTime != 0)
             {
                 ret = new DateTime(completeTime);
             }
@@ -98,7 +98,7 @@ namespace SelvaTec.Save
             {
                 double ret = 0D;
 
-                if (!string.Empty.Equals(completeTime))
+                if (completeTime != 0)
                 {
                     DateTime s = new DateTime(startTime);
                     DateTime c = new DateTime(completeTime);
