@@ -168,9 +168,8 @@ namespace SelvaTec.Service
 
             protected override void CloudSaveProc(string data)
             {
-                // The "hh" format is a 12-hour clock with no AM/PM marker, so 01:00 and 13:00
-                // produce the same text.
-                SaveCloudService(data, DateTime.Now.ToString("yyyy-MM-dd hh:mm:ss"));
+                // The "HH" format is a 24-hour clock, so 01:00 and 13:00 produce distinct text.
+                SaveCloudService(data, DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));
             }
 
             protected override void CloudLoadProc()
