@@ -1,4 +1,4 @@
-// Jobs 5, 6, 7, 24, 25, 27, 28: the Game scene's battle (waves, kills, gold, boss clear), hero skills, fever and
+// The Game scene's battle (waves, kills, gold, boss clear), hero skills, fever and
 // swap, the tutorial, travel and roost, the unknown seller, the daily time attack and the boss rush; then the rules
 // the battle rests on (damage and death, gold drop, StageData phases and levels).
 // Animation events and each pickup's pop are typed as the scene would raise them; the boss timer counts real time.

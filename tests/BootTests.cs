@@ -1,4 +1,4 @@
-// Boot, title, attendance, rest reward, coupon, rebirth, settings and debug controls (jobs 1, 3, 19-21, 23, 30, 34).
+// Boot, title, attendance, rest reward, coupon, rebirth, settings and debug controls.
 using System;
 using System.Linq;
 using SelvaTec.Common;

@@ -1,4 +1,4 @@
-// Jobs 8-16: the bag and store panel of the Game scene (hero and skill level-up, weapons and the forge,
+// The bag and store panel of the Game scene (hero and skill level-up, weapons and the forge,
 // costumes, pets, the booster store, real-money purchases, ad rewards), played as a returning user,
 // plus the rules they rest on. They need the scene's bag and store contents that the start adds to the
 // Game scene (the bag lists, tabs, store entries, pet prefabs and forge stars).
@@ -61,7 +61,7 @@ public class InventoryTests
 
     static HeroManager Hero(HERO h) { return Find<HeroManager>(x => x.HeroType == h); }
 
-    #region Hero and skills (jobs 8, 9)
+    #region Hero and skills
 
     [Fact]
     public void HeroLevelUpPaysGoldAndRaisesTheLevel()
@@ -163,7 +163,7 @@ public class InventoryTests
 
     #endregion
 
-    #region Weapons and the forge (jobs 10, 11)
+    #region Weapons and the forge
 
     // a weapon of the hero that can be made (among the five rows the list shows, the last first): its
     // prerequisite (the one before) raised to level 30
@@ -297,7 +297,7 @@ public class InventoryTests
 
     #endregion
 
-    #region Costumes and pets (jobs 12, 13)
+    #region Costumes and pets
 
     [Fact]
     public void CostumeMadeWithTokensThenAttached()
@@ -350,7 +350,7 @@ public class InventoryTests
 
     #endregion
 
-    #region Store, purchases and ads (jobs 14, 15, 16)
+    #region Store, purchases and ads
 
     // the HUD store button
     static InventoryManager Store()

@@ -15,7 +15,7 @@ using UnityEngine;
 using Xunit;
 using AT = SelvaTec.Save.AchievementsData.ACHIEVEMENT_TYPE;
 
-// Jobs 18, 26, 31, 32, 35, 36, 39, 40, 41: quests and achievements, boss lobby, chat, push and local
+// Quests and achievements, boss lobby, chat, push and local
 // notifications, the scene loader, lobby, support page, costume preview and the network test scene.
 public class SceneTests
 {
