@@ -280,8 +280,6 @@ namespace SelvaTec.Common
             CostumeBanner.Hide();
         }
 
-        private static Action aba = null;
-
         public void ShowBanner(ADTYPE at)
         {
             // NONE and REWARD have no banner and are ignored.

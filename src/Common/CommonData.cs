@@ -1161,7 +1161,7 @@ namespace SelvaTec.Common
 			{
 				// Ten minutes or more costs 5 diamonds per started 10-minute block, rounded up.
 				// For example, 10 min gives 5, 10.5 min gives 10, and 25 min gives 15.
-				int quotient = (int)Mathf.CeilToInt( (float)(min / 10) );
+				int quotient = Mathf.CeilToInt( (float)(min / 10) );
 				result = quotient * 5;
 			}
 			else
@@ -1212,7 +1212,7 @@ namespace SelvaTec.Common
 					// the plain LEVEL_UPGRADE_GOLD step.
 					if( subQ > 0 )
 					{
-						tic = subQ * 100;
+						tic = subQ * LEVEL_UPGRADE_EXTRA_GOLD;
 					}
 					
 					long extra = LEVEL_UPGRADE_GOLD + tic;
@@ -1486,7 +1486,7 @@ namespace SelvaTec.Common
 			
 			switch( enchant )
 			{
-			case 1: result = (int)(RE_OPTION_DIAMOND / 2); break;
+			case 1: result = RE_OPTION_DIAMOND / 2; break;
 			case 2: result = 3; break;
 			default: result = RE_OPTION_DIAMOND_LIMIT; break;
 			}
@@ -1617,11 +1617,7 @@ namespace SelvaTec.Common
 
 		public static string ProductName(CommonIAP.IAP_CODE c)
 		{
-			string s = string.Empty;
-			
-			s = Language.Instance.ProductName( c );
-			
-			return s;
+			return Language.Instance.ProductName( c );
 		}
 		
 		/// <summary>

@@ -137,7 +137,7 @@ namespace SelvaTec.Common
         {
             TextAsset t = Resources.Load<TextAsset>("GameData/weapondata");
             if (t != null) {
-                EquipmentData ed = (EquipmentData)JsonUtility.FromJson<EquipmentData>(t.text);
+                EquipmentData ed = JsonUtility.FromJson<EquipmentData>(t.text);
                 Instance.SetDefault(ed);
             }
         }
@@ -197,7 +197,6 @@ namespace SelvaTec.Common
         public int GetWeaponIndex(CommonData.HERO h, CommonData.WEAPON_CODE w)
         {
             int idx = -1;
-            WeaponData wd = null;
             HeroEquipment he = GetHeroEquipment(h);
             if (he != null)
             {

@@ -505,7 +505,6 @@ namespace SelvaTec.Common
 		public static List<CommonData.EquipmentAbilityState> GetAbilityList( CommonData.ITEM_TYPE item )
 		{
 			List<CommonData.EquipmentAbilityState> retList = null;
-			CommonData.EquipmentAbilityState state = new CommonData.EquipmentAbilityState();
 			List<EquipmentAbility> list = CommonData.Abilitys;
 			if( item == CommonData.ITEM_TYPE.COSTUME )
 			{

@@ -381,7 +381,7 @@ namespace SelvaTec.Common
 
             // Each key receives the level bucket only when it is the stage being processed, and
             // otherwise the NEXT_STAGE or NONE marker chosen above.
-            SetStagePropertyValue(CommonData.STAGE_TYPE.FOREST_OF_WARRIOR, (int)s == (int)CommonData.STAGE_TYPE.FOREST_OF_WARRIOR ? v : v1);
+            SetStagePropertyValue(CommonData.STAGE_TYPE.FOREST_OF_WARRIOR, s == CommonData.STAGE_TYPE.FOREST_OF_WARRIOR ? v : v1);
             SetStagePropertyValue(CommonData.STAGE_TYPE.ENDLESS_DESERT, s == CommonData.STAGE_TYPE.ENDLESS_DESERT ? v : v2);
             SetStagePropertyValue(CommonData.STAGE_TYPE.FANTASY_FOREST, s == CommonData.STAGE_TYPE.FANTASY_FOREST ? v : v3);
             SetStagePropertyValue(CommonData.STAGE_TYPE.GRAVE_TOMB, s == CommonData.STAGE_TYPE.GRAVE_TOMB ? v : v4);
@@ -498,7 +498,7 @@ namespace SelvaTec.Common
 			
 			// The token is stored under PUSH_KEY, and Save writes PlayerPrefs to disk right away
 			// instead of waiting for the application to quit.
-			PlayerPrefs.SetString("PUSH_KEY", token.Token);
+			PlayerPrefs.SetString(CommonData.KEY_PUSH_KEY, token.Token);
 			PlayerPrefs.Save();
 
 			SendMember(token.Token);

@@ -140,7 +140,7 @@ namespace SelvaTec.Net
             // so the next attempt builds a new one.
             if(client == null)
             {
-                client = new WebSocket("ws://localhost:8901/game");
+                client = new WebSocket(CommonState.GAME_SERVER);
                 client.OnMessage += Client_OnMessage;
                 client.OnOpen += Client_OnOpen;
                 client.OnClose += Client_OnClose;

@@ -74,9 +74,9 @@ namespace SelvaTec.Save
             {
                 // Edits the stored entry in place rather than replacing it, so references held
                 // elsewhere see the change.
-                EquipmentAbility new_ability = abilitys[idx];
-                new_ability.ability = ability.ability;
-                new_ability.value = ability.value;
+                EquipmentAbility storedAbility = abilitys[idx];
+                storedAbility.ability = ability.ability;
+                storedAbility.value = ability.value;
 
                 abilityIndex[idx] = ability.ability;
             }

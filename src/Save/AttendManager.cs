@@ -60,15 +60,15 @@ namespace SelvaTec.Save
                 DateTime currentTime = SystemTimer.Instance.DateTime;
 
                 // Only the calendar date is compared, so any later check-in on the same day leaves
-                // validate at 0 and returns false without saving; an earlier clock also counts as
+                // dateCompare at 0 and returns false without saving; an earlier clock also counts as
                 // no new day.
                 DateTime last = new DateTime( lastTime.Year, lastTime.Month, lastTime.Day );
                 DateTime current = new DateTime( currentTime.Year, currentTime.Month, currentTime.Day );
 
-                int validate = DateTime.Compare( last, current );
+                int dateCompare = DateTime.Compare( last, current );
 
                 // 지난날짜
-                if( validate < 0 )
+                if( dateCompare < 0 )
                 {
                     // 수령 갯수가 넘었다면?
                     if( attendCount >= ATTEND_LIMIT + 1 )

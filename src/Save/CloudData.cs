@@ -29,9 +29,7 @@ namespace SelvaTec.Save
         /// </summary>
         public void LoadLocalData()
         {
-            DateTime time = System.DateTime.Now;
-
-            SaveTime = time.Ticks;
+            SaveTime = DateTime.Now.Ticks;
 
             SaveKeys.SaveData();
             PlayData = SaveKeys.LoadData(SaveKeys.KEY.PLAY_DATA);

@@ -113,7 +113,7 @@ namespace SelvaTec.Save
                         ArmorData had = hads[i];
                         // Only costumes with no property code or the QUEST code are given at
                         // start; other costumes must be earned or bought.
-                        if((int)had.propertyCode == 0 || had.propertyCode == CommonData.PROPERTY_CODE.QUEST)
+                        if(had.propertyCode == CommonData.PROPERTY_CODE.NONE || had.propertyCode == CommonData.PROPERTY_CODE.QUEST)
                         {
                             AddArmor(had.code, CommonData.ITEM_STATE.BEFORE, false);
                         }
@@ -130,7 +130,7 @@ namespace SelvaTec.Save
                     for (int i = 0, imax = bods.Count; i < imax; i++)
                     {
                         ArmorData bod = bods[i];
-                        if ((int)bod.propertyCode == 0 || bod.propertyCode == CommonData.PROPERTY_CODE.QUEST)
+                        if (bod.propertyCode == CommonData.PROPERTY_CODE.NONE || bod.propertyCode == CommonData.PROPERTY_CODE.QUEST)
                         {
                             AddArmor(bod.code, CommonData.ITEM_STATE.BEFORE, false);
                         }
@@ -259,7 +259,7 @@ namespace SelvaTec.Save
         {
             Weapon ret = null;
 
-            if ((int)c != 0)
+            if (c != CommonData.WEAPON_CODE.NONE)
             {
                 if (weapon == null)
                 {
@@ -555,7 +555,7 @@ namespace SelvaTec.Save
         {
             int ret = -1;
 
-            if ((int)head != 0)
+            if (head != CommonData.ARMOR_CODE.NONE)
             {
                 int ic = (int)head;
                 switch (h)
@@ -578,8 +578,7 @@ namespace SelvaTec.Save
         }
 
         /// <summary>
-        /// Same as AttachedHead but for this hero's body range; the local named isHead means isBody
-        /// here.
+        /// Same as AttachedHead but for this hero's body range.
         /// </summary>
         public CommonData.ARMOR_CODE AttachedBody()
         {
@@ -589,7 +588,7 @@ namespace SelvaTec.Save
             {
                 for (int i = 0, imax = armor.Count; i < imax; i++)
                 {
-                    bool isHead = false;
+                    bool isBody = false;
                     Armor ar = armor[i];
 
                     if (ar.itemState == CommonData.ITEM_STATE.ATTACHED)
@@ -598,20 +597,20 @@ namespace SelvaTec.Save
                         switch (heroType)
                         {
                             case CommonData.HERO.KNIGHT:
-                                isHead = (ic >= 2001 && ic < 3001);
+                                isBody = (ic >= 2001 && ic < 3001);
                                 break;
 
                             case CommonData.HERO.ARCHER:
-                                isHead = (ic >= 4001 && ic < 5001);
+                                isBody = (ic >= 4001 && ic < 5001);
                                 break;
 
                             case CommonData.HERO.WIZARD:
-                                isHead = (ic >= 6001 && ic < 7001);
+                                isBody = (ic >= 6001 && ic < 7001);
                                 break;
                         }
                     }
 
-                    if (isHead)
+                    if (isBody)
                     {
                         body = ar.amorCode;
 
@@ -624,16 +623,15 @@ namespace SelvaTec.Save
         }
 
         /// <summary>
-        /// Offset of the code in the hero's body range, e.g. WIZARD 6003 gives 2; the parameter
-        /// named head is a body code.
+        /// Offset of the code in the hero's body range, e.g. WIZARD 6003 gives 2.
         /// </summary>
-        public int GetBodyIndex(CommonData.HERO h, CommonData.ARMOR_CODE head)
+        public int GetBodyIndex(CommonData.HERO h, CommonData.ARMOR_CODE body)
         {
             int ret = -1;
 
-            if ((int)head != 0)
+            if (body != CommonData.ARMOR_CODE.NONE)
             {
-                int ic = (int)head;
+                int ic = (int)body;
                 switch (h)
                 {
                     case CommonData.HERO.KNIGHT:

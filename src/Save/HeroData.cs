@@ -628,22 +628,22 @@ namespace SelvaTec.Save
         /// </summary>
         public bool LevelUP(CommonData.HERO ht, int lv = 1)
         {
-            bool outHealth = false;
+            bool isGradeUp = false;
             Hero h = GetHero(ht);
             if (h != null)
             {
                 h.level = h.level + lv;
                 int hg = h.grade;
                 int hl = h.level;
-                int g = (int)Mathf.Floor(((float)hl) / 50f);
+                int g = (int)Mathf.Floor(((float)hl) / CommonData.GRADE_UP_TERM);
                 if (hg < g)
                 {
                     h.grade = g;
-                    outHealth = true;
+                    isGradeUp = true;
                 }
             }
 
-            return outHealth;
+            return isGradeUp;
         }
 
         /// <summary>
@@ -780,7 +780,7 @@ namespace SelvaTec.Save
             {
                 w.weaponLevel += upLevel;
                 int lv = w.weaponLevel + 1;
-                if (lv >= 30 && w.enchantLevel < 5)
+                if (lv >= CommonData.WEAPON_LEVEL_LIMIT && w.enchantLevel < 5)
                 {
                     w.enchantState = CommonData.WEAPON_ENCHANT_STATE.READY;
                 }
@@ -861,11 +861,11 @@ namespace SelvaTec.Save
                 WeaponData we = EquipmentData.Instance.GetWeapon(h, code);
                 if (we != null)
                 {
-                    basePower = (long)we.baseDamage;
+                    basePower = we.baseDamage;
                     addPower = we.levelDamage;
                     enchantPower = we.enchantDamage;
                 }
-                int totalLevel = weaponLevel + (enchantLevel * 30);
+                int totalLevel = weaponLevel + (enchantLevel * CommonData.WEAPON_LEVEL_LIMIT);
                 power = (long)((basePower + addPower * totalLevel) * (enchantPower * enchantLevel + 1));
             }
             return power;
@@ -887,11 +887,11 @@ namespace SelvaTec.Save
                 WeaponData we = EquipmentData.Instance.GetWeapon(h, code);
                 if (we != null)
                 {
-                    basePower = (long)we.baseDamage;
+                    basePower = we.baseDamage;
                     addPower = we.levelDamage;
                     enchantPower = we.enchantDamage;
                 }
-                int weaponLevel = level + (enchantLevel * 30);
+                int weaponLevel = level + (enchantLevel * CommonData.WEAPON_LEVEL_LIMIT);
                 power = (int)((basePower + addPower * weaponLevel) * (enchantPower * enchantLevel + 1));
             }
             return power;
@@ -1391,39 +1391,39 @@ namespace SelvaTec.Save
         /// </summary>
         public List<CommonData.ARMOR_CODE> GetCostumeCodeList(CommonData.HERO h, CommonData.ITEM_TYPE itype)
         {
-            List<CommonData.ARMOR_CODE> nul = null;
+            List<CommonData.ARMOR_CODE> codeList = null;
             switch (itype)
             {
                 case CommonData.ITEM_TYPE.ARMOR_HEAD:
-                    nul = GetHeadCodeList(h);
+                    codeList = GetHeadCodeList(h);
                     break;
                 case CommonData.ITEM_TYPE.ARMOR_BODY:
-                    nul = GetBodyCodeList(h);
+                    codeList = GetBodyCodeList(h);
                     break;
             }
-            return nul;
+            return codeList;
         }
 
         public List<CommonData.ARMOR_CODE> GetHeadCodeList(CommonData.HERO h)
         {
-            List<CommonData.ARMOR_CODE> nul = null;
+            List<CommonData.ARMOR_CODE> codeList = null;
             var hero = GetHero(h);
             if (hero != null)
             {
-                nul = hero.GetHeadCodeList;
+                codeList = hero.GetHeadCodeList;
             }
-            return nul;
+            return codeList;
         }
 
         public List<CommonData.ARMOR_CODE> GetBodyCodeList(CommonData.HERO h)
         {
-            List<CommonData.ARMOR_CODE> nul = null;
+            List<CommonData.ARMOR_CODE> codeList = null;
             var hero = GetHero(h);
             if (hero != null)
             {
-                nul = hero.GetBodyCodeList;
+                codeList = hero.GetBodyCodeList;
             }
-            return nul;
+            return codeList;
         }
 
         /// <summary>

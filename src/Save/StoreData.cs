@@ -278,7 +278,7 @@ namespace SelvaTec.Save
 
 					// 3회 이상이면 최대치를 달성한 것임 
 					// RELEASE 시간을 갱신 해양 (광고 획득 아이템 별 차등을 둠)
-					if (ADCount >= 3)
+					if (ADCount >= CommonData.AD_MAX_CHAIN_COUNT)
 					{
 						switch (item)
 						{
@@ -334,9 +334,7 @@ namespace SelvaTec.Save
 				get
 				{
 					var releaseTime = new DateTime(ReleaseTime);
-					var span = SystemTimer.Instance.GetTimeSpan(releaseTime);
-
-					return span;
+					return SystemTimer.Instance.GetTimeSpan(releaseTime);
 				}
 			}
             #endregion

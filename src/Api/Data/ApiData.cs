@@ -175,7 +175,7 @@ namespace SelvaTec.Api.Data
             else
             {
                 _instance =
-                    (GameLog)UnityEngine.JsonUtility.FromJson<GameLog>(_data);
+                    UnityEngine.JsonUtility.FromJson<GameLog>(_data);
             }
         }
 

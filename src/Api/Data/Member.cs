@@ -48,7 +48,7 @@ namespace SelvaTec.Api.Data
 			nation = Application.systemLanguage.ToString();
 			game_nick = GameServiceManager.Instance.GameNick;
 			// Empty when no push key has been saved.
-			push_key = PlayerPrefs.GetString("PUSH_KEY", string.Empty);
+			push_key = PlayerPrefs.GetString(CommonData.KEY_PUSH_KEY, string.Empty);
 
 			ret = JsonUtility.ToJson(this);
 

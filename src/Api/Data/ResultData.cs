@@ -68,9 +68,7 @@ namespace SelvaTec.Api.Data
 		/// </summary>
 		public T GetData<T>()
 		{
-			T ret = JsonUtility.FromJson<T>(data);
-
-			return ret;
+			return JsonUtility.FromJson<T>(data);
 		}
 
 		/// <summary>

@@ -71,14 +71,10 @@ namespace SelvaTec.Common.Formation
 
         public static FormationData Load()
         {
-            FormationData f = null;
-            
             // The asset must exist at Resources/GameData/formation; otherwise t is null and
             // reading t.text throws.
             TextAsset t = Resources.Load<TextAsset>("GameData/formation");
-            f = JsonUtility.FromJson<FormationData>(t.text);
-             
-            return f;
+            return JsonUtility.FromJson<FormationData>(t.text);
         }
 
         public Vector3[][] GetFormationVector()

@@ -116,44 +116,44 @@ namespace SelvaTec.Service
 
             public override string LeaderboardID(CommonData.STAGE_TYPE st)
             {
-                string countryCode = string.Empty;
+                string leaderboardId = string.Empty;
 
                 // Stage types without their own case all share the default board.
                 switch (st)
                 {
                     case CommonData.STAGE_TYPE.FOREST_OF_WARRIOR:
-                        countryCode = "com.selvatec.heroc.rank.forestofwarrior";
+                        leaderboardId = "com.selvatec.heroc.rank.forestofwarrior";
 
                         break;
 
                     case CommonData.STAGE_TYPE.ENDLESS_DESERT:
-                        countryCode = "com.selvatec.heroc.endlessdesert";
+                        leaderboardId = "com.selvatec.heroc.endlessdesert";
 
                         break;
 
 
                     case CommonData.STAGE_TYPE.FANTASY_FOREST:
-                        countryCode = "com.selvatec.heroc.rank.forestoffantasy";
+                        leaderboardId = "com.selvatec.heroc.rank.forestoffantasy";
 
                         break;
 			
                     case CommonData.STAGE_TYPE.GRAVE_TOMB:
-                        countryCode = "com.selvatec.heroc.rank.gravethumbs";
+                        leaderboardId = "com.selvatec.heroc.rank.gravethumbs";
 
                         break;
 
                     case CommonData.STAGE_TYPE.HELLFIRE_HILL:
-                        countryCode = "com.selvatec.heroc.rank.hellfirehill";
+                        leaderboardId = "com.selvatec.heroc.rank.hellfirehill";
 
                         break;
 
                     default:
-                        countryCode = "com.selvatec.heroc.rank.travel";
+                        leaderboardId = "com.selvatec.heroc.rank.travel";
 
                         break;
                 }
 
-                return countryCode;
+                return leaderboardId;
             }
 
             protected override void ShowLeaderboardProc(CommonData.STAGE_TYPE st)
