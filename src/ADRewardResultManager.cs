@@ -100,8 +100,7 @@ public class ADRewardResultManager : UIBaseView
         }
         else
         {
-            string ttext = CommonData.PropertyName(pc);
-            RewardCountText.text = string.Format("{0} {1}", Util.GoldDisplay(count), ttext);
+            RewardCountText.text = string.Format("{0} {1}", Util.GoldDisplay(count), CommonData.PropertyName(pc));
         }
         StartCoroutine("PlaySound");
     }

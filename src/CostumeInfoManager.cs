@@ -338,9 +338,7 @@ namespace SelvaTec
                     this.selectedItemIndex = -1;
                     if (armorData != null && armor != null)
                     {
-                        string name = Lang.EquipmentInfo.Instance.CostumeName(armorData.code);
-
-                        CostumeNameText.text = name;
+                        CostumeNameText.text = Lang.EquipmentInfo.Instance.CostumeName(armorData.code);
                         CostumeInfoText.text = Lang.EquipmentInfo.Instance.CostumeInfo(armorData.code);
                         // An equipped costume hides the equip button and centres the close button;
                         // a ready one puts the close button beside the equip button. In any other

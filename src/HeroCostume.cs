@@ -80,9 +80,7 @@ public class HeroCostume : MonoBehaviour
             string path = string.Format("Costume/Warrior/Sword/{0}", iconName);
             // Resources.Load returns null when the path is missing, which would blank the weapon
             // sprite.
-            var temp = Resources.Load<Sprite>(path);
-
-            WeaponSprite.sprite = temp;
+            WeaponSprite.sprite = Resources.Load<Sprite>(path);
         }
     }
 
@@ -108,9 +106,7 @@ public class HeroCostume : MonoBehaviour
         if (iconName != null)
         {
             string path = string.Format("Costume/Warrior/Head/{0}", iconName);
-            var temp = Resources.Load<Sprite>(path);
-
-            HairSprite.sprite = temp;
+            HairSprite.sprite = Resources.Load<Sprite>(path);
         }
     }
 
@@ -150,7 +146,6 @@ public class HeroCostume : MonoBehaviour
     /// </summary>
     private void SetSprite(SpriteRenderer sp, string path)
     {
-        var temp = Resources.Load<Sprite>(path);
-        sp.sprite = temp;
+        sp.sprite = Resources.Load<Sprite>(path);
     }
 }

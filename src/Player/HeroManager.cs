@@ -1968,24 +1968,24 @@ namespace SelvaTec.Player
         {
             get
             {
-                int temp = 0;
+                int power = 0;
                 switch (HeroType)
                 {
                     case HERO.KNIGHT:
                         // Growth is quadratic in level. For example, Str 10, StrGrow 0.5 and level
                         // 4 give 10+4*(0.5*4)=18, then times Power.
-                        temp = Mathf.FloorToInt((Str + Level * (StrGrow * Level)) * Power);
+                        power = Mathf.FloorToInt((Str + Level * (StrGrow * Level)) * Power);
                         break;
 
 
                     case HERO.ARCHER:
-                        temp = Mathf.FloorToInt((Dex + Level * (DexGrow * Level)) * Power);
+                        power = Mathf.FloorToInt((Dex + Level * (DexGrow * Level)) * Power);
                         break;
 
 
                 }
 
-                return temp;
+                return power;
 
             }
         }
@@ -1993,15 +1993,15 @@ namespace SelvaTec.Player
         {
             get
             {
-                int temp = 0;
+                int power = 0;
 
                 switch (HeroType)
                 {
                     case HERO.WIZARD:
-                        temp = Mathf.FloorToInt((Int + Level * (IntGrow * Level)) * Power);
+                        power = Mathf.FloorToInt((Int + Level * (IntGrow * Level)) * Power);
                         break;
                 }
-                return temp;
+                return power;
             }
         }
 
@@ -2230,8 +2230,7 @@ namespace SelvaTec.Player
                     sp = 5f;
                 }
 
-                string result = string.Format("{0:F2}", sp);
-                return result;
+                return string.Format("{0:F2}", sp);
             }
         }
 
@@ -2256,8 +2255,7 @@ namespace SelvaTec.Player
                 {
                     sp = 5f;
                 }
-                string result = string.Format("{0:F2}", sp);
-                return result;
+                return string.Format("{0:F2}", sp);
             }
         }
 
@@ -2281,8 +2279,7 @@ namespace SelvaTec.Player
                 {
                     sp = 5f;
                 }
-                string result = string.Format("{0:F2}", sp);
-                return result;
+                return string.Format("{0:F2}", sp);
             }
         }
 
@@ -2291,9 +2288,9 @@ namespace SelvaTec.Player
             get
             {
                 float max = MaxFrontAttackSpeed;
-                float prefect = PureAttackSpeed;
+                float pureSpeed = PureAttackSpeed;
 
-                float result = prefect;
+                float result = pureSpeed;
                 //강화 스킬에 의한 공속.
                 result -= HeroData.Instance.GetHero(HeroType).ability_speed;
 
@@ -2338,7 +2335,7 @@ namespace SelvaTec.Player
                 {
                     // The slowdown is added as a share of the base interval, after the clamp, so
                     // it can push the interval past max.
-                    result += prefect * DebuffAttackSpeedPer;
+                    result += pureSpeed * DebuffAttackSpeedPer;
                 }
                 
                 return result;

@@ -510,10 +510,10 @@ namespace SelvaTec.Player
         protected GameObject GetEffect(CommonData.PrefabsName n)
         {
             GameObject g = null;
-            GameObject gg = GetBase(n);
-            if (gg != null)
+            GameObject prefab = GetBase(n);
+            if (prefab != null)
             {
-                g = GameObject.Instantiate(gg);
+                g = GameObject.Instantiate(prefab);
                 g.transform.SetParent(this.gameObject.transform, false);
                 // Z is forced to -0.1 and the prefab's own x and y are kept, so the effect draws
                 // in front of the fighter.
@@ -677,8 +677,7 @@ namespace SelvaTec.Player
                 for (int i = 0, max = StateView.transform.childCount; i < max; i++) {
                     Transform tr = StateView.transform.GetChild(i);
                     if(tr != null) {
-                        GameObject sv = tr.gameObject;
-                        StateManager sm = sv.GetComponent<StateManager>();
+                        StateManager sm = tr.gameObject.GetComponent<StateManager>();
                         sm.Init();
                     }
                 }
@@ -935,14 +934,14 @@ namespace SelvaTec.Player
             {
                 // Monster icons sit 0.6 apart from the StateView origin: 0, 0.6, 1.2 and so on.
                 float term = 0.6f;  // 거리
-                float jumSeq = 0f;
+                float iconX = 0f;
                 for (int i = 0; i < max; i++)
                 {
                     Transform t = StateView.transform.GetChild(i);
                     if (t != null)
                     {
-                        t.localPosition = new Vector3(jumSeq, 0f, 0f);
-                        jumSeq += term;
+                        t.localPosition = new Vector3(iconX, 0f, 0f);
+                        iconX += term;
                     }
                 }
             }
@@ -959,14 +958,14 @@ namespace SelvaTec.Player
                 StateView.transform.localPosition = new Vector3(xpos, 0f, 0f);
 
                 float term = 0.6f;  // 거리
-                float jumSeq = 0f;
+                float iconX = 0f;
                 for (int i = 0; i < max; i++)
                 {
                     Transform t = StateView.transform.GetChild(i);
                     if (t != null)
                     {
-                        t.localPosition = new Vector3(jumSeq, 0f, 0f);
-                        jumSeq += term;
+                        t.localPosition = new Vector3(iconX, 0f, 0f);
+                        iconX += term;
                     }
                 }
             }
@@ -1168,8 +1167,7 @@ namespace SelvaTec.Player
             float g = Mathf.Lerp(f.g, t.g, speed);
             float b = Mathf.Lerp(f.b, t.b, speed);
             // Alpha is rebuilt as 1 by the three-argument Color constructor.
-            Color c = new Color(r, g, b);
-            return c;
+            return new Color(r, g, b);
         }
 
         public void StartAni()

@@ -119,7 +119,7 @@ namespace Spine
                 if (entry == null) continue;
                 entry.time += (double)delta * TimeScale * entry.TimeScale;
                 while (tracks[i] == entry && (entry.Loop || entry.completions == 0)
-                       && entry.time + 1e-6 >= (double)entry.Animation.Duration * (entry.completions + 1))
+                       && entry.time + UnityEngine.Time.Epsilon >= (double)entry.Animation.Duration * (entry.completions + 1))
                 {
                     entry.completions++;
                     if (Complete != null) Complete(entry);

@@ -464,8 +464,8 @@ namespace SelvaTec.Player.Monster
         void SkillAct()
         {
             float randomF = UnityEngine.Random.Range(0.0f,1f);
-            float DF = skillActPer[0];
-            if(randomF < DF)
+            float skillPer = skillActPer[0];
+            if(randomF < skillPer)
             {
                 CommunicationManager.Instance.ForceTalk(TalkCode.Code.ARCHER_2408);
                 State = CommonData.MONSTER_STATE.ABSOLUTE_SKILL;
