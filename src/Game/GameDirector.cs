@@ -1462,7 +1462,7 @@ namespace SelvaTec.Game {
             // Heroes walk in from x = -7 at 7 units per second, so it takes about one second. At
             // under 0.05 units they snap to the mark and arrival fires once, because the state
             // leaves HERO_IN.
-            Vector3 pos = Vector3.MoveTowards(PlayerManagerView.transform.localPosition, HeroArrivePosition, 7 * Time.deltaTime);
+            Vector3 pos = Vector3.MoveTowards(PlayerManagerView.transform.localPosition, HeroArrivePosition, CommonData.HERO_MOVE_SPEED * Time.deltaTime);
             PlayerManagerView.transform.localPosition = pos;
 
             if (Vector3.Distance(pos, HeroArrivePosition) < 0.05f) {
@@ -1480,7 +1480,7 @@ namespace SelvaTec.Game {
         void HeroOutUpdate() {
             // The walk-out runs from the arrival point to x = 14 at the same speed, which takes
             // about two seconds, before the next stage loads.
-            Vector3 pos = Vector3.MoveTowards(PlayerManagerView.transform.localPosition, HeroGroupOutPosition, 7 * Time.deltaTime);
+            Vector3 pos = Vector3.MoveTowards(PlayerManagerView.transform.localPosition, HeroGroupOutPosition, CommonData.HERO_MOVE_SPEED * Time.deltaTime);
             PlayerManagerView.transform.localPosition = pos;
 
             if (Vector3.Distance(pos, HeroGroupOutPosition) < 0.05f) {
@@ -1505,7 +1505,7 @@ namespace SelvaTec.Game {
         /// while it scrolls. Destroyed entries are null under Unity's equality and are skipped.
         /// </summary>
         void ScrollAct() {
-            float mov = 3.9f * Time.deltaTime;
+            float mov = CommonData.SCROLL_SPEED * Time.deltaTime;
             for (int i = ScrollObj.Count - 1; i >= 0; i--) {
                 GameObject obj = ScrollObj[i];
 
@@ -1902,10 +1902,10 @@ namespace SelvaTec.Game {
 
             // Travel points come from every mode: 5 for a boss and 1 for any other monster.
             if (mb.IsBoss) {
-                StageData.Instance.AddTravelPoint(5);
+                StageData.Instance.AddTravelPoint(CommonData.TRAVEL_POINT_BOSS);
             }
             else {
-                StageData.Instance.AddTravelPoint(1);
+                StageData.Instance.AddTravelPoint(CommonData.TRAVEL_POINT_MONSTER);
             }
         }
 
@@ -2398,7 +2398,7 @@ namespace SelvaTec.Game {
 
             int stageAmount = index + (level - 1) * 5;
 
-            total = stageAmount * 5000;
+            total = stageAmount * CommonData.STAGE_CLEAR_GOLD;
 
             return total;
         }

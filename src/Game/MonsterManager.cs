@@ -569,7 +569,7 @@ namespace SelvaTec.Game {
             float z = gameObject.transform.localPosition.z;
             float arrivalX = ArrivalPosition.x;
 
-            x = x - 3.9f * Time.deltaTime;
+            x = x - CommonData.SCROLL_SPEED * Time.deltaTime;
 
             gameObject.transform.localPosition = new Vector3(x, y, z);
 

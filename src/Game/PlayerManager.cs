@@ -950,26 +950,26 @@ namespace SelvaTec.Game
         /// </summary>
         public void SetFocus(bool isShow, CommonData.HERO ignoreHero = CommonData.HERO.NONE)
         {
-            bool isShow2 = isShow;
-            bool isShow3 = isShow;
-            bool isShow4 = isShow;
+            bool isShowKnight = isShow;
+            bool isShowArcher = isShow;
+            bool isShowWizard = isShow;
             switch (ignoreHero)
             {
                 case CommonData.HERO.KNIGHT:
-                    isShow2 = false;
+                    isShowKnight = false;
                     break;
                 case CommonData.HERO.ARCHER:
-                    isShow3 = false;
+                    isShowArcher = false;
                     break;
                 case CommonData.HERO.WIZARD:
-                    isShow4 = false;
+                    isShowWizard = false;
                     break;
             }
             int num = 0;
             int num2 = this.Heros.Length;
             while (num < num2)
             {
-                this.Heros[num].ShowFocus(num == 0 ? isShow2 : (num == 1 ? isShow3 : isShow4));
+                this.Heros[num].ShowFocus(num == 0 ? isShowKnight : (num == 1 ? isShowArcher : isShowWizard));
                 num++;
             }
         }

@@ -110,7 +110,7 @@ namespace SelvaTec.Game
         private Player.HeroManager SkillActor = null;
         private Player.MonsterBase SkillTargetMonster = null;
         private Skill.SkillBase ActSkill = null;
-        private HEAD_SHOT skillType = HEAD_SHOT.TYPE1;
+        private HEAD_SHOT headShotType = HEAD_SHOT.TYPE1;
 
         public GameObject MonsterDummy;
 
@@ -266,7 +266,7 @@ namespace SelvaTec.Game
         }
         private void MakePoison(CommonData.HERO h, Vector3 p, Skill.SkillBase skill)
         {
-            GameObject obj = Instantiate(SnakePoisonBase) as GameObject;
+            GameObject obj = Instantiate(SnakePoisonBase);
             Player.Monster.Skill.SnakePoisonManager spm = obj.GetComponent<Player.Monster.Skill.SnakePoisonManager>();
             // Only the knight's poison is subscribed, so the skill is applied to all heroes once
             // instead of once for each of the three puddles.
@@ -307,7 +307,7 @@ namespace SelvaTec.Game
 
         private void MakeStinger(CommonData.HERO h, Vector3 toPos, Player.MonsterBase mb, Skill.SkillBase skill, bool isLast = false)
         {
-            GameObject obj = Instantiate(BeeStingerBase) as GameObject;
+            GameObject obj = Instantiate(BeeStingerBase);
             Player.Monster.Skill.BeeStingerManager bsm = obj.GetComponent<Player.Monster.Skill.BeeStingerManager>();
             // Only the last stinger is subscribed. Its arrival makes every stinger in the list
             // attack, and its single attack event applies the skill to all heroes once. If every
@@ -351,7 +351,7 @@ namespace SelvaTec.Game
             if (CommonState.GameState == CommonData.GAME_STATE.BATTLE)
             {
                 PManager.ApplySkillAll(skill, false);
-                GameObject obj = Instantiate(MummyBatsBase) as GameObject;
+                GameObject obj = Instantiate(MummyBatsBase);
                 obj.transform.SetParent(PlayView.transform, false);
                 MBManager = obj.GetComponent<Player.Monster.Skill.MummyBatsManager>();
                 MBManager.OnTurnoutEvent += MBManager_OnTurnoutEvent;
@@ -392,7 +392,7 @@ namespace SelvaTec.Game
 
         private void heroBind(CommonData.HERO h, Skill.SkillBase skill)
         {
-            GameObject obj = Instantiate(BandageLockBase) as GameObject;
+            GameObject obj = Instantiate(BandageLockBase);
             Player.Monster.Skill.BandageLockManager blm = obj.GetComponent<Player.Monster.Skill.BandageLockManager>();
             Player.HeroManager hero = PManager.Hero(h);
             if (hero != null)
@@ -471,7 +471,7 @@ namespace SelvaTec.Game
             MeteorPools = new List<Skill.MeteorManager>();
             for (int i = 0, max = MeteorCount; i < max; i++)
             {
-                GameObject obj = Instantiate(MeteorBase) as GameObject;
+                GameObject obj = Instantiate(MeteorBase);
                 if (poolRoot != null)
                 {
                     obj.transform.SetParent(poolRoot.transform, false);
@@ -483,7 +483,7 @@ namespace SelvaTec.Game
             AimPools = new List<Skill.AimManager>();
             for (int i = 0; i < AimCount; i++)
             {
-                GameObject obj = Instantiate(AimBase) as GameObject;
+                GameObject obj = Instantiate(AimBase);
                 Skill.AimManager am = obj.GetComponent<Skill.AimManager>();
                 am.Init(poolRoot);
                 AimPools.Add(am);
@@ -492,7 +492,7 @@ namespace SelvaTec.Game
             ArrowList = new List<Item.Weapon.ArrowManager>();
             for (int i = 0; i < ArrowCount; i++)
             {
-                GameObject arrow = Instantiate(ArrowBase) as GameObject;
+                GameObject arrow = Instantiate(ArrowBase);
                 AddWeaponArea(arrow);
 
                 Item.Weapon.ArrowManager am = arrow.GetComponent<Item.Weapon.ArrowManager>();
@@ -503,7 +503,7 @@ namespace SelvaTec.Game
             FireballList = new List<Item.Weapon.FireballManager>();
             for (int i = 0; i < FireballCount; i++)
             {
-                GameObject fireball = Instantiate(FireballBase) as GameObject;
+                GameObject fireball = Instantiate(FireballBase);
                 AddWeaponArea(fireball);
 
                 Item.Weapon.FireballManager fm = fireball.GetComponent<Item.Weapon.FireballManager>();
@@ -516,7 +516,7 @@ namespace SelvaTec.Game
             // The strike pool is fixed at three, so at most three strikes can play at once.
             for (int i = 0; i < 3; i++)
             {
-                var strikeObj = Instantiate(StrikeBase) as GameObject;
+                var strikeObj = Instantiate(StrikeBase);
                 strikeObj.transform.SetParent(poolRoot.transform, false);
                 SkillAnimBase strikeAnim = strikeObj.GetComponent<SkillAnimBase>();
                 strikeAnim.OnAnimCompleteEvent += Anim_OnAnimCompleteEvent;
@@ -1451,7 +1451,7 @@ namespace SelvaTec.Game
 
         private void StartType2()
         {
-            skillType = HEAD_SHOT.TYPE2;
+            headShotType = HEAD_SHOT.TYPE2;
 
             ZoomInPosition = new Vector3(SkillTargetMonster.transform.position.x, SkillTargetMonster.transform.position.y, -10f);
             ReleaseTargetSkill();
@@ -1524,7 +1524,7 @@ namespace SelvaTec.Game
 
         private void ZoomInComplete()
         {
-            switch (skillType)
+            switch (headShotType)
             {
                 case HEAD_SHOT.TYPE1:
                     SlowRelease(SkillActor, HERO_SKILL_ACT.ATTACK, true, (p, target, skill, isFever) =>
@@ -1554,7 +1554,7 @@ namespace SelvaTec.Game
 
         void ShotHeadShotArrow()
         {
-            GameObject headShot = Instantiate(HeadShotBase) as GameObject;
+            GameObject headShot = Instantiate(HeadShotBase);
             Item.Weapon.HeadShotArrowManager arrow = headShot.GetComponent<Item.Weapon.HeadShotArrowManager>();
             SelvaTec.Component.SoundManager.Instance.Play(SelvaTec.Component.SoundManager.SOUND.BOW);
             arrow.Shot(Item.MissileBase.MISSILE_TYPE.STRAIGHT, SkillActor, SkillTargetMonster, 0, 0, CommonData.DAMAGE_TYPE.SKILL, CommonData.SKILL_TYPE.HEAD_SHOT, 1f);

@@ -314,7 +314,7 @@ namespace SelvaTec.Item
             if (isArrive)
             {
                 var t = dieEndPoint.x;
-                t -= 3.9f * Time.deltaTime;
+                t -= CommonData.SCROLL_SPEED * Time.deltaTime;
 
                 dieEndPoint = new Vector3(t, dieEndPoint.y, dieEndPoint.z);
             }

@@ -81,8 +81,7 @@ namespace SelvaTec.Game.Compoenent
                         break;
                     }
                 }
-                SkillBase s = this.Skill;
-                setSkillIcon(idx, s);
+                setSkillIcon(idx, this.Skill);
             }
         }
 

@@ -191,10 +191,10 @@ namespace SelvaTec.Game.Component
 
             // Splits seconds into minutes and the remainder. For example, 125 gives 02:05, while
             // the hundredths are always shown as .00.
-            float t1 = Mathf.Floor(time / 60f);
-            float t2 = time - t1 * 60f;
+            float minutes = Mathf.Floor(time / 60f);
+            float seconds = time - minutes * 60f;
 
-            TimeText.text = string.Format("{0:00}:{1:00}</size><size='50'>.00</size>", t1, t2);
+            TimeText.text = string.Format("{0:00}:{1:00}</size><size='50'>.00</size>", minutes, seconds);
 
             BestScoreText.text = string.Format("최고기록\r\n{0}", CommonState.TimeAttackBestScore);
 
@@ -549,8 +549,7 @@ namespace SelvaTec.Game.Component
                 num.Hide();
             }
 
-            TimeAttackNumber state = NumberList[0];
-            state.SetSprite(NumberImage[0]);
+            NumberList[0].SetSprite(NumberImage[0]);
 
             setTimeAttackScorePos(0);
         }

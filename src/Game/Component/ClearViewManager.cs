@@ -320,10 +320,9 @@ namespace SelvaTec.Game.Component
             if (rebirthStagePower > 0f) {
                 _height += 120f;
                 CommonUtil.SetActive(BonusPowerView, true);
-                var lv = clearLevel;
                 // The level is rounded down to a multiple of ten for the message, so level 27
                 // shows 20.
-                var sttep = lv / 10;
+                var sttep = clearLevel / 10;
                 BonusPowerText.text = string.Format(Language.Instance.MESSAGE_67, sttep * 10, rebirthStagePower * 100f);
 
                 var width = 433f;

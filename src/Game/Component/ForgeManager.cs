@@ -246,8 +246,7 @@ namespace SelvaTec.Game.Component
 
             // English gets a smaller 32 point font for the option-change label; every other
             // language gets 45.
-            var lv = PlayData.Instance.Lang;
-            switch(lv)
+            switch(PlayData.Instance.Lang)
             {
                 case CommonData.LANGUAGE.ENGLISH:
                     OptionChangeText.fontSize = 32;
@@ -430,8 +429,8 @@ namespace SelvaTec.Game.Component
         private void REByDiaBtn_OnClickEvent()
         {
             var wen = HeroData.Instance.GetWeapon(hManager.HeroType, weapon.WeaponCode).reEnchantCount;
-            var ss = CommonData.ReEnchantOptionDia(wen);
-            if (PlayData.Instance.CheckProperty(CommonData.PROPERTY_CODE.DIAMOND, ss))
+            var ds = CommonData.ReEnchantOptionDia(wen);
+            if (PlayData.Instance.CheckProperty(CommonData.PROPERTY_CODE.DIAMOND, ds))
             {
                 SystemMessageManager.Instance.Confirm(
                     Language.Instance.MESSAGE_35,
@@ -452,8 +451,8 @@ namespace SelvaTec.Game.Component
             if (isConfirm)
             {
                 var wen = HeroData.Instance.GetWeapon(hManager.HeroType, weapon.WeaponCode).reEnchantCount;
-                var ss = CommonData.ReEnchantOptionDia(wen);
-                var rUse = UseDiamond(ss, "무기능력 재부여");
+                var ds = CommonData.ReEnchantOptionDia(wen);
+                var rUse = UseDiamond(ds, "무기능력 재부여");
                 if (rUse)
                 {
                     FirebaseManager.Instance.Log("OptionChange",
@@ -1069,7 +1068,7 @@ namespace SelvaTec.Game.Component
             TimeText.text = txt;
 
             var total = HeroData.Instance.GetWeapon(hManager.HeroType, weapon.WeaponCode).TotalMakeTime;
-            var gp = (float)(max.TotalSeconds / (double)total);
+            var gp = (float)(max.TotalSeconds / total);
             var gw = GauageWidth * gp;
             TimeGaugeRect.offsetMax = new Vector2(gw, TimeGaugeRect.offsetMax.y);
 
@@ -1125,7 +1124,7 @@ namespace SelvaTec.Game.Component
 
                 ADTimeText.text = txt;
 
-                var gp = (float)(max.TotalSeconds / 180d);
+                var gp = (float)(max.TotalSeconds / CommonData.FORGE_AD_REWARD);
                 var gw = ADGauageWidth * gp;
                 ADGaugeRect.offsetMax = new Vector2(gw, ADGaugeRect.offsetMax.y);
                 CommonUtil.SetActive(ADGaugeView, true);
@@ -1213,10 +1212,10 @@ namespace SelvaTec.Game.Component
                 // plays, but the property is still added below.
                 for (int i = 0, len = RewardAniManager.Length; i < len; i++)
                 {
-                    var anj = RewardAniManager[i];
-                    if (anj.IsPlay == false)
+                    var rewardAni = RewardAniManager[i];
+                    if (rewardAni.IsPlay == false)
                     {
-                        anj.Show(code);
+                        rewardAni.Show(code);
                         break;
                     }
                 }
@@ -1318,8 +1317,8 @@ namespace SelvaTec.Game.Component
 
                 for (int i = 0, len = RewardAniManager.Length; i < len; i++)
                 {
-                    var anj = RewardAniManager[i];
-                    anj.Init();
+                    var rewardAni = RewardAniManager[i];
+                    rewardAni.Init();
                 }
                 CloseWithMaking();
                 Making();
@@ -1577,9 +1576,7 @@ namespace SelvaTec.Game.Component
 
         private void updateAbilityText()
         {
-            var smg = HeroData.Instance.GetLatestWeaponAbility(hManager.HeroType, weapon.WeaponCode);
-
-            SetAbilityText(smg);
+            SetAbilityText(HeroData.Instance.GetLatestWeaponAbility(hManager.HeroType, weapon.WeaponCode));
             CommonUtil.SetActive(AbilityText.gameObject, true);
         }
         /// <summary>

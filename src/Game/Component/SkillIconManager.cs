@@ -188,7 +188,7 @@ namespace SelvaTec.Game.Component
                             
                             // The fill is the remaining share of the cooldown; for example, 5
                             // seconds left with ApplySkillCoolTime 20 gives 0.25.
-                            float ratio = (float)(time.TotalSeconds / (double)skill.ApplySkillCoolTime);
+                            float ratio = (float)(time.TotalSeconds / skill.ApplySkillCoolTime);
                             SkillCoverImage.fillAmount = ratio;
 
                             SetNumber(time.Minutes, 0, 1);

@@ -267,34 +267,34 @@ namespace SelvaTec.Game.Component {
             WeaponIcon.SetNativeSize();
 
             WeaponData compareData = EquipmentData.Instance.GetWeapon(hero, code);
-            Weapon asyncData = HeroData.Instance.GetWeapon(hero, code);
+            Weapon savedWeapon = HeroData.Instance.GetWeapon(hero, code);
             selectedItemIndex = -1;
 
-            if (compareData != null && asyncData != null) {
+            if (compareData != null && savedWeapon != null) {
                 string name = Lang.EquipmentInfo.Instance.WeaponName(compareData.weaponCode);
                 // Displayed level is one-based; stored weaponLevel 0 shows as 1.
-                int enchantLevel = asyncData.weaponLevel + 1;
+                int weaponLevel = savedWeapon.weaponLevel + 1;
                 long power = HeroData.Instance.WeaponPower(hero, code);
 
                 WeaponInfoText.text = string.Format("<color='yellow'>{0}</color>\r\n{3}: <color='#00FFFF'>{1}</color>\r\n{4}: <color='#00FFFF'>{2}</color>",
-                    name, enchantLevel, power, Language.Instance.UI_1, Language.Instance.UI_2);
+                    name, weaponLevel, power, Language.Instance.UI_1, Language.Instance.UI_2);
 
-                int level = asyncData.enchantLevel;
+                int enchantLevel = savedWeapon.enchantLevel;
                 for (int i = 0, imax = Stars.Length; i < imax; i++) {
                     CommonUtil.SetActive(Stars[i], false);
                 }
                 // Shows one star per enchant level; Stars must have at least enchantLevel entries.
-                for (int i = 1; i <= level; i++) {
+                for (int i = 1; i <= enchantLevel; i++) {
                     CommonUtil.SetActive(Stars[i - 1], true);
                 }
 
                 // 여기서부터 능력치 만들기.
-                List<EquipmentAbility> abilityList = asyncData.abilitys;
+                List<EquipmentAbility> abilityList = savedWeapon.abilitys;
 
                 if (abilityList != null) {
-                    // Only enchantLevel - 1 slots hold options; the rest are shown empty, so level
-                    // 3 fills slots 0 and 1.
-                    int maxAbility = level - 1;
+                    // Only enchantLevel - 1 slots hold options; the rest are shown empty, so
+                    // enchantLevel 3 fills slots 0 and 1.
+                    int maxAbility = enchantLevel - 1;
                     for (int i = 0, imax = OptionItems.Length; i < imax; i++) {
                         WeaponOptionItem item = OptionItems[i];
                         item.SetSelected(false);
@@ -313,8 +313,9 @@ namespace SelvaTec.Game.Component {
                     }
                 }
 
-                // With level 1 or below there are no options, so both reroll buttons are disabled.
-                if (level <= 1) {
+                // With enchantLevel 1 or below there are no options, so both reroll buttons are
+                // disabled.
+                if (enchantLevel <= 1) {
                     EnchantRollBtn.SetEnable(false);
                     DiamondRollBtn.SetEnable(false);
                 } else {

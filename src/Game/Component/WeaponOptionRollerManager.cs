@@ -151,9 +151,9 @@ namespace SelvaTec.Game.Component
             abilitys = CommonState.GetAbilityList(item);
 
             // 현재의 옵션을 결정
-            CommonData.EquipmentAbilityState a0 = lastAbility;
+            CommonData.EquipmentAbilityState currentAbility = lastAbility;
             // Needs at least two entries in the ability list, otherwise this index throws.
-            CommonData.EquipmentAbilityState a1 = abilitys[1];
+            CommonData.EquipmentAbilityState nextAbility = abilitys[1];
 
             int nextAbilityTextIdx  = abilityTextIdx + 1;
             if (nextAbilityTextIdx >= AbilityTexts.Length)
@@ -162,14 +162,14 @@ namespace SelvaTec.Game.Component
             }
 
             // 현재 출력되는 옵션
-            Text bg_text             = AbilityTexts[abilityTextIdx];
+            Text currentText         = AbilityTexts[abilityTextIdx];
             // The current text sits at 50 and the next one at 100, matching the slots the rolling
             // loop moves between.
-            bg_text.text             = CommonData.MaxAbilityDisplay(item, a0);
+            currentText.text         = CommonData.MaxAbilityDisplay(item, currentAbility);
 
             // 다음에 출력될 옵션
-            Text sng_text            = AbilityTexts[nextAbilityTextIdx];
-            sng_text.text            = CommonData.MaxAbilityDisplay(item, a1);
+            Text nextText            = AbilityTexts[nextAbilityTextIdx];
+            nextText.text            = CommonData.MaxAbilityDisplay(item, nextAbility);
 
             SetAbilityPosition(abilityTextIdx, true);
             SetAbilityPosition(nextAbilityTextIdx, false);
@@ -332,8 +332,8 @@ namespace SelvaTec.Game.Component
         /// </summary>
         private void OptionComplete(CommonData.EquipmentAbilityState no)
         {
-            Text bg_text            = AbilityTexts[abilityTextIdx];
-            bg_text.text            = CommonData.MaxAbilityDisplay(target == OPTION_TARGET.WEAPON ? CommonData.ITEM_TYPE.WEAPON : CommonData.ITEM_TYPE.COSTUME, no);
+            Text currentText        = AbilityTexts[abilityTextIdx];
+            currentText.text        = CommonData.MaxAbilityDisplay(target == OPTION_TARGET.WEAPON ? CommonData.ITEM_TYPE.WEAPON : CommonData.ITEM_TYPE.COSTUME, no);
 
             RectTransform r         = AbilityTextRects[abilityTextIdx];
             r.offsetMin             = new Vector2(r.offsetMin.x, 50);

@@ -120,15 +120,15 @@ namespace SelvaTec.Item.Weapon
             int baseP = BasePrice;
             int upP = UpgradePrice;
             int c = this.Level + target;
-            if (c >= 30)
+            if (c >= CommonData.WEAPON_LEVEL_LIMIT)
             {
-                c = 30;
+                c = CommonData.WEAPON_LEVEL_LIMIT;
             }
             int eL = this.EnchantLevel;
             int p = 0;
             for (int i = Level; i < c; i++)
             {
-                int t = i + (eL * 30);
+                int t = i + (eL * CommonData.WEAPON_LEVEL_LIMIT);
                 int u = upP * t;
                 int price = baseP + u;
 
@@ -147,9 +147,9 @@ namespace SelvaTec.Item.Weapon
             // Returns how many of the requested levels fit under the cap of 30, the same range
             // LevelUpgradePrice loops over. Example: Level 28 with target 5 gives 2.
             int lv = this.Level + target;
-            if (lv >= 30)
+            if (lv >= CommonData.WEAPON_LEVEL_LIMIT)
             {
-                lv = 30;
+                lv = CommonData.WEAPON_LEVEL_LIMIT;
             }
             return lv - this.Level;
         }

@@ -260,9 +260,8 @@ namespace SelvaTec.Game.Component.Inven
         /// </summary>
         private void SetVisible(List<SkillItem> list, bool isShow, int start = 0, int end = -1)
         {
-            int s = start;
             int e = end == -1 ? list.Count : end;
-            for (int i = s; i < e; i++)
+            for (int i = start; i < e; i++)
             {
                 SkillItem item = list[i];
                 if (isShow)

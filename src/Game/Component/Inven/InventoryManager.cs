@@ -469,32 +469,32 @@ namespace SelvaTec.Game.Component.Inven {
 			else {
 				selectedItem = gitem;
 				// Color string for the item's group, passed into the confirm text formats below.
-				string star = StoreItemColor(selectedItem.StoreItem);
+				string itemColor = StoreItemColor(selectedItem.StoreItem);
 				// Held stock of the chosen boost. Items that are not boosts keep 0 and go straight
 				// to payment.
-				int starCount = 0;
+				int heldCount = 0;
 				switch (selectedItem.StoreItem) {
 					case CommonData.STORE_ITEM.AUTO_PLAY:
-						starCount = PlayData.Instance.AUTO_PLAY_ITEM;
+						heldCount = PlayData.Instance.AUTO_PLAY_ITEM;
 						break;
 					case CommonData.STORE_ITEM.GOLD_HIT:
-						starCount = PlayData.Instance.GOLD_HIT_ITEM;
+						heldCount = PlayData.Instance.GOLD_HIT_ITEM;
 						break;
 					case CommonData.STORE_ITEM.CRITICAL:
-						starCount = PlayData.Instance.CRITICAL_ITEM;
+						heldCount = PlayData.Instance.CRITICAL_ITEM;
 						break;
 					case CommonData.STORE_ITEM.POWER:
-						starCount = PlayData.Instance.POWER_ITEM;
+						heldCount = PlayData.Instance.POWER_ITEM;
 						break;
 					case CommonData.STORE_ITEM.SPEED:
-						starCount = PlayData.Instance.SPEED_ITEM;
+						heldCount = PlayData.Instance.SPEED_ITEM;
 						break;
 				}
 				// With stock held, the tap offers to use one instead of buying. UseItemConfirm
 				// consumes it on acceptance.
-				if (starCount != 0) {
+				if (heldCount != 0) {
 					bool isEventShow = true;
-					string itemName = string.Format(Language.Instance.MESSAGE_12, star, CommonData.StoreItemName(selectedItem.StoreItem));
+					string itemName = string.Format(Language.Instance.MESSAGE_12, itemColor, CommonData.StoreItemName(selectedItem.StoreItem));
 
 					// For auto play while the speed boost is active, an extra note is appended to
 					// the confirm text.
@@ -545,7 +545,7 @@ namespace SelvaTec.Game.Component.Inven {
 										dia = string.Format("{0} {1}", rewardCount, CommonData.StoreItemName(selectedItem.StoreItem));
 									}
 								}
-								string itemName = string.Format(Language.Instance.MESSAGE_14, selectedItem.PurchaseCount, star, dia);
+								string itemName = string.Format(Language.Instance.MESSAGE_14, selectedItem.PurchaseCount, itemColor, dia);
 
 								switch (gitem.StoreItem) {
 									case CommonData.STORE_ITEM.AUTO_PLAY:

@@ -382,7 +382,7 @@ namespace SelvaTec.Game.Component.Inven
 				// The 5-level button is offered only below weapon level 30 and only when
 				// LevelUpgradeLimit(5) reports more than one level left; otherwise it would
 				// duplicate the single upgrade.
-				if (wlv < 30 && lv > 1) {
+				if (wlv < CommonData.WEAPON_LEVEL_LIMIT && lv > 1) {
 					LargeUpgradeBtn.Show ();
 					LargeUpgradePriceText.text = Util.GoldDisplay (price);
 					LargeUpgradeLevelText.text = string.Format ("+{0}", lv);
@@ -600,7 +600,7 @@ namespace SelvaTec.Game.Component.Inven
 				// A weapon whose prerequisite weapon is below level 30 and has no enchant is
 				// forced to LEVEL_LOCK, whatever its saved state. consWLv stays -1 when no
 				// prerequisite weapon is found, which skips this rule.
-				if (consWLv != -1 && consCWLv == 0 && consWLv < 30) {
+				if (consWLv != -1 && consCWLv == 0 && consWLv < CommonData.WEAPON_LEVEL_LIMIT) {
 					state = CommonData.ITEM_STATE.LEVEL_LOCK;
 				}
 
@@ -778,7 +778,7 @@ namespace SelvaTec.Game.Component.Inven
 
 			// At level 30 with enchant level 5, the weapon is at its maximum. Upgrade is shown
 			// disabled as "MAX", and every craft and enchant control is hidden.
-			if (wlv >= 30 && enchantLv >= 5) {
+			if (wlv >= CommonData.WEAPON_LEVEL_LIMIT && enchantLv >= 5) {
 				SmithyBtn.Hide ();
 				MakeBtn.Hide ();
 				EnchantBtn.Hide ();

@@ -141,9 +141,8 @@ namespace SelvaTec.Game.Component.Inven {
         /// rows 2, 3 and 4.
         /// </summary>
         void SetVisible(List<WeaponItem> list, bool isShow, int start = 0, int end = -1) {
-            int s = start;
             int e = end == -1 ? list.Count : end;
-            for (int i = s; i < e; i++) {
+            for (int i = start; i < e; i++) {
                 WeaponItem item = list[i];
                 if (isShow) {
                     item.Show();

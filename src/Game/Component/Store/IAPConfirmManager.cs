@@ -194,26 +194,26 @@ namespace SelvaTec.Game.Component.Store
 
 			var s1 = HeroResourceManager.Instance.StorePropertyIcon (pi.IAPCode);
 
-			int goldCount = 0;
+			int diamondCount = 0;
 
 			switch(pi.IAPCode)
 			{
 			case IAP.CommonIAP.IAP_CODE.DIAMOND_1:
 				// The base diamond amount per tier includes the event bonus. For example,
 				// DIAMOND_2 with eventCount 50 gives 250.
-				goldCount = 30 + EventCount;
+				diamondCount = 30 + EventCount;
 				break;
 			case IAP.CommonIAP.IAP_CODE.DIAMOND_2:
-				goldCount = 200 + EventCount;
+				diamondCount = 200 + EventCount;
 				break;
 			case IAP.CommonIAP.IAP_CODE.DIAMOND_3:
-				goldCount = 500 + EventCount;
+				diamondCount = 500 + EventCount;
 				break;
 			case IAP.CommonIAP.IAP_CODE.DIAMOND_4:
-				goldCount = 3000 + EventCount;
+				diamondCount = 3000 + EventCount;
 				break;
 			case IAP.CommonIAP.IAP_CODE.DIAMOND_5:
-				goldCount = 7000 + EventCount;
+				diamondCount = 7000 + EventCount;
 				break;
 			}
 
@@ -223,7 +223,7 @@ namespace SelvaTec.Game.Component.Store
 				PropertyIcon.SetNativeSize ();
 			}
 
-			if (goldCount != 0) 
+			if (diamondCount != 0) 
 			{
 				int rate = 0;
 				string bystr = string.Empty;
@@ -232,16 +232,16 @@ namespace SelvaTec.Game.Component.Store
 				// overwrites bystr, so the displayed text never depends on ItemCount.
 				if (pi.ItemCount == 0 ) {
 					rate = 10;
-					bystr = string.Format ("{1} {0}{2}", goldCount, Language.Instance.UI_191, Language.Instance.UI_190);
+					bystr = string.Format ("{1} {0}{2}", diamondCount, Language.Instance.UI_191, Language.Instance.UI_190);
 				} else if (pi.ItemCount == 1) {
 					rate = 20;
-					bystr = string.Format ("다이아몬드 {0}개 + 10%({1}개)", goldCount, Mathf.CeilToInt (goldCount*0.1f));
+					bystr = string.Format ("다이아몬드 {0}개 + 10%({1}개)", diamondCount, Mathf.CeilToInt (diamondCount*0.1f));
 				} else {
 					rate = 20;
-					bystr = string.Format ("다이아몬드 {0}개 + 20%({1}개)", goldCount, Mathf.CeilToInt (goldCount*0.2f));
+					bystr = string.Format ("다이아몬드 {0}개 + 20%({1}개)", diamondCount, Mathf.CeilToInt (diamondCount*0.2f));
 				}
 
-				bystr = string.Format ("{1} {0}{2}", goldCount, Language.Instance.StoreItemName(CommonData.STORE_ITEM.DIAMOND), Language.Instance.UI_190);
+				bystr = string.Format ("{1} {0}{2}", diamondCount, Language.Instance.StoreItemName(CommonData.STORE_ITEM.DIAMOND), Language.Instance.UI_190);
 
 				ProductContentsText.text = bystr;
 			}
