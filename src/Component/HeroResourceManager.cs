@@ -318,17 +318,17 @@ namespace SelvaTec.Component
                 // Resources path is "Costume/{Warrior|Archer|Wizard}/Body/{name}/", so each entry
                 // of WarriorBody, ArcherBody or WizardBody names a folder under Resources, not a
                 // sprite asset.
-                string p2 = $"Costume/{hStr}/Body/{arrName[idx]}/";
-                arrSp[0] = LoadSprite(p2, "Body");
-                arrSp[1] = LoadSprite(p2, "RightArm");
-                arrSp[2] = LoadSprite(p2, "LeftArm");
+                string bodyFolder = $"Costume/{hStr}/Body/{arrName[idx]}/";
+                arrSp[0] = LoadSprite(bodyFolder, "Body");
+                arrSp[1] = LoadSprite(bodyFolder, "RightArm");
+                arrSp[2] = LoadSprite(bodyFolder, "LeftArm");
                 // Leg loads must stay inside this check, because the wizard array has only three
                 // slots and writing index 3 or 4 would throw.
                 if (h != CommonData.HERO.WIZARD)
                 {
-                    arrSp[3] = LoadSprite(p2, "RightLeg");
-                    arrSp[4] = LoadSprite(p2, "LeftLeg");
-                    arrSp[5] = LoadSprite(p2, "LeftLeg");
+                    arrSp[3] = LoadSprite(bodyFolder, "RightLeg");
+                    arrSp[4] = LoadSprite(bodyFolder, "LeftLeg");
+                    arrSp[5] = LoadSprite(bodyFolder, "LeftLeg");
                 }
             }
             return arrSp;

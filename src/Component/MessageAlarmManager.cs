@@ -76,7 +76,7 @@ namespace SelvaTec.Component
         /// Cached waits avoid allocating a new WaitForSeconds per popup: 0.3s after a popup ends,
         /// 0.1s before one plays.
         /// </summary>
-        private WaitForSeconds w = new WaitForSeconds(0.1f);
+        private WaitForSeconds playDelayWait = new WaitForSeconds(0.1f);
 
         private void Awake()
         {
@@ -239,7 +239,7 @@ namespace SelvaTec.Component
         {
             // Waits one short delay so the new text's preferred width has been recalculated before
             // it is measured.
-            yield return w;
+            yield return playDelayWait;
 
             float wid = LayoutUtility.GetPreferredWidth(MessageRect);
             float hw = (wid + 100) / 2;

@@ -66,11 +66,11 @@ namespace SelvaTec.Component
                 // Eases toward the target by a 10*deltaTime fraction each frame. The 0.01 snap
                 // ends each half because Lerp alone never reaches the target exactly.
                 float speed = 10 * Time.deltaTime;
-                float xTargetScale = gameObject.transform.localScale.x;
+                float currentScale = gameObject.transform.localScale.x;
 
                 if (isPopScaleUp)
                 {
-                    float p = Mathf.Lerp(xTargetScale, popupScale, speed);
+                    float p = Mathf.Lerp(currentScale, popupScale, speed);
 
                     SetScale(p);
 
@@ -82,7 +82,7 @@ namespace SelvaTec.Component
                 }
                 else
                 {
-                    float p = Mathf.Lerp(xTargetScale, releaseScale, speed);
+                    float p = Mathf.Lerp(currentScale, releaseScale, speed);
 
                     SetScale(p);
 

@@ -38,7 +38,7 @@ namespace SelvaTec.Component {
                 GameObject skillBase = SkillBases[i];
                 List<SkillComponent> skillList = new List<SkillComponent>();
                 if (i < PoolCounts.Count) {
-                    for (int j = PoolCounts[i], _max = 0; _max < j; _max++) {
+                    for (int n = 0, poolCount = PoolCounts[i]; n < poolCount; n++) {
                         GameObject skillObj = Instantiate(skillBase);
                         SkillComponent skill = skillObj.GetComponent<SkillComponent>();
                         if (skill != null) {

@@ -145,7 +145,7 @@ namespace SelvaTec.Background.Component {
 				int ind = s - 1;
 				if (ind >= 0 && ind < StageEffect.Length) {
 					og = StageEffect[ind];
-					ActStageEffect = Instantiate(og) as GameObject;
+					ActStageEffect = Instantiate(og);
 					ActStageEffect.transform.SetParent(this.gameObject.transform, false);
 				}
 			}

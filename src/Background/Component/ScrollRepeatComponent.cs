@@ -62,7 +62,7 @@ namespace SelvaTec.Background.Component {
 
 		private void UpdateScroll() {
 			// When DefaultSpeed is set, 3.9 units per second replaces Speed.
-			float sp = ((DefaultSpeed) ? 3.9f : this.Speed) * Time.deltaTime;
+			float sp = ((DefaultSpeed) ? CommonData.SCROLL_SPEED : this.Speed) * Time.deltaTime;
 			if (BackgroundRenderer != null) {
 				// The offset grows without bound; the texture wrap mode has to handle the repeat.
 				offset += sp;

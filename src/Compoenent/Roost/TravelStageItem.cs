@@ -176,20 +176,20 @@ namespace SelvaTec.Compoenent.Roost
                 {
                     StageTitle.text = string.Format("{0} - {1} {2}", stageTitle, Language.Instance.UI_1, _level);
 
-                    Sprite props = HeroResourceManager.Instance.LevelBanner(_level);
-                    if (props != null)
+                    Sprite bannerSprite = HeroResourceManager.Instance.LevelBanner(_level);
+                    if (bannerSprite != null)
                     {
-                        StageTitleBack.sprite = props;
+                        StageTitleBack.sprite = bannerSprite;
                     }
                 }
                 else
                 {
                     StageTitle.text = string.Format("{0}", stageTitle);
                     // A locked stage shows the level-0 banner and no level number.
-                    Sprite props = HeroResourceManager.Instance.LevelBanner(0);
-                    if (props != null)
+                    Sprite bannerSprite = HeroResourceManager.Instance.LevelBanner(0);
+                    if (bannerSprite != null)
                     {
-                        StageTitleBack.sprite = props;
+                        StageTitleBack.sprite = bannerSprite;
                     }
                 }                
             }
@@ -276,7 +276,7 @@ namespace SelvaTec.Compoenent.Roost
                     int _stageLevel = state.StageLevel;
                     // Rebirth is enabled only when the zero-based StageLevel is at least 10. With
                     // no saved state, the button's enable state is left unchanged.
-                    bool _isEnable = _stageLevel >= 10;
+                    bool _isEnable = _stageLevel >= CommonState.MIN_COLLECT_LEVEL;
                     CollectionBtn.SetEnable(_isEnable);
                 }
                 MoveBtn.SetEnable(true);
@@ -287,7 +287,7 @@ namespace SelvaTec.Compoenent.Roost
                 MoveBtn.SetEnable(false);
                 // The lock text names the stage that must be reached, along with the threshold of
                 // 10.
-                StageLockText.text = string.Format(Language.Instance.UI_92, StageData.Instance.StageName(_refStage), 10);
+                StageLockText.text = string.Format(Language.Instance.UI_92, StageData.Instance.StageName(_refStage), CommonState.MIN_COLLECT_LEVEL);
             }
 
             return _unlock;
@@ -295,10 +295,10 @@ namespace SelvaTec.Compoenent.Roost
 
         private void setStageTokenIcon()
         {
-            Sprite props = HeroResourceManager.Instance.TokenIconSprite(StageType);
-            if (props != null)
+            Sprite tokenSprite = HeroResourceManager.Instance.TokenIconSprite(StageType);
+            if (tokenSprite != null)
             {
-                StageTokenIcon.sprite = props;
+                StageTokenIcon.sprite = tokenSprite;
                 StageTokenIcon.SetNativeSize();
             }
         }

@@ -109,12 +109,12 @@ namespace SelvaTec.Component.Loader
 		private void LoadHero()
 		{
 			// HeroBase must be non-empty; the random index is exclusive of Length.
-			int num = Random.Range(0, HeroBase.Length);
+			int heroIndex = Random.Range(0, HeroBase.Length);
 			// Each Loading call spawns a new hero at LeftPosition; earlier heroes are not
 			// destroyed here.
-			GameObject gameObject = Object.Instantiate(HeroBase[num]);
-			gameObject.transform.position = LeftPosition;
-			Hero = gameObject.GetComponent<SelvaTec.Player.HeroManager>();
+			GameObject heroObject = Object.Instantiate(HeroBase[heroIndex]);
+			heroObject.transform.position = LeftPosition;
+			Hero = heroObject.GetComponent<SelvaTec.Player.HeroManager>();
 			Hero.SetFeverGauge(false);
 			Hero.InitPlayerBase();
 			Hero.Init();
@@ -165,11 +165,11 @@ namespace SelvaTec.Component.Loader
 		private void RunInUpdate()
 		{
 			// 10 units per second, so each 12-unit leg takes about 1.2 seconds.
-			Vector3 vector = Vector3.MoveTowards(Hero.gameObject.transform.position, CenterPosition, 10f * Time.deltaTime);
-			Hero.gameObject.transform.position = vector;
+			Vector3 nextPosition = Vector3.MoveTowards(Hero.gameObject.transform.position, CenterPosition, 10f * Time.deltaTime);
+			Hero.gameObject.transform.position = nextPosition;
 			// Snaps once within 0.1 so the hero does not creep toward the target over extra
 			// frames.
-			if (Vector3.Distance(vector, CenterPosition) < 0.1f)
+			if (Vector3.Distance(nextPosition, CenterPosition) < 0.1f)
 			{
 				Hero.gameObject.transform.position = CenterPosition;
 				// IDLE stops RunInUpdate from starting LoadProc a second time.
@@ -180,9 +180,9 @@ namespace SelvaTec.Component.Loader
 
 		private void RunOutUpdate()
 		{
-			Vector3 vector = Vector3.MoveTowards(Hero.gameObject.transform.position, RightPosition, 10f * Time.deltaTime);
-			Hero.gameObject.transform.position = vector;
-			if (Vector3.Distance(vector, RightPosition) < 0.1f)
+			Vector3 nextPosition = Vector3.MoveTowards(Hero.gameObject.transform.position, RightPosition, 10f * Time.deltaTime);
+			Hero.gameObject.transform.position = nextPosition;
+			if (Vector3.Distance(nextPosition, RightPosition) < 0.1f)
 			{
 				Hero.gameObject.transform.position = RightPosition;
 				State = HERO_STATE.IDLE;

@@ -95,9 +95,9 @@ namespace SelvaTec.Component.Roost
             QuestionTitle.text = Lang.Language.Instance.UI_103; //정말로 환생하시겠습니까?
 
             // The final stage shown is one below rebirthLevel; e.g. rebirthLevel 57 shows 56.
-            int q = rebirthLevel - 1;
+            int finalStage = rebirthLevel - 1;
             LevelTitle.text = Lang.Language.Instance.UI_104; //말기 스테이지
-            LevelInfo.text = string.Format("{0}", q);
+            LevelInfo.text = string.Format("{0}", finalStage);
 
             RewardTitle.text = Lang.Language.Instance.UI_105; //환생 시 획득 보상
             RewardInfo.text = string.Format("{0}", token);
@@ -105,21 +105,20 @@ namespace SelvaTec.Component.Roost
             RewardIcon.SetNativeSize();
 
             // 현재 스테이지의 보너스 계산
-            float b = StageData.Instance.GetRebirthStagePowerBonus(stageType, rebirthLevel, lastRebirthLevel);
+            float powerBonus = StageData.Instance.GetRebirthStagePowerBonus(stageType, rebirthLevel, lastRebirthLevel);
 
             // The bonus row appears only for a positive bonus, and the frame height is changed to
             // fit with or without it.
-            if (b > 0)
+            if (powerBonus > 0)
             {
                 CommonUtil.SetActive(RewardPowerView, true);
                 
                 // 보너스가 증가한 말기 스테이지
-                int now = rebirthLevel;
                 // Integer division rounds down to a multiple of 10; e.g. rebirthLevel 57 shows
                 // stage 50.
-                int maul = now / 10;
-                // b is a fraction shown as a percent; e.g. 0.15 shows 15.
-                RewardPowerInfo.text = string.Format(Lang.Language.Instance.UI_99, maul * 10, b * 100); //스테이지 {0}._성물 공격력 보너스 +{1}%
+                int bonusSteps = rebirthLevel / CommonState.STAGE_ADD_POWER_TERM;
+                // powerBonus is a fraction shown as a percent; e.g. 0.15 shows 15.
+                RewardPowerInfo.text = string.Format(Lang.Language.Instance.UI_99, bonusSteps * CommonState.STAGE_ADD_POWER_TERM, powerBonus * 100); //스테이지 {0}._성물 공격력 보너스 +{1}%
 
                 BaseViewRect.offsetMin = new Vector2(BaseViewRect.offsetMin.x, -288.5f);
                 BaseViewRect.offsetMax = new Vector2(BaseViewRect.offsetMax.x, 420.5f);

@@ -173,8 +173,8 @@ namespace SelvaTec.Component.Roost
                 int _level = StageData.Instance.GetStageLevel(stageType) - 1;
                 // Integer division floors the level to a multiple of ten. Level 27 gives 2, and
                 // the text shows 20.
-                int _levelDivision = ((int)(_level / 10));
-                RewardPowerInfo.text = string.Format(Language.Instance.UI_99, _levelDivision*10, _rebirthStagePowerBonus*100);
+                int _levelDivision = _level / CommonState.STAGE_ADD_POWER_TERM;
+                RewardPowerInfo.text = string.Format(Language.Instance.UI_99, _levelDivision * CommonState.STAGE_ADD_POWER_TERM, _rebirthStagePowerBonus*100);
                 // The power-bonus row is visible, so the base view is stretched to its full height
                 // to fit it.
                 BaseViewRect.offsetMin = new Vector2(BaseViewRect.offsetMin.x, -387 + 0);

@@ -153,7 +153,7 @@ new Firebase.Analytics.Parameter("Level", curLevel));
             // levels reached.
             int stageLevel = StageData.Instance.GetStageLevel(st) -1;
 
-            if (stageLevel >= 10)
+            if (stageLevel >= CommonState.MIN_COLLECT_LEVEL)
             {
                 RebirthMessage.Show(st);
             }
@@ -181,19 +181,19 @@ new Firebase.Analytics.Parameter("Level", curLevel));
                     // The previous stage must have a max level of at least 10. If it does, the
                     // message reports only the level requirement. Otherwise it names the
                     // prerequisite stage.
-                    _unlock = _refMaxLevel < 10 ? false : true;
+                    _unlock = _refMaxLevel < CommonState.MIN_COLLECT_LEVEL ? false : true;
                 }
 
                 //스테이지가 잠겨 있는 상태
                 string message = string.Empty;
                 if (_unlock)
                 {
-                    message = string.Format(Language.Instance.MESSAGE_98, 10);
+                    message = string.Format(Language.Instance.MESSAGE_98, CommonState.MIN_COLLECT_LEVEL);
                 }
                 else
                 {
                     string stName = StageData.Instance.StageName(refStage);
-                    message = string.Format(Language.Instance.MESSAGE_99, stName, 10);
+                    message = string.Format(Language.Instance.MESSAGE_99, stName, CommonState.MIN_COLLECT_LEVEL);
                 }
                 SystemMessageManager.Instance.Show(message);
             }

@@ -520,7 +520,7 @@ namespace SelvaTec.Component.Roost
 			if (list != null)
 			{
 				/// 해금된 순서대로 보여주기 위해 별도 리스트에 넣어 재정렬 한다.
-				List<TmpData> checkedList = new List<TmpData>();
+				List<OwnedArmor> checkedList = new List<OwnedArmor>();
 
 				for (int i = 0, len = list.Count; i < len; ++i)
 				{
@@ -545,13 +545,13 @@ namespace SelvaTec.Component.Roost
 							}
 							else
 							{
-								TmpData tmpData;
-								tmpData.idx = idx;
-								tmpData.data = data;
+								OwnedArmor owned;
+								owned.idx = idx;
+								owned.data = data;
 
 								if (checkedList.Count == 0)
 								{
-									checkedList.Add(tmpData);
+									checkedList.Add(owned);
 								}
 								else
 								{
@@ -561,9 +561,9 @@ namespace SelvaTec.Component.Roost
 									{
 										// Strict > puts equal idx values after earlier ones,
 										// keeping list order stable.
-										if (checkedList[j].idx > tmpData.idx)
+										if (checkedList[j].idx > owned.idx)
 										{
-											checkedList.Insert(j, tmpData);
+											checkedList.Insert(j, owned);
 											inserted = true;
 											break;
 										}
@@ -571,7 +571,7 @@ namespace SelvaTec.Component.Roost
 
 									if (!inserted)
 									{
-										checkedList.Add(tmpData);
+										checkedList.Add(owned);
 									}
 								}
 							}
@@ -591,8 +591,8 @@ namespace SelvaTec.Component.Roost
 					{
 						for (int i = 0, len = checkedList.Count; i < len; ++i)
 						{
-							TmpData tmpData = checkedList[i];
-							resultList.Add(tmpData.data);
+							OwnedArmor owned = checkedList[i];
+							resultList.Add(owned.data);
 						}
 					}
 				}
@@ -602,7 +602,7 @@ namespace SelvaTec.Component.Roost
 			return resultList;
 		}
 
-		private struct TmpData
+		private struct OwnedArmor
 		{
 			public int idx;
 			public ArmorData data;

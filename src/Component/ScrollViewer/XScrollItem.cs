@@ -44,11 +44,11 @@ namespace SelvaTec.Component.ScrollViewer
 
             float size = r.rect.height;
 
-            float topY = -y - size;
-            float bottomY = -y;
+            float bottomEdgeY = -y - size;
+            float topEdgeY = -y;
 
-            r.offsetMin = new Vector2(0, topY);
-            r.offsetMax = new Vector2(0, bottomY);
+            r.offsetMin = new Vector2(0, bottomEdgeY);
+            r.offsetMax = new Vector2(0, topEdgeY);
 
             Show();
         }

@@ -295,10 +295,10 @@ namespace SelvaTec.Component.ScrollViewer {
                 }
                 // Index of the last row reaching the viewport bottom. For example, offset 500,
                 // viewport 800, height 100, gap 10: ceil(1290 / 110) = 12.
-                int count1 = Mathf.CeilToInt((tmpContentY + contentHeight - YTerm) / (itemHeight + YTerm));
+                int lastVisibleRow = Mathf.CeilToInt((tmpContentY + contentHeight - YTerm) / (itemHeight + YTerm));
 
-                if (dataIndex < count1) {
-                    for (int i = dataIndex + 1, max = count1; i <= max; i++) {
+                if (dataIndex < lastVisibleRow) {
+                    for (int i = dataIndex + 1, max = lastVisibleRow; i <= max; i++) {
                         if (i >= 0 && i < dataCount) {
                             
                             // displayIndex walks the pool circularly, so the oldest row is reused
@@ -328,10 +328,10 @@ namespace SelvaTec.Component.ScrollViewer {
                 } else {
                 }
                 // Topmost row index still needed, one row above the visible top.
-                int tmpContentY2 = Mathf.CeilToInt((tmpContentY - (itemHeight + YTerm) - YTerm) / (itemHeight + YTerm));
+                int firstNeededRow = Mathf.CeilToInt((tmpContentY - (itemHeight + YTerm) - YTerm) / (itemHeight + YTerm));
 
-                if (dataIndex >= tmpContentY2) {
-                    for (int i = dataIndex - 1, max = tmpContentY2; i >= max; i--) {
+                if (dataIndex >= firstNeededRow) {
+                    for (int i = dataIndex - 1, max = firstNeededRow; i >= max; i--) {
                         if (i >= 0 && i < dataCount) {
 
                             float itemY = (itemHeight + YTerm) * i;

@@ -23,7 +23,7 @@ namespace SelvaTec.Component.StageSelector {
         /// <summary>
         /// Holds the level, stage or phase number, depending on MoveType.
         /// </summary>
-        private int tmpPhase = 0;
+        private int selectedValue = 0;
 
         public UnityEngine.UI.Text StageTitleText;
         public UnityEngine.UI.Image StageImage;
@@ -45,17 +45,17 @@ namespace SelvaTec.Component.StageSelector {
         }
 
         public void Init() {
-            tmpPhase = 0;
+            selectedValue = 0;
             switch(MoveType) {
                 case MOVE_TYPE.LEVEL:
                    // Seeds the value from the current saved progress.
-                   tmpPhase = StageData.Instance.StageLevel;
+                   selectedValue = StageData.Instance.StageLevel;
                     break;
                 case MOVE_TYPE.STAGE:
-                    tmpPhase = CommonState.StageIndex;
+                    selectedValue = CommonState.StageIndex;
                     break;
                 case MOVE_TYPE.PHASE:
-                    tmpPhase = StageData.Instance.StagePhase;
+                    selectedValue = StageData.Instance.StagePhase;
                     break;
             }
             UpdatePhase();
@@ -63,24 +63,24 @@ namespace SelvaTec.Component.StageSelector {
 
         private void MoveBtn_OnClickEvent() {
             if (OnLevelChangeEvent != null) {
-                OnLevelChangeEvent(tmpPhase);
+                OnLevelChangeEvent(selectedValue);
             }
         }
 
         private void RightArrowBtn_OnClickEvent() {
             // LEVEL has no upper clamp here; STAGE is capped at 5, and PHASE at max_phase.
-            tmpPhase++;
+            selectedValue++;
             switch (MoveType) {
                 case MOVE_TYPE.LEVEL:
                     break;
                 case MOVE_TYPE.STAGE:
-                    if (tmpPhase >= 5) {
-                        tmpPhase = 5;
+                    if (selectedValue >= 5) {
+                        selectedValue = 5;
                     }
                     break;
                 case MOVE_TYPE.PHASE:
-                    if (tmpPhase >= GameData.Instance.Phase.max_phase) {
-                        tmpPhase = GameData.Instance.Phase.max_phase;
+                    if (selectedValue >= GameData.Instance.Phase.max_phase) {
+                        selectedValue = GameData.Instance.Phase.max_phase;
                     }
                     break;
             }
@@ -89,10 +89,10 @@ namespace SelvaTec.Component.StageSelector {
         }
 
         private void LeftArrowBtn_OnClickEvent() {
-            tmpPhase--;
+            selectedValue--;
             // Every type has a floor of 1.
-            if (tmpPhase < 1) {
-                tmpPhase = 1;
+            if (selectedValue < 1) {
+                selectedValue = 1;
             }
 
             UpdatePhase();
@@ -103,16 +103,16 @@ namespace SelvaTec.Component.StageSelector {
             switch(MoveType) {
                 case MOVE_TYPE.LEVEL:
                     // LEVEL shows a title string, while the others show the raw number.
-                    res = StageData.Instance.GetLevelTitle(tmpPhase);
+                    res = StageData.Instance.GetLevelTitle(selectedValue);
                     break;
                 case MOVE_TYPE.STAGE:
                 case MOVE_TYPE.PHASE:
-                    res = tmpPhase.ToString();
+                    res = selectedValue.ToString();
                     break;
             }
             StageIndexText.text = res;
         }
 
-        public int Value { get { return this.tmpPhase; } }
+        public int Value { get { return this.selectedValue; } }
     }
 }

@@ -121,10 +121,10 @@ namespace SelvaTec.Component.StageSelector {
             int tmpLevel = StageData.Instance.StageLevel;
             int tmpStage = CommonState.StageIndex;
             int tmpPhase = StageData.Instance.StagePhase;
-            int maxtmpPhase = GameData.Instance.Phase.max_phase;
+            int maxPhase = GameData.Instance.Phase.max_phase;
             // Converts to an overall phase number. For example, stage 2, phase 3 with max_phase 10
             // gives 13.
-            tmpPhase = (tmpStage - 1) * maxtmpPhase + tmpPhase;
+            tmpPhase = (tmpStage - 1) * maxPhase + tmpPhase;
             MaxLevelText.text = string.Format("레벨 {0} - {1}", tmpLevel, tmpPhase);
         }
 

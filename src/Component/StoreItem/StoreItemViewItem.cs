@@ -28,7 +28,7 @@ namespace SelvaTec.Component.StoreItem
         /// One cached 0.2 second wait is reused by every blink step, so the icon toggles five times
         /// a second without a new allocation each loop.
         /// </summary>
-        private WaitForSeconds w = new WaitForSeconds(0.2f);
+        private WaitForSeconds blinkWait = new WaitForSeconds(0.2f);
 
         #region 이벤트
         public delegate void StoreItemViewItemDelegate(StoreItemViewItem item);
@@ -283,7 +283,7 @@ namespace SelvaTec.Component.StoreItem
                     CommonUtil.SetActive(IconImage, true);
                     CommonUtil.SetActive(TimeText, true);
                 }
-                yield return w;
+                yield return blinkWait;
             }
         }
     }

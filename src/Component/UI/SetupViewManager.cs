@@ -116,7 +116,7 @@ namespace SelvaTec.Component.UI
 			QuestInitBtn.OnClickEvent += QuestInitBtn_OnClickEvent;
 			// Keeps this screen's labels in step with language changes made anywhere.
 			CommonLang.Instance.AddLangChangeEvent(LanguageChangeEvent);
-			VersionText.text = string.Format("Ver {0}", "1.0.1");
+			VersionText.text = string.Format("Ver {0}", CommonState.VERSION);
 		}
 
 		public UIButton QuestInitBtn;
@@ -616,7 +616,7 @@ namespace SelvaTec.Component.UI
 		/// set.
 		/// </summary>
 		private void UpdateTestState() {
-			StateText.text = string.Format("Ver {0}", "1.0.0");
+			StateText.text = string.Format("Ver {0}", CommonState.TEST_VERSION);
 			if (CommonState.PROPERTY_FREE) {
 				StateText.text+=" / 재화소모안됨 / Lv : "+(CommonState.LevelControlGrade+1);
 			}

@@ -110,10 +110,8 @@ namespace SelvaTec.Component.UI
 
                 SetUpgradeInfo(sb);
 
-                long cost_price = sb.UpgradePrice;
-
                 // Argument {1}, the label, is printed before {0}, the gold amount.
-                PriceText.text = string.Format("{1} {0}", Common.Util.GoldDisplay(cost_price), Language.Instance.UI_210);
+                PriceText.text = string.Format("{1} {0}", Common.Util.GoldDisplay(sb.UpgradePrice), Language.Instance.UI_210);
                 CommonUtil.SetActive(PriceText, true);
             }
         }

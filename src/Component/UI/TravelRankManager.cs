@@ -330,14 +330,14 @@ namespace SelvaTec.Component.UI
         {
             if (TabSelected >= 0 && TabSelected < TabImage.Length)
             {
-                Image tabImage = TabImage[TabSelected];
-                HeroResourceManager.Instance.SetTab(tabImage, false);
+                Image previousTabImage = TabImage[TabSelected];
+                HeroResourceManager.Instance.SetTab(previousTabImage, false);
             }
 
             TabSelected = idx;
 
-            Image tabImage2 = TabImage[TabSelected];
-            HeroResourceManager.Instance.SetTab(tabImage2, true);
+            Image selectedTabImage = TabImage[TabSelected];
+            HeroResourceManager.Instance.SetTab(selectedTabImage, true);
 
             switch (idx)
             {
