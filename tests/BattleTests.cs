@@ -205,7 +205,7 @@ public class BattleTests
     public void TravelGoesToTheStageAtItsSavedLevelAndRoostShowsBonfireAndSeller()
     {
         StageData sd = StageData.Instance;
-        sd.SetStageLevel(STAGE.FOREST_OF_WARRIOR, 10);                                      // the desert opens at forest 10
+        sd.SetStageLevel(STAGE.FOREST_OF_WARRIOR, CommonState.MIN_COLLECT_LEVEL);           // the desert opens at forest 10
         sd.SetStageLevel(STAGE.ENDLESS_DESERT, 4);
         Roost();
         Travel(1);

@@ -179,7 +179,7 @@ public class BootTests
         sd.SetStageLevel(st, 12);
         sd.GetStageStateInfo(st).lastRebirthLevel = 0;
         Assert.Equal(0.1f, sd.GetRebirthBonusPer(st), 4);            // +10% per 10 levels past the last rebirth
-        Assert.Equal(0.05f, sd.GetRebirthStagePowerBonus(st), 4);     // +5% power per 10-level step
+        Assert.Equal(CommonState.STAGE_ADD_POWER_PER, sd.GetRebirthStagePowerBonus(st), 4);     // +5% power per 10-level step
         sd.GetStageStateInfo(st).lastRebirthLevel = 15;
         Assert.Equal(0f, sd.GetRebirthBonusPer(st));
         Assert.Equal(0f, sd.GetRebirthStagePowerBonus(st));

@@ -158,7 +158,7 @@ public class InventoryTests
         int i = HeroData.Instance.Level(HERO.ARCHER), tier = i / 5;
         long bc = GameData.Instance.Hero(HERO.ARCHER).level_gold;
 
-        Assert.Equal(i * (bc + tier * (LEVEL_UPGRADE_GOLD + (tier - 1) * 100)), GetLevelupPrice(HERO.ARCHER, 1));
+        Assert.Equal(i * (bc + tier * (LEVEL_UPGRADE_GOLD + (tier - 1) * LEVEL_UPGRADE_EXTRA_GOLD)), GetLevelupPrice(HERO.ARCHER, 1));
     }
 
     #endregion

@@ -1,5 +1,5 @@
-// Jobs on the game's server (2 login, 4 nickname, 17 mailbox, 22 cloud save, 29 ranks, 33 time/ping/server events,
-// 37 balance tools, 38 cross-promotion), run against a server stand-in of their own that starts from a small seed
+// The game's server features (login, nickname, mailbox, cloud save, ranks, time/ping/server events, balance tools,
+// cross-promotion), run against a server stand-in of their own that starts from a small seed
 // (letters, a ban, a partner game, a balance row). Each test signs in as its own player.
 using System;
 using System.Collections.Generic;
