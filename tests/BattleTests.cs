@@ -9,6 +9,7 @@ using System.Threading;
 using SelvaTec.Api;
 using SelvaTec.Api.Data;
 using SelvaTec.Common;
+using SelvaTec.Component;
 using SelvaTec.Component.Roost;
 using SelvaTec.Game;
 using SelvaTec.Game.Component;
@@ -104,6 +105,11 @@ public class BattleTests
         NextStage();
         Arrived();
         Assert.Equal(2, sd.StageLevel);
+
+        DamageDisplayManager label = UnityEngine.Object.FindObjectsOfType<DamageDisplayManager>().First();
+        label.OnPlayComplete();                                                               // its last animation ended
+        label.Display(Vector3.zero, 1050, CommonData.DAMAGE_TYPE.NORMAL);                     // a hit of 1050 shows 1.05
+        Assert.Equal(new[] { 1, 0, 5 }, label.NumSpriter.Take(3).Select(r => Array.IndexOf(label.NormalHitSprite, r.sprite)));
     }
 
     [Fact]

@@ -287,6 +287,10 @@ public class InventoryTests
         foreach (EquipmentAbility a in Abilitys)                               // a rolled option stays in its range
             for (int i = 0; i < 50; i++)
                 Assert.InRange(a.GetAbility().value, a.min_value, a.max_value);
+
+        Press(row.SmithyBtn);                                                  // the result opened again after a paid reroll
+        forge.CoverManager.OnFadeOutComplete();
+        Assert.False(forge.REByADBtn.gameObject.activeSelf);                   // offers no free ad reroll
     }
 
     [Fact]

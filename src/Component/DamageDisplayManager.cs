@@ -214,8 +214,8 @@ namespace SelvaTec.Component {
                         // becomes 0 followed by that digit.
                         if(decimalValue < 0.1)
                         {
-                            SetDamageNumber(list, ref numIndex, decimalpoint[0], ref startPoint);
                             SetDamageNumber(list, ref numIndex, 0, ref startPoint);
+                            SetDamageNumber(list, ref numIndex, decimalpoint[0], ref startPoint);
                         }
                         else
                         {

@@ -725,7 +725,7 @@ namespace SelvaTec.Game
 
                                 default:
                                     activeSkill.Active();
-                                    SlowRelease(SkillOwner, HERO_SKILL_ACT.ATTACK, true);
+                                    SlowRelease(SkillOwner, HERO_SKILL_ACT.ATTACK, true, null, null, activeSkill);
                                     SkillOwner.ApplySkill(activeSkill);
                                     ReleaseTargetSkill();
                                     break;

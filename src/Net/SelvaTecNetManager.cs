@@ -94,8 +94,9 @@ namespace SelvaTec.Net
                     // order.
                     for (int i = messageList.Count - 1; i >= 0; i--)
                     {
-                        SetReceive(messageList[i]);
+                        string data = messageList[i];
                         messageList.RemoveAt(i);
+                        SetReceive(data);
                     }
                 }
             }

@@ -1528,7 +1528,7 @@ namespace SelvaTec.Game.Component
                 CommonUtil.SetActive(OptionAddInfoText.gameObject, true);
             }
 
-            SetADBtnView(true);
+            SetADBtnView(reC <= 1);
 
             // Attach is offered only when the weapon is in READY state; otherwise only close is
             // shown.
